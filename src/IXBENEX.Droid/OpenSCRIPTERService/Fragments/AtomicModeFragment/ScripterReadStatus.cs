@@ -1,0 +1,8 @@
+namespace IXBENEX.Droid
+{
+	internal enum ScripterReadStatus
+	{
+		OnGoing = 0,
+		DataBlockReady = 1
+	}
+}

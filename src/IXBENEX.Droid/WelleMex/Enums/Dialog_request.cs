@@ -1,0 +1,63 @@
+namespace Enums
+{
+	public enum Dialog_request
+	{
+		NULL = 0,
+		// IPDOTA  
+		IPDOTA_FON = 1,
+		IPDOTA_ILED = 2,
+		IPDOTA_IMP_TIME = 3,
+		IPDOTA_IMP_PWR = 4,
+		IPDOTA_ALARM = 5,
+		IPDOTA_ATTEN = 6,
+		// BKA  
+		BKA_IMP = 10,
+		BKA_START = 11,
+		BKA_CC = 12,
+		BKA_OC = 13,
+		BKA_KZ = 14,
+		BKA_CH1 = 15,
+		BKA_CH2 = 16,
+		// IPTMA  
+		IPTMA_MAP = 20,
+		IPTMA_NTC = 21,
+		IPTMA_NTC_TMP = 22,
+		// IPPA
+		IPPA_BACK = 23,
+		IPPA_SENS = 24,
+		IPPA_SENS2 = 25,
+		IPPA_DUR = 26,
+		IPPA_REZ = 27,
+		IPPA_REZ2 = 28,
+		IPPA_PREALARM = 29,
+		IPPA_TIME = 30,
+		IPPA_STEP = 31,
+		IPPA_FREQ = 32,
+		IPPA_ERROR = 33,
+		IPPA_MIN = 34,
+		IPPA_MAX = 35,
+		// IPTMDA
+		IPTMDA_S = 36,
+		IPTMDA_R = 37,
+		IPTMDA_T = 38,
+		IPTMDA_S_STEP = 39,
+		IPTMDA_S_LVL = 40,
+		IPTMDA_S_LIGHT = 41,
+		IPTMDA_T_STEP = 42,
+		IPTMDA_T_SPEED = 43,
+		IPTMDA_T_TIME = 44,
+		IPTMDA_S_D = 45,
+		IPTMDA_PS_D = 46,
+		IPTMDA_DS_D = 47,
+		IPTMDA_DT_D = 48,
+		IPTMDA_CAL25 = 49,
+		IPTMDA_CAL55 = 50,
+		IPTMDA_CAL85 = 51,
+		IPTMDA_ERROR = 52,
+		IPTMDA_WDT = 53,
+		IPTMDA_DIF = 54,
+		BPKPA_BREAK = 55,
+		BPKPA_OVERPOWER = 56,
+		BPKPA_KZ = 57,
+	}
+}

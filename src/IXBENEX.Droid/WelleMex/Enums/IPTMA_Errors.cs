@@ -1,0 +1,7 @@
+namespace Enums
+{
+	public enum IPTMA_Errors
+	{
+		IN_FIRE = 0x01, //!< Дефект - пожар
+	}
+}

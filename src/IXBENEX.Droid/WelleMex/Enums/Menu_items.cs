@@ -1,0 +1,16 @@
+namespace Enums
+{
+	public enum Menu_items
+	{
+		MENU_MAIN = 0x01,
+		MENU_PROGON = 0x02,
+		MENU_SEARCH = 0x04,
+		MENU_DIAGNOSTIC = 0x08,
+		MENU_ADDRESS = 0x10,
+		MENU_TEST = 0x20,
+		MENU_OPTIONS = 0x40,
+		MENU_ABOUT = 0x80,
+		MENU_SERVICE = 0x100,
+		MENU_TOPOLOGIC = 0x200,
+	}
+}

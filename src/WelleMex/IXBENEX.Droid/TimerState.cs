@@ -1,0 +1,7 @@
+namespace WelleMex
+{
+    class TimerState
+    {
+        public int counter;
+    }
+}
