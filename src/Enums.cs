@@ -10,6 +10,9 @@ namespace Enums
         public Colors()
         {
         }
+
+        // Индексы цвета зон шкалы (DiagMainColors)
+        public const byte GREEN = 0, YELLOW = 1, RED = 2;
         public static string   MainTheme = "#466e74";        // Основной цвет темы
         public static string   Background = "#ffffff";       // Цвет Background
         

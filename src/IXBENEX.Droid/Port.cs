@@ -211,7 +211,7 @@ namespace WelleMex
 
                                 TallaTix.Re_Get_ID_Var _id_dev = new TallaTix.Re_Get_ID_Var(9);
                                 Read_Id_Dev_Var(DeviceINFO, (byte)_id_dev.ID.Length, ref _id_dev);
-                                desc = General.Device.Type_2_String(General.Device.ID_2_TypeDevice(_id_dev.ID[0]));
+                                desc = General.Device.Type_2_String(General.Device.ID_2_TypeDevice(_id_dev.ID[0]), false);
 
                                 if (_progon)
                                     SendMessageUp((int)Serv_msgs.msg_ID_4_Testing, DeviceINFO, General.Device.ID_2_Revision(_id_dev.ID[0]), desc);
@@ -355,7 +355,7 @@ namespace WelleMex
 
                                 TallaTix.Re_Get_ID_Var _id_dev = new TallaTix.Re_Get_ID_Var(9);
                                 Read_Id_Dev_Var(i, (byte)_id_dev.ID.Length, ref _id_dev);
-                                desc = General.Device.Type_2_String(General.Device.ID_2_TypeDevice(_id_dev.ID[0]));
+                                desc = General.Device.Type_2_String(General.Device.ID_2_TypeDevice(_id_dev.ID[0]), false);
 
                                 if (_progon)
                                     SendMessageUp((int)Serv_msgs.msg_ID_4_Testing, i, General.Device.ID_2_Revision(_id_dev.ID[0]), desc);
@@ -644,7 +644,7 @@ namespace WelleMex
         #region GetDeviceReqStatus
         public string GetDeviceReqStatus()
         {
-            return General.Device.State_2_String(General.Device.Req_2_StateDevice(DeviceREQ));
+            return General.Device.State_2_String(General.Device.Req_2_StateDevice(DeviceREQ), false);
         }
         #endregion
 
@@ -775,7 +775,7 @@ namespace WelleMex
                             }
 
                             if (DeviceGenList[reget.Adr] != null)
-                                ((Devices.DetectorGeneric)DeviceGenList[reget.Adr]).UpdateLPS(reget);
+                                ((Devices.DetectorGeneric)DeviceGenList[reget.Adr]).UpdateLPS(reget, false);
                             else
                                 DeviceGenList[reget.Adr] = new Devices.DetectorGeneric(reget);
 

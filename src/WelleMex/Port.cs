@@ -1,5 +1,4 @@
 using System;
-using Dorlalia.Common;
 
 namespace WelleMex
 {

@@ -138,5 +138,36 @@ namespace Devices
 
 
         }
+
+        private void GetDiagnosticData()
+        {
+            int index = 0;
+
+            // текущий уровень дыма
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.TYPE] = Enums.StringNames.Current_lvl_smoke;
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.VALUE] = null;
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.VALUE_SOURCE] = this.stID[3].ToString();
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.VALUE_MEAS] = "";
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.NECESSARY] = "";
+            this.diag_list_txt[index++, (int)Enums.Diagnostic_index.ERROR] = (this.error_ext & 1) != 0 ? "1" : "";
+
+            // нулевой уровень
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.TYPE] = Enums.StringNames.Lvl_zero;
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.VALUE] = null;
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.VALUE_SOURCE] = this.stID[2].ToString();
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.VALUE_MEAS] = "";
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.NECESSARY] = "";
+            this.diag_list_txt[index++, (int)Enums.Diagnostic_index.ERROR] = "";
+
+            // уровень срабатывания
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.TYPE] = Enums.StringNames.Lvl_alarm;
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.VALUE] = null;
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.VALUE_SOURCE] = this.EEPROM[2].ToString();
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.VALUE_MEAS] = "";
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.NECESSARY] = "";
+            this.diag_list_txt[index++, (int)Enums.Diagnostic_index.ERROR] = "";
+
+            this.diag_list_txt[index, (int)Enums.Diagnostic_index.TYPE] = null;
+        }
     }
 }

@@ -11,9 +11,9 @@ namespace Devices
             Type = _data.GetTypeDevice();
             Revision = _data.GetRevision();
             State = _data.GetState();
-            Line = _data.GetLine(); 
-            Priznak = _data.GetPriznak();
-            Status = _data.GetStatus();
+            Line = _data.GetLine(false); 
+            Priznak = _data.GetPriznak(false);
+            Status = _data.GetStatus(false);
 
             EEPROM = new byte[6];
             stID = new byte[4];
@@ -111,7 +111,7 @@ namespace Devices
             if (State == StateDevice.st_Normal)
             {
                 if (error_ext != 0)
-                    error_main |= (int)ErrorsBit_ID.prichina;//включение сигнала Предупреждение
+                    error_main |= (int)DeviceErrors.ERROR_ATTENTION;//включение сигнала Предупреждение
             }
 
             error_ext |= temp_main;
@@ -123,11 +123,11 @@ namespace Devices
                 //Дополнительная информация B1 ext
                 if (IsHaveIsolator())
                 {
-                    error_main |= (((stID[1] >> 2) & 1) == 0 ? 0 : (int)ErrorsBit_ID.iso);//включение сигнала Предупреждение
-                    error_main |= (((stID[1] >> 3) & 1) != 0 ? (int)ErrorsBit_ID.soundIso : 0);//включение сигнала Предупреждение
+                    error_main |= (((stID[1] >> 2) & 1) == 0 ? 0 : (int)DeviceErrors.ERROR_ISO);//включение сигнала Предупреждение
+                    error_main |= (((stID[1] >> 3) & 1) != 0 ? (int)DeviceErrors.ERROR_ISO_PR : 0);//включение сигнала Предупреждение
                 }
-                error_main |= (((stID[1] >> 4) & 1) != 0 ? (int)ErrorsBit_ID.soundAlarm : 0);//включение сигнала Предупреждение
-                error_main |= (error_ext != 0 ? (int)ErrorsBit_ID.wrong : 0);//включение сигнала Предупреждение
+                error_main |= (((stID[1] >> 4) & 1) != 0 ? (int)DeviceErrors.ERROR_EEPROM : 0);//включение сигнала Предупреждение
+                error_main |= (error_ext != 0 ? (int)DeviceErrors.ERROR_OTHER : 0);//включение сигнала Предупреждение
             }
 
         }
@@ -194,11 +194,11 @@ namespace Devices
                 //Дополнительная информация B1 ext
                 if (IsHaveIsolator())
                 {
-                    temp_main |= (((stID[1] >> 2) & 1) == 0 ? 0 : (int)ErrorsBit_ID.iso);//включение сигнала Предупреждение
-                    temp_main |= (((stID[1] >> 3) & 1) != 0 ? (int)ErrorsBit_ID.soundIso : 0);//включение сигнала Предупреждение
+                    temp_main |= (((stID[1] >> 2) & 1) == 0 ? 0 : (int)DeviceErrors.ERROR_ISO);//включение сигнала Предупреждение
+                    temp_main |= (((stID[1] >> 3) & 1) != 0 ? (int)DeviceErrors.ERROR_ISO_PR : 0);//включение сигнала Предупреждение
                 }
-                temp_main |= (((stID[1] >> 4) & 1) != 0 ? (int)ErrorsBit_ID.soundAlarm : 0);//включение сигнала Предупреждение
-                temp_main |= (GetErrorOtherType() != 0 ? (int)ErrorsBit_ID.wrong : 0);//включение сигнала Предупреждение
+                temp_main |= (((stID[1] >> 4) & 1) != 0 ? (int)DeviceErrors.ERROR_EEPROM : 0);//включение сигнала Предупреждение
+                temp_main |= (GetErrorOtherType() != 0 ? (int)DeviceErrors.ERROR_OTHER : 0);//включение сигнала Предупреждение
             }
 
             return temp_main;

@@ -12,9 +12,9 @@ namespace Devices
             Type = _data.GetTypeDevice();
             Revision = _data.GetRevision();
             State = _data.GetState();
-            Line = _data.GetLine();
-            Priznak = _data.GetPriznak();
-            Status = _data.GetStatus();
+            Line = _data.GetLine(false);
+            Priznak = _data.GetPriznak(false);
+            Status = _data.GetStatus(false);
 
             haveIsolator = true;
             haveFW = true;
@@ -120,7 +120,7 @@ namespace Devices
             if (State == StateDevice.st_Normal)
             {
                 if (error_ext != 0)
-                    error_main |= (int)ErrorsBit_ID.prichina;//включение сигнала Предупреждение
+                    error_main |= (int)DeviceErrors.ERROR_ATTENTION;//включение сигнала Предупреждение
             }
 
             error_ext |= temp_main;
@@ -132,11 +132,11 @@ namespace Devices
                 //Дополнительная информация B1 ext
                 if (IsHaveIsolator())
                 {
-                    error_main |= (((stID[1] >> 2) & 1) == 0 ? 0 : (int)ErrorsBit_ID.iso);//включение сигнала Предупреждение
-                    error_main |= (((stID[1] >> 3) & 1) != 0 ? (int)ErrorsBit_ID.soundIso : 0);//включение сигнала Предупреждение
+                    error_main |= (((stID[1] >> 2) & 1) == 0 ? 0 : (int)DeviceErrors.ERROR_ISO);//включение сигнала Предупреждение
+                    error_main |= (((stID[1] >> 3) & 1) != 0 ? (int)DeviceErrors.ERROR_ISO_PR : 0);//включение сигнала Предупреждение
                 }
-                error_main |= (((stID[1] >> 4) & 1) != 0 ? (int)ErrorsBit_ID.soundAlarm : 0);//включение сигнала Предупреждение
-                error_main |= (error_ext != 0 ? (int)ErrorsBit_ID.wrong : 0);//включение сигнала Предупреждение
+                error_main |= (((stID[1] >> 4) & 1) != 0 ? (int)DeviceErrors.ERROR_EEPROM : 0);//включение сигнала Предупреждение
+                error_main |= (error_ext != 0 ? (int)DeviceErrors.ERROR_OTHER : 0);//включение сигнала Предупреждение
             }
         }
 
@@ -197,7 +197,7 @@ namespace Devices
             if (((EEPROM[3] >> 4) & 0x01) != 0)//0 разрешаем вывод напряжения
             {
                 diag_list_txt[count, 0] = StringNames.u + StringNames.Out1;
-                diag_list_txt[count, 1] = General.Device.GetConvertValue(stID[4], 0, Convert_Type.VOLT);
+                diag_list_txt[count, 1] = General.Device.GetConvertValue(stID[4], 0, Convert_Type.VOLT, false, false);
                 diag_list_txt[count, 2] = stID[4].ToString("D");
                 diag_list_txt[count, 3] = String.Empty;
                 diag_list_txt[count, 4] = String.Empty;
@@ -208,7 +208,7 @@ namespace Devices
             if (((EEPROM[3] >> 5) & 0x01) != 0)//0 разрешаем вывод напряжения
             {
                 diag_list_txt[count, 0] = StringNames.u + StringNames.Out2;
-                diag_list_txt[count, 1] = General.Device.GetConvertValue(stID[6], 0, Convert_Type.VOLT);
+                diag_list_txt[count, 1] = General.Device.GetConvertValue(stID[6], 0, Convert_Type.VOLT, false, false);
                 diag_list_txt[count, 2] = stID[6].ToString("D");
                 diag_list_txt[count, 3] = String.Empty;
                 diag_list_txt[count, 4] = String.Empty;
@@ -216,7 +216,7 @@ namespace Devices
             }
 
             diag_list_txt[count, 0] = StringNames.Temperature_full;
-            diag_list_txt[count, 1] = General.Device.GetConvertValue(stID[5], 0, Convert_Type.CELCIY);
+            diag_list_txt[count, 1] = General.Device.GetConvertValue(stID[5], 0, Convert_Type.CELCIY, false, false);
             diag_list_txt[count, 2] = stID[5].ToString("D");
             diag_list_txt[count, 3] = String.Empty;
             diag_list_txt[count, 4] = String.Empty;

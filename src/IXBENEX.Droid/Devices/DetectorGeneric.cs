@@ -1,6 +1,6 @@
 using System;
 
-using IxbenexDeviceState = Devices.Enums.StateDevice;
+using IxbenexDeviceState = Enums.StateDevice;
 
 namespace Devices
 {
@@ -956,7 +956,7 @@ namespace Devices
                     }
 
                     // Загрязнение
-                    if (((error_main & (byte)Enums.DeviceErrors.NOT_ACTIVE_DEVICE) != 0) && (error_ext_txt != null) && (error_ext_txt != "") && (error_ext_txt != "0%"))
+                    if (((error_main & (byte)Enums.DeviceErrors.ERROR_OTHER) != 0) && (error_ext_txt != null) && (error_ext_txt != "") && (error_ext_txt != "0%"))
                     {
                         error_main_txt[num_err, 0] = "Загрязнение: " + error_ext_txt;
                         error_main_txt[num_err, 1] = Enums.Colors.Orange;
@@ -1026,7 +1026,7 @@ namespace Devices
                     }
                 }
 
-                if ((this is IPRA_0x09_0x0A) && ((error_main & (byte)Enums.DeviceErrors.NOT_ACTIVE_DEVICE) != 0))
+                if ((this is IPRA_0x09_0x0A) && ((error_main & (byte)Enums.DeviceErrors.ERROR_OTHER) != 0))
                 {
                     if ((error_ext & (int)Enums.IPRA_Errors.COMPARATOR) != 0)
                     {
@@ -1038,7 +1038,7 @@ namespace Devices
 
                 if ((this is BKA_0x0D_0x0E) || (this is BKA_0x00_0x0C))
                 {
-                    if ((error_main & (byte)Enums.DeviceErrors.NOT_ACTIVE_DEVICE) != 0)
+                    if ((error_main & (byte)Enums.DeviceErrors.ERROR_OTHER) != 0)
                     {
                         // Запуск
                         if ((error_ext & (int)Enums.BKA_Errors.BKA_RUN) != 0)
@@ -1118,7 +1118,7 @@ namespace Devices
 
                 if ((this is BSA_0x00_0x0A) || (this is BSA_0x0B) || (this is BSA_0x0C_0x0D))
                 {
-                    if ((error_main & (byte)Enums.DeviceErrors.NOT_ACTIVE_DEVICE) != 0)
+                    if ((error_main & (byte)Enums.DeviceErrors.ERROR_OTHER) != 0)
                     {
                         // Компаратор
                         if ((error_ext & (int)Enums.BSA_Errors.COMPARATOR) != 0)
@@ -1255,97 +1255,97 @@ namespace Devices
                     }
                 }
 
-                if ((this is BPKPA_0x0x) && ((error_main & (byte)Enums.DeviceErrors.NOT_ACTIVE_DEVICE) != 0))
+                if ((this is BPKPA_0x0x) && ((error_main & (byte)Enums.DeviceErrors.ERROR_OTHER) != 0))
                 {
-                    if ((error_ext & (int)Enums.BPKPA_Errors.PROTECT) != 0)
+                    if ((error_ext & (int)Enums.BPKPA_Errors.BPKPA_RUN) != 0)
                     {
                         error_main_txt[num_err, 0] = Enums.StringNames.Activetes_full;
                         error_main_txt[num_err, 1] = Enums.Colors.Red;
                         error_main_txt[num_err++, 2] = Enums.Colors.Black;
                     }
-                    if ((error_ext & (int)Enums.BPKPA_Errors.KZ) != 0)
+                    if ((error_ext & (int)Enums.BPKPA_Errors.BPKPA_SHORT) != 0)
                     {
                         error_main_txt[num_err, 0] = Enums.StringNames.Kz_full;
                         error_main_txt[num_err, 1] = Enums.Colors.Orange;
                         error_main_txt[num_err++, 2] = Enums.Colors.Black;
                     }
-                    if ((error_ext & (int)Enums.BPKPA_Errors.BREAK) != 0)
+                    if ((error_ext & (int)Enums.BPKPA_Errors.BPKPA_BREAK) != 0)
                     {
                         error_main_txt[num_err, 0] = Enums.StringNames.Break_;
                         error_main_txt[num_err, 1] = Enums.Colors.Orange;
                         error_main_txt[num_err++, 2] = Enums.Colors.Black;
                     }
-                    if ((error_ext & (int)Enums.BPKPA_Errors.OUT1_NORMA) != 0)
+                    if ((error_ext & (int)Enums.BPKPA_Errors.SUBLINE1_NORMA) != 0)
                     {
                         error_main_txt[num_err, 0] = Enums.StringNames.Out1 + ": " + Enums.StringNames.Norma;
                         error_main_txt[num_err, 1] = Enums.Colors.Green;
                         error_main_txt[num_err++, 2] = Enums.Colors.White;
                     }
-                    if ((error_ext & (int)Enums.BPKPA_Errors.OUT1_KZ) != 0)
+                    if ((error_ext & (int)Enums.BPKPA_Errors.SUBLINE1_SHORT) != 0)
                     {
                         error_main_txt[num_err, 0] = Enums.StringNames.Out1 + ": " + Enums.StringNames.kz;
                         error_main_txt[num_err, 1] = Enums.Colors.Orange;
                         error_main_txt[num_err++, 2] = Enums.Colors.Black;
                     }
-                    if ((error_ext & (int)Enums.BPKPA_Errors.OUT1_ALARM) != 0)
+                    if ((error_ext & (int)Enums.BPKPA_Errors.SUBLINE1_ALARM) != 0)
                     {
                         error_main_txt[num_err, 0] = Enums.StringNames.Out1 + ": " + Enums.StringNames.Alarm;
                         error_main_txt[num_err, 1] = Enums.Colors.Red;
                         error_main_txt[num_err++, 2] = Enums.Colors.Black;
                     }
-                    if ((error_ext & (int)Enums.BPKPA_Errors.OUT1_BREAK) != 0)
+                    if ((error_ext & (int)Enums.BPKPA_Errors.SUBLINE1_BREAK) != 0)
                     {
                         error_main_txt[num_err, 0] = Enums.StringNames.Out1 + ": " + Enums.StringNames.Break_;
                         error_main_txt[num_err, 1] = Enums.Colors.Orange;
                         error_main_txt[num_err++, 2] = Enums.Colors.Black;
                     }
-                    if ((error_ext & (int)Enums.BPKPA_Errors.OUT2_NORMA) != 0)
+                    if ((error_ext & (int)Enums.BPKPA_Errors.SUBLINE2_NORMA) != 0)
                     {
                         error_main_txt[num_err, 0] = Enums.StringNames.Out2 + ": " + Enums.StringNames.Norma;
                         error_main_txt[num_err, 1] = Enums.Colors.Green;
                         error_main_txt[num_err++, 2] = Enums.Colors.White;
                     }
-                    if ((error_ext & (int)Enums.BPKPA_Errors.OUT2_KZ) != 0)
+                    if ((error_ext & (int)Enums.BPKPA_Errors.SUBLINE2_SHORT) != 0)
                     {
                         error_main_txt[num_err, 0] = Enums.StringNames.Out2 + ": " + Enums.StringNames.kz;
                         error_main_txt[num_err, 1] = Enums.Colors.Orange;
                         error_main_txt[num_err++, 2] = Enums.Colors.Black;
                     }
-                    if ((error_ext & (int)Enums.BPKPA_Errors.OUT2_ALARM) != 0)
+                    if ((error_ext & (int)Enums.BPKPA_Errors.SUBLINE2_ALARM) != 0)
                     {
                         error_main_txt[num_err, 0] = Enums.StringNames.Out2 + ": " + Enums.StringNames.Alarm;
                         error_main_txt[num_err, 1] = Enums.Colors.Red;
                         error_main_txt[num_err++, 2] = Enums.Colors.Black;
                     }
-                    if ((error_ext & (int)Enums.BPKPA_Errors.OUT2_BREAK) != 0)
+                    if ((error_ext & (int)Enums.BPKPA_Errors.SUBLINE2_BREAK) != 0)
                     {
                         error_main_txt[num_err, 0] = Enums.StringNames.Out2 + ": " + Enums.StringNames.Break_;
                         error_main_txt[num_err, 1] = Enums.Colors.Orange;
                         error_main_txt[num_err++, 2] = Enums.Colors.Black;
                     }
 
-                    if ((error_ext & (int)Enums.BPKPA_Errors.POWER1) != 0)
+                    if ((error_ext & (int)Enums.BPKPA_Errors.SUBLINE1_PWRERROR) != 0)
                     {
                         error_main_txt[num_err, 0] = Enums.StringNames.power + " 1: " + Enums.StringNames.Error;
                         error_main_txt[num_err, 1] = Enums.Colors.Orange;
                         error_main_txt[num_err++, 2] = Enums.Colors.Black;
                     }
                     
-                    if ((error_ext & (int)Enums.BPKPA_Errors.POWER2) != 0)
+                    if ((error_ext & (int)Enums.BPKPA_Errors.SUBLINE2_PWRERROR) != 0)
                     {
                         error_main_txt[num_err, 0] = Enums.StringNames.power + " 2: " + Enums.StringNames.Error;
                         error_main_txt[num_err, 1] = Enums.Colors.Orange;
                         error_main_txt[num_err++, 2] = Enums.Colors.Black;
                     }
 
-                    if ((error_ext & (int)Enums.BPKPA_Errors.OPEN_BLOCK) != 0)
+                    if ((error_ext & (int)Enums.BPKPA_Errors.BPKPA_OPENED) != 0)
                     {
                         error_main_txt[num_err, 0] = Enums.StringNames.Open_block;
                         error_main_txt[num_err, 1] = Enums.Colors.Orange;
                         error_main_txt[num_err++, 2] = Enums.Colors.Black;
                     }
 
-                    if ((error_ext & (int)Enums.BPKPA_Errors.TEST) != 0)
+                    if ((error_ext & (int)Enums.BPKPA_Errors.BPKPA_TEST) != 0)
                     {
                         error_main_txt[num_err, 0] = Enums.StringNames.State_btn_test + " " + Enums.StringNames.Activetes_full;
                         error_main_txt[num_err, 1] = Enums.Colors.Orange;
@@ -1539,7 +1539,7 @@ namespace Devices
                     case (int)Enums.IPDOTA_Errors.SMOKE_IN_CAM:
                         ret = "Дым в камере";
                         break;
-                    case (int)Enums.IPDOTA_Errors.SENSOR_CLEANUP:
+                    case (int)Enums.IPDOTA_Errors.INFECTED_CAM:
                         ret = "Загрязнение: ";
                         break;
                     case (int)Enums.IPDOTA_Errors.SENSOR_ALARM:

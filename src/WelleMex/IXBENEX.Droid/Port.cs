@@ -28,7 +28,7 @@ namespace WelleMex
                             case 2:
                                 string Error_Mess = null;
                                 Enums.Err_port get_bl = myservice.Get_Version_GARLATOR();
-                                if (get_bl != Enums.Err_port.No_errors)
+                                if (get_bl != Enums.Err_port.Err_No)
                                 {
                                     Error_Mess = myservice.TestPortBSL();
                                 }
@@ -39,27 +39,27 @@ namespace WelleMex
                                         GARLATOR_Info.BSL_mode = true;
                                 }
 
-                                if (get_bl == Enums.Err_port.No_errors || Error_Mess != null)
-                                    myservice.SendMessageUp(2, 2, -1);
+                                if (get_bl == Enums.Err_port.Err_No || Error_Mess != null)
+                                    myservice.SendMessageUp(2, 2, -1, null);
 
-                                if (get_bl == Enums.Err_port.No_errors)
+                                if (get_bl == Enums.Err_port.Err_No)
                                     myservice.StartTimer(true);
 
                                 break;
                             case 1:
                                 myservice.GARLATOR_info.ClearBPIinfo();
-                                myservice.SendMessageUp(2, 1, -1);
+                                myservice.SendMessageUp(2, 1, -1, null);
                                 myservice.StartTimer(false);
                                 break;
                             case 0:
                                 myservice.GARLATOR_info.ClearBPIinfo();
-                                myservice.SendMessageUp(2, 0, -1);
+                                myservice.SendMessageUp(2, 0, -1, null);
                                 myservice.StartTimer(false);
                                 break;
                             default:
                                 myservice.GARLATOR_info.ClearBPIinfo();
                                 connect_fail_flag = true;
-                                myservice.SendMessageUp(2, 0, -1);
+                                myservice.SendMessageUp(2, 0, -1, null);
                                 myservice.StartTimer(false);
                                 break;
                         }

@@ -132,10 +132,10 @@ namespace Devices
                 int mask = 0;
                 int maxValueNow = 0;
 
-                if (Devices.General.Device.ID_2_TypeDevice(base_stID[0]) == Enums.TypeDevice.td_BSA)
+                if (General.Device.ID_2_TypeDevice(base_stID[0]) == Enums.TypeDevice.td_BSA)
                 {
                     mask = (stID[1] >> 6) + 1;
-                    if (Devices.General.Device.ID_2_Revision(base_stID[0]) >= 12) { maxValueNow = 4; newFragment = true; }
+                    if (General.Device.ID_2_Revision(base_stID[0]) >= 12) { maxValueNow = 4; newFragment = true; }
                     else { maxValueNow = EEPROM[1]; }
 
                     if ((base_stID[3] >> (mask - 1) & 1) != 1)
@@ -154,10 +154,10 @@ namespace Devices
                     }
 
                 }
-                else if (Devices.General.Device.ID_2_TypeDevice(base_stID[0]) == Enums.TypeDevice.td_BKA)
+                else if (General.Device.ID_2_TypeDevice(base_stID[0]) == Enums.TypeDevice.td_BKA)
                 {
                     mask = (stID[1] >> 6);
-                    if (Devices.General.Device.ID_2_Revision(base_stID[0]) >= 13) { maxValueNow = 4; newFragment = true; }
+                    if (General.Device.ID_2_Revision(base_stID[0]) >= 13) { maxValueNow = 4; newFragment = true; }
                     else { maxValueNow = EEPROM[1]; }
 
                     if ((base_stID[3] >> mask & 1) != 1)
@@ -270,27 +270,27 @@ namespace Devices
                         break;
                 }
 
-                DiagMainValueString2 = Devices.General.Device.GetConvertValue(DiagMainValue, 0, Enums.Convert_Type.VOLT, false, false);
+                DiagMainValueString2 = General.Device.GetConvertValue(DiagMainValue, 0, Enums.Convert_Type.VOLT, false, false);
                 DiagMainValueString = DiagMainValueSource.ToString();
 
                 DiagMainParams[0] = 0;
                 DiagMainParams[1] = 255;
-                DiagMainParams[2] = (float)System.Convert.ToDouble(Devices.General.Device.GetConvertValue(maxValueNow, 0, Enums.Convert_Type.RANGE_0_27_3V));
-                DiagMainParams[3] = (float)System.Convert.ToDouble(Devices.General.Device.GetConvertValue(EEPROM[4], 0, Enums.Convert_Type.RANGE_0_27_3V));
-                DiagMainParams[4] = (float)System.Convert.ToDouble(Devices.General.Device.GetConvertValue(EEPROM[2], 0, Enums.Convert_Type.RANGE_0_27_3V));
+                DiagMainParams[2] = (float)System.Convert.ToDouble(General.Device.GetConvertValue(maxValueNow, 0, Enums.Convert_Type.RANGE_0_27_3V, false, false));
+                DiagMainParams[3] = (float)System.Convert.ToDouble(General.Device.GetConvertValue(EEPROM[4], 0, Enums.Convert_Type.RANGE_0_27_3V, false, false));
+                DiagMainParams[4] = (float)System.Convert.ToDouble(General.Device.GetConvertValue(EEPROM[2], 0, Enums.Convert_Type.RANGE_0_27_3V, false, false));
                 DiagMainParams[5] = 0;
 
                 DiagMainParamsString[0] = "0";
                 DiagMainParamsString[1] = "3,3";
-                DiagMainParamsString[2] = Devices.General.Device.Get_SettingValue_0_27(maxValueNow, false).ToString("0.0");
-                DiagMainParamsString[3] = Devices.General.Device.Get_SettingValue_0_27(EEPROM[4], false).ToString("0.0");
-                DiagMainParamsString[4] = Devices.General.Device.Get_SettingValue_0_27(EEPROM[2], false).ToString("0.0");
+                DiagMainParamsString[2] = General.Device.Get_SettingValue_0_27(maxValueNow, false).ToString("0.0");
+                DiagMainParamsString[3] = General.Device.Get_SettingValue_0_27(EEPROM[4], false).ToString("0.0");
+                DiagMainParamsString[4] = General.Device.Get_SettingValue_0_27(EEPROM[2], false).ToString("0.0");
 
                 DiagMainParamsSourceString[0] = "0";
                 DiagMainParamsSourceString[1] = "255";
-                DiagMainParamsSourceString[2] = Devices.General.Device.GetConvertValue(maxValueNow, 0, Enums.Convert_Type.RANGE_0_27_3V);
-                DiagMainParamsSourceString[3] = Devices.General.Device.GetConvertValue(EEPROM[4], 0, Enums.Convert_Type.RANGE_0_27_3V);
-                DiagMainParamsSourceString[4] = Devices.General.Device.GetConvertValue(EEPROM[2], 0, Enums.Convert_Type.RANGE_0_27_3V);
+                DiagMainParamsSourceString[2] = General.Device.GetConvertValue(maxValueNow, 0, Enums.Convert_Type.RANGE_0_27_3V, false, false);
+                DiagMainParamsSourceString[3] = General.Device.GetConvertValue(EEPROM[4], 0, Enums.Convert_Type.RANGE_0_27_3V, false, false);
+                DiagMainParamsSourceString[4] = General.Device.GetConvertValue(EEPROM[2], 0, Enums.Convert_Type.RANGE_0_27_3V, false, false);
             }
             else
             {
@@ -350,7 +350,7 @@ namespace Devices
 
             Int32 mask = 0;
 
-            if (Devices.General.Device.ID_2_TypeDevice(base_stID[0]) == Enums.TypeDevice.td_BSA)
+            if (General.Device.ID_2_TypeDevice(base_stID[0]) == Enums.TypeDevice.td_BSA)
             {
                 mask = (stID[1] >> 6) + 1;
             }
@@ -367,28 +367,28 @@ namespace Devices
                 case 1:
                     if (base_stID.Length >= 5)
                     {
-                        temp = Devices.General.Device.GetConvertValue((Byte)base_stID[4], 0, Enums.Convert_Type.VOLT, false, true);
+                        temp = General.Device.GetConvertValue((Byte)base_stID[4], 0, Enums.Convert_Type.VOLT, false, true);
                         temp2 = ((Byte)(base_stID[4])).ToString();
                     }
                     break;
                 case 2:
                     if (base_stID.Length >= 7)
                     {
-                        temp = Devices.General.Device.GetConvertValue((Byte)base_stID[6], 0, Enums.Convert_Type.VOLT, false, true);
+                        temp = General.Device.GetConvertValue((Byte)base_stID[6], 0, Enums.Convert_Type.VOLT, false, true);
                         temp2 = ((Byte)(base_stID[6])).ToString();
                     }
                     break;
                 case 3:
                     if (base_stID.Length >= 8)
                     {
-                        temp = Devices.General.Device.GetConvertValue((Byte)base_stID[7], 0, Enums.Convert_Type.VOLT, false, true);
+                        temp = General.Device.GetConvertValue((Byte)base_stID[7], 0, Enums.Convert_Type.VOLT, false, true);
                         temp2 = ((Byte)(base_stID[7])).ToString();
                     }
                     break;
                 case 4:
                     if (base_stID.Length >= 9)
                     {
-                        temp = Devices.General.Device.GetConvertValue((Byte)base_stID[8], 0, Enums.Convert_Type.VOLT, false, true);
+                        temp = General.Device.GetConvertValue((Byte)base_stID[8], 0, Enums.Convert_Type.VOLT, false, true);
                         temp2 = ((Byte)(base_stID[8])).ToString();
                     }
                     break;

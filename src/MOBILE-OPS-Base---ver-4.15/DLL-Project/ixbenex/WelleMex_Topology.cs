@@ -1,7 +1,6 @@
 using TallaTix;
 using System;
 using System.Threading;
-using APIService;
 using Devices;
 
 namespace WelleMex
@@ -19,23 +18,6 @@ namespace WelleMex
 
 
 
-        /// <summary>
-        /// Топологическая карта - после выполнения метода заполняется полностью
-        /// </summary>
-        public LSL_Types.IP_IO_Struct[] topology_info;
-
-        /// <summary>
-        /// Конечная топологическая карта - после выполнения метода заполняется полностью
-        /// </summary>
-        public int[,] Matrix_Out;
-
-        /// <summary>
-        /// Конечная топологическая карта - после выполнения метода заполняется полностью
-        /// Матрица - набор флагов для создания схемы
-        /// </summary>
-        public int[,] Matrix_Out_lines;
-
-        string[,] Matrix_Out_names;
         /// <summary>
         /// Запуск метода создания топологии
         /// </summary>
@@ -430,7 +412,7 @@ namespace WelleMex
 
                                                     DebugInfo("Считали StID  " + address.ToString());
                                                     ((DetectorGeneric)(topology_info[address].device_tmp)).UpdateStID(re_var_Id_Device.ID);
-                                                    UpdateDeviceList(ref topology_info[address].device_tmp);
+                                                    UpdateDeviceList(ref topology_info[address].device_tmp, false);
                                                     DebugInfo("Считали StID  " + address.ToString() + "  " + topology_info[address].device_tmp.GetType()?.ToString());
 
                                                 }
@@ -782,7 +764,7 @@ namespace WelleMex
 
                                                         DebugInfo("Считали StID  " + i.ToString());
                                                         ((DetectorGeneric)(topology_info[i].device_tmp)).UpdateStID(re_var_Id_Device.ID);
-                                                        UpdateDeviceList(ref topology_info[i].device_tmp);
+                                                        UpdateDeviceList(ref topology_info[i].device_tmp, false);
                                                         topology_info[i].device = topology_info[i].device_tmp;
                                                         DebugInfo("Считали StID  " + address.ToString() + "  " + topology_info[i].device.GetType()?.ToString());
 
@@ -823,7 +805,7 @@ namespace WelleMex
 
                                                         DebugInfo("Считали StID  " + i.ToString());
                                                         ((DetectorGeneric)(topology_info[i].device_tmp)).UpdateStID(re_var_Id_Device.ID);
-                                                        UpdateDeviceList(ref topology_info[i].device_tmp);
+                                                        UpdateDeviceList(ref topology_info[i].device_tmp, false);
                                                         topology_info[i].device = topology_info[i].device_tmp;
                                                         DebugInfo("Считали StID  " + address.ToString() + "  " + topology_info[i].device.GetType()?.ToString());
 
@@ -2660,7 +2642,7 @@ namespace WelleMex
 
                     #endregion
                 }
-            } while (finished != true && notSt==false && this.in_work==true);
+            } while (finished != true && notSt==false && in_work==true);
             #endregion
             DebugInfo("Отпускаем ворк мьютерс");
             try {
@@ -2686,7 +2668,7 @@ namespace WelleMex
                 st_total = "Анализ завершен. Найдено: \n " + (_count_ - count_all).ToString() + " с/изол.  " + count_all.ToString() + " б/изол.";
                 SendMessageUp(17, 0, 0, "Анализ топологии завершен");
                 ret = Enums.Err_port.Err_No;
-                this.in_work = false;
+                in_work = false;
 
             }
 

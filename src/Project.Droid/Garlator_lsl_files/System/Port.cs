@@ -110,7 +110,7 @@ namespace WelleMex
 									{
 										Change_State_Rele(_adr, iso_rele_flag);
 										iso_rele_flag= 0;
-										service_cmd |= (int)Enums.Service_cmd.Read_EEPROM;
+										service_cmd |= (int)Enums.Service_cmd.Update_EEPROM_Data;
 									}
 									if (reset_flag == true)
 									{
@@ -128,9 +128,9 @@ namespace WelleMex
 										}
 										reset_flag = false;
 									}
-									if ((service_cmd & (int)Enums.Service_cmd.ID_Search) != 0)
+									if ((service_cmd & (int)Enums.Service_cmd.Write_Address) != 0)
 									{
-										service_cmd = (int)Enums.Service_cmd.Read_EEPROM;
+										service_cmd = (int)Enums.Service_cmd.Update_EEPROM_Data;
 										TallaTix.Re_Get_Ext_Req temp_cnf_data = new TallaTix.Re_Get_Ext_Req();
 										port_err = Read_Ext_Req_Dev(service_new_adr, 0, 1, ref temp_cnf_data);
 										if (port_err == Enums.Err_port.Err_No)
@@ -198,12 +198,12 @@ namespace WelleMex
 											}
 										}
 									}
-									if ((service_cmd & (int)Enums.Service_cmd.Write_EEPROM) != 0)
+									if ((service_cmd & (int)Enums.Service_cmd.Write_EEPROM_Data) != 0)
 									{
 										port_err = WriteEEPROM(_adr, service_eeprom, false);
 										if (port_err == Enums.Err_port.Err_No)
 										{
-											service_cmd = (int)Enums.Service_cmd.Read_EEPROM;
+											service_cmd = (int)Enums.Service_cmd.Update_EEPROM_Data;
 											SendMessageUp((int)Service_event.Service_State, _adr, (int)Event_Data.Event_Write_EEPROM, null);
 										}
 									}
@@ -221,7 +221,7 @@ namespace WelleMex
 										else
 											ser_event_data |= (int)Event_Data.Event_ID_Devices;
 									}
-									if ((service_cmd & (int)Enums.Service_cmd.Read_EEPROM) != 0)
+									if ((service_cmd & (int)Enums.Service_cmd.Update_EEPROM_Data) != 0)
 									{
 										port_err = Read_EEPROM(_adr);
 										if (port_err == Enums.Err_port.Err_No)
@@ -252,7 +252,7 @@ namespace WelleMex
 								}
 								else
 								{
-									service_cmd |= (int)Enums.Service_cmd.Read_EEPROM;
+									service_cmd |= (int)Enums.Service_cmd.Update_EEPROM_Data;
 									err_count++;
 								}
 							}
@@ -306,7 +306,7 @@ namespace WelleMex
 		{
 			led_state_flag = _enable;
 			if (_enable == false)
-				service_cmd |= (int)Enums.Service_cmd.Read_EEPROM;
+				service_cmd |= (int)Enums.Service_cmd.Update_EEPROM_Data;
 		}
 
 		public void SetReset(bool _enable)

@@ -1,7 +1,7 @@
 using System;
 using Android.Util;
 
-using static Devices.Enums;
+using Enums;
 
 namespace Devices
 {

@@ -10,9 +10,9 @@ namespace Devices
             Type = _data.GetTypeDevice ();
             Revision = _data.GetRevision ();
             State = _data.GetState ();
-            Line = _data.GetLine ();
-            Priznak = _data.GetPriznak ();
-            Status = _data.GetStatus ();
+            Line = _data.GetLine (false);
+            Priznak = _data.GetPriznak (false);
+            Status = _data.GetStatus (false);
             EEPROM = new byte[6];
             stID = new byte[4];
             var x = _data.GetStID ();

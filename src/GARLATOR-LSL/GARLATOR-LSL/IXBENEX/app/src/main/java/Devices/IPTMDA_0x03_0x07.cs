@@ -8,9 +8,9 @@ namespace Devices
             Type = _data.GetTypeDevice ();
             Revision = _data.GetRevision ();
             State = _data.GetState ();
-            Line = _data.GetLine ();
-            Priznak = _data.GetPriznak ();
-            Status = _data.GetStatus ();
+            Line = _data.GetLine (false);
+            Priznak = _data.GetPriznak (false);
+            Status = _data.GetStatus (false);
             EEPROM = new byte[16];
             stID = new byte[8];
             var x = _data.GetStID ();

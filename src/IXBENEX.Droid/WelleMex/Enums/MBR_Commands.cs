@@ -1,0 +1,7 @@
+namespace Enums
+{
+	public enum MBR_Commands
+	{
+		ResetSpec = 0x24, //!< Остановка потока поиска
+	}
+}
