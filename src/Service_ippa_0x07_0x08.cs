@@ -1587,7 +1587,6 @@ namespace IXBENEX.Droid
 			int eepromExtError1 = Menu_service_fr.GetDeviceExtError(false);
 			int eepromExtError2 = Menu_service_fr.GetDeviceExtError(true);
 
-			bool time = Menu_service_fr.GetStateDevice();
 
 			if (StID.Length > 1)
 			{

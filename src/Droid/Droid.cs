@@ -6,7 +6,7 @@ using Android.Support.V4.App;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using IXBENEX.Droid.Enums;
+using Enums;
 using static Android.Views.ViewGroup;
 
 namespace IXBENEX.Droid
@@ -400,7 +400,7 @@ namespace IXBENEX.Droid
             int error = Menu_service_fr.GetDeviceError();
             int exterror = Menu_service_fr.GetDeviceExtError(false);
             int ext1error = Menu_service_fr.GetDeviceExtError(true);
-            int state11 = Menu_service_fr.GetStateDevice();
+            int state11 = (int)Menu_service_fr.GetStateDevice();
             
             if ((StID[1] & 1) == 0)
             {
@@ -447,7 +447,7 @@ namespace IXBENEX.Droid
             if (Lay2info_ll == null || StID == null) return;
             if (StID.Length > 1)
             {
-                int state11 = Menu_service_fr.GetStateDevice();
+                int state11 = (int)Menu_service_fr.GetStateDevice();
                 int exterror = Menu_service_fr.GetDeviceExtError(false);
 
                 info2_ch_info.Visibility = Android.Views.ViewStates.Visible;

@@ -1407,10 +1407,10 @@ namespace IXBENEX.Droid
             if (Lay1info_ll == null || StID == null) return;
 
             int err = Menu_service_fr.GetDeviceError();
-            bool[] extErr1 = Menu_service_fr.GetDeviceExtError(false);
-            bool[] extErr2 = Menu_service_fr.GetDeviceExtError(true);
+            var extErr1 = Menu_service_fr.GetDeviceExtError(false);
+            var extErr2 = Menu_service_fr.GetDeviceExtError(true);
 
-            bool[] state = Menu_service_fr.GetStateDevice();
+            var state = Menu_service_fr.GetStateDevice();
 
             if((StID[1] & 1) == 0)
             {

@@ -15,7 +15,7 @@ using Android.Hardware.Usb;
 using String = System.String;
 using Android.Text;
 using IXBENEX.Droid;
-using IXBENEX.Droid.Enums;
+using Enums;
 using Android.InputMethodServices;
 using Android.Support.V4.App;
 using static Android.Views.View;

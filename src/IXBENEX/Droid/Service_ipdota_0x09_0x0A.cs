@@ -143,7 +143,7 @@ namespace IXBENEX.Droid
         private TextView info4_lvl_alarm_info;
         private ImageView info4_lvl_alarm_iv;
 
-        private IXBENEX.Enums.Dialog_request dialog_req = IXBENEX.Enums.Dialog_request.NULL;
+        private global::Enums.Dialog_request dialog_req = global::Enums.Dialog_request.NULL;
 
         private static int fon0dbm;
         private static int i_led;
@@ -308,7 +308,7 @@ namespace IXBENEX.Droid
             serviceMenuInfo_1.LayoutParameters = tParams;
             serviceMenuInfo_1.SetBackgroundColor(Android.Graphics.Color.ParseColor(Resources.GetString(Resource.Color.lightGoldenrodYellow)));
             serviceMenuInfo_1.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize - 2);
-            serviceMenuInfo_1.SetText(IXBENEX.Enums.StringNames.service_info1, TextView.BufferType.Normal);
+            serviceMenuInfo_1.SetText(global::Enums.StringNames.service_info1, TextView.BufferType.Normal);
 
 
 
@@ -327,7 +327,7 @@ namespace IXBENEX.Droid
 
 
             info1_alarm_txt = (TextView)infoView1_1.FindViewById(Resource.Id.info_text);
-            info1_alarm_txt.SetText(IXBENEX.Enums.StringNames.Alarm_signal, TextView.BufferType.Normal);
+            info1_alarm_txt.SetText(global::Enums.StringNames.Alarm_signal, TextView.BufferType.Normal);
             info1_alarm_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
 
             info1_alarm_info = (TextView)infoView1_1.FindViewById(Resource.Id.info_state);
@@ -359,7 +359,7 @@ namespace IXBENEX.Droid
 
 
             info1_eeprom_txt = (TextView)infoView1_2.FindViewById(Resource.Id.info_text);
-            info1_eeprom_txt.SetText(IXBENEX.Enums.StringNames.eeprom, TextView.BufferType.Normal);
+            info1_eeprom_txt.SetText(global::Enums.StringNames.eeprom, TextView.BufferType.Normal);
             info1_eeprom_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             info1_eeprom_txt.Visibility = ViewStates.Visible;
 
@@ -382,7 +382,7 @@ namespace IXBENEX.Droid
 
 
             info1_infection_txt = (TextView)infoView1_3.FindViewById(Resource.Id.info_text);
-            info1_infection_txt.SetText(IXBENEX.Enums.StringNames.Infection_camera, TextView.BufferType.Normal);
+            info1_infection_txt.SetText(global::Enums.StringNames.Infection_camera, TextView.BufferType.Normal);
             info1_infection_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
 
             info1_infection_info = (TextView)infoView1_3.FindViewById(Resource.Id.info_state);
@@ -437,7 +437,7 @@ namespace IXBENEX.Droid
             serviceMenuInfo_2.LayoutParameters = tParams;
             serviceMenuInfo_2.SetBackgroundColor(Android.Graphics.Color.ParseColor(Resources.GetString(Resource.Color.lightGoldenrodYellow)));
             serviceMenuInfo_2.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize - 2);
-            serviceMenuInfo_2.SetText(IXBENEX.Enums.StringNames.service_info2, TextView.BufferType.Normal);
+            serviceMenuInfo_2.SetText(global::Enums.StringNames.service_info2, TextView.BufferType.Normal);
 
             //========================================================
 
@@ -456,7 +456,7 @@ namespace IXBENEX.Droid
 
 
             info2_lvl_smoke_txt = (TextView)infoView2_1.FindViewById(Resource.Id.info_text);
-            info2_lvl_smoke_txt.Text = IXBENEX.Enums.StringNames.Lvl_smoke;
+            info2_lvl_smoke_txt.Text = global::Enums.StringNames.Lvl_smoke;
             info2_lvl_smoke_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             RelativeLayout.LayoutParams tParams4 =
                     (RelativeLayout.LayoutParams)infoView2_1.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -497,7 +497,7 @@ namespace IXBENEX.Droid
 
 
             info2_lvl_zero_txt = (TextView)infoView2_2.FindViewById(Resource.Id.info_text);
-            info2_lvl_zero_txt.Text = IXBENEX.Enums.StringNames.Lvl_zero;
+            info2_lvl_zero_txt.Text = global::Enums.StringNames.Lvl_zero;
             info2_lvl_zero_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             RelativeLayout.LayoutParams tParams5 =
                     (RelativeLayout.LayoutParams)infoView2_2.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -531,7 +531,7 @@ namespace IXBENEX.Droid
 
 
             info2_offset_txt = (TextView)infoView2_3.FindViewById(Resource.Id.info_text);
-            info2_offset_txt.Text = IXBENEX.Enums.StringNames.Offset;
+            info2_offset_txt.Text = global::Enums.StringNames.Offset;
             info2_offset_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             RelativeLayout.LayoutParams tParams6 =
                     (RelativeLayout.LayoutParams)infoView2_3.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -567,7 +567,7 @@ namespace IXBENEX.Droid
 
 
             info2_temp_txt = (TextView)infoView2_4.FindViewById(Resource.Id.info_text);
-            info2_temp_txt.Text = IXBENEX.Enums.StringNames.Temperature_full;
+            info2_temp_txt.Text = global::Enums.StringNames.Temperature_full;
             info2_temp_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             RelativeLayout.LayoutParams tParams7 =
                     (RelativeLayout.LayoutParams)infoView2_4.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -601,7 +601,7 @@ namespace IXBENEX.Droid
 
 
             info2_i_led_txt = (TextView)infoView2_5.FindViewById(Resource.Id.info_text);
-            info2_i_led_txt.Text = IXBENEX.Enums.StringNames.I_led;
+            info2_i_led_txt.Text = global::Enums.StringNames.I_led;
             info2_i_led_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             RelativeLayout.LayoutParams tParams8 =
                     (RelativeLayout.LayoutParams)infoView2_5.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -636,7 +636,7 @@ namespace IXBENEX.Droid
 
 
             info2_u_txt = (TextView)infoView2_6.FindViewById(Resource.Id.info_text);
-            info2_u_txt.Text = IXBENEX.Enums.StringNames.u_full;
+            info2_u_txt.Text = global::Enums.StringNames.u_full;
             info2_u_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             RelativeLayout.LayoutParams tParams9 =
                     (RelativeLayout.LayoutParams)infoView2_6.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -706,7 +706,7 @@ namespace IXBENEX.Droid
                 Android.Graphics.Color.ParseColor(Resources.GetString(Resource.Color.lightGoldenrodYellow)));
             _ipdota_serviceMenu_safeInfo.SetTextSize(
                 Android.Util.ComplexUnitType.Dip, MainActivity.TextSize - 2);
-            _ipdota_serviceMenu_safeInfo.Text = IXBENEX.Enums.StringNames.Mode_work;
+            _ipdota_serviceMenu_safeInfo.Text = global::Enums.StringNames.Mode_work;
 
 
 
@@ -739,7 +739,7 @@ namespace IXBENEX.Droid
             _ipdota_tParams2.AddRule(LayoutRules.CenterVertical);
 
             info3_comp_temp_txt = (TextView)infoView3_1.FindViewById(Resource.Id.info_text);
-            info3_comp_temp_txt.Text = IXBENEX.Enums.StringNames.comp_temp;
+            info3_comp_temp_txt.Text = global::Enums.StringNames.comp_temp;
             info3_comp_temp_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             info3_comp_temp_txt.LayoutParameters = _ipdota_tParams2;
 
@@ -786,7 +786,7 @@ namespace IXBENEX.Droid
 
 
             info3_comp_infect_txt = (TextView)infoView3_2.FindViewById(Resource.Id.info_text);
-            info3_comp_infect_txt.Text = IXBENEX.Enums.StringNames.comp_infect;
+            info3_comp_infect_txt.Text = global::Enums.StringNames.comp_infect;
             info3_comp_infect_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             RelativeLayout.LayoutParams _ipdota_tParams4 =
                     (RelativeLayout.LayoutParams)infoView3_2.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -831,7 +831,7 @@ namespace IXBENEX.Droid
             _ipdota_tParams6.AddRule(LayoutRules.CenterVertical);
 
             info3_flash_txt = (TextView)infoView3_3.FindViewById(Resource.Id.info_text);
-            info3_flash_txt.Text = IXBENEX.Enums.StringNames.Flash_in_d;
+            info3_flash_txt.Text = global::Enums.StringNames.Flash_in_d;
             info3_flash_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             info3_flash_txt.LayoutParameters = _ipdota_tParams6;
 
@@ -873,7 +873,7 @@ namespace IXBENEX.Droid
             _ipdota_tParams8.AddRule(LayoutRules.CenterVertical);
 
             info3_iso_txt = (TextView)infoView3_4.FindViewById(Resource.Id.info_text);
-            info3_iso_txt.Text = IXBENEX.Enums.StringNames.iso0a;
+            info3_iso_txt.Text = global::Enums.StringNames.iso0a;
             info3_iso_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             info3_iso_txt.LayoutParameters = _ipdota_tParams8;
 
@@ -914,7 +914,7 @@ namespace IXBENEX.Droid
             _ipdota_tParams10.AddRule(LayoutRules.CenterVertical);
 
             info3_timeout_txt = (TextView)infoView3_5.FindViewById(Resource.Id.info_text);
-            info3_timeout_txt.Text = IXBENEX.Enums.StringNames.Off_timeout;
+            info3_timeout_txt.Text = global::Enums.StringNames.Off_timeout;
             info3_timeout_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             info3_timeout_txt.LayoutParameters = _ipdota_tParams10;
 
@@ -955,7 +955,7 @@ namespace IXBENEX.Droid
             _ipdota_tParams12.AddRule(LayoutRules.CenterVertical);
 
             info3_rg_txt = (TextView)infoView3_6.FindViewById(Resource.Id.info_text);
-            info3_rg_txt.Text = IXBENEX.Enums.StringNames.rg_led;
+            info3_rg_txt.Text = global::Enums.StringNames.rg_led;
             info3_rg_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             info3_rg_txt.LayoutParameters = _ipdota_tParams12;
 
@@ -1022,7 +1022,7 @@ namespace IXBENEX.Droid
             _ipdota_serviceMenu_resourcesInfo.LayoutParameters = _ipdota_tParams;
             _ipdota_serviceMenu_resourcesInfo.SetBackgroundColor(Android.Graphics.Color.ParseColor(Resources.GetString(Resource.Color.lightGoldenrodYellow)));
             _ipdota_serviceMenu_resourcesInfo.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize - 2);
-            _ipdota_serviceMenu_resourcesInfo.Text = IXBENEX.Enums.StringNames.service_info4;
+            _ipdota_serviceMenu_resourcesInfo.Text = global::Enums.StringNames.service_info4;
 
             //========================================================
 
@@ -1046,7 +1046,7 @@ namespace IXBENEX.Droid
             };
 
             info4_fon0dbm_txt = (TextView)infoView4_1.FindViewById(Resource.Id.info_text);
-            info4_fon0dbm_txt.Text = IXBENEX.Enums.StringNames.fon0dbm;
+            info4_fon0dbm_txt.Text = global::Enums.StringNames.fon0dbm;
             info4_fon0dbm_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             RelativeLayout.LayoutParams tParams2 =
                     (RelativeLayout.LayoutParams)infoView4_1.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -1065,7 +1065,7 @@ namespace IXBENEX.Droid
             info4_fon0dbm_txt_ext.SetBackgroundResource(Resource.Drawable.TextButtonV2Border);
             info4_fon0dbm_txt_ext.Click += delegate
             {
-                SendRequest(IXBENEX.Enums.Dialog_request.IPDOTA_FON);
+                SendRequest(global::Enums.Dialog_request.IPDOTA_FON);
             };
 
             Menu_service_fr.ElementsEnable(infoView4_1, isFullHardware);
@@ -1097,7 +1097,7 @@ namespace IXBENEX.Droid
             };
 
             info4_i_led_txt = (TextView)infoView4_2.FindViewById(Resource.Id.info_text);
-            info4_i_led_txt.Text = IXBENEX.Enums.StringNames.I_led;
+            info4_i_led_txt.Text = global::Enums.StringNames.I_led;
             info4_i_led_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             RelativeLayout.LayoutParams tParams4 =
                     (RelativeLayout.LayoutParams)infoView4_2.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -1116,7 +1116,7 @@ namespace IXBENEX.Droid
             info4_i_led_txt_ext.SetBackgroundResource(Resource.Drawable.TextButtonV2Border);
             info4_i_led_txt_ext.Click += delegate
             {
-                SendRequest(IXBENEX.Enums.Dialog_request.IPDOTA_ILED);
+                SendRequest(global::Enums.Dialog_request.IPDOTA_ILED);
             };
 
             Menu_service_fr.ElementsEnable(infoView4_2, isFullHardware);
@@ -1145,7 +1145,7 @@ namespace IXBENEX.Droid
             tParams5.AddRule(LayoutRules.CenterVertical);
 
             info4_imp_time_txt = (TextView)infoView4_3.FindViewById(Resource.Id.info_text);
-            info4_imp_time_txt.Text = IXBENEX.Enums.StringNames.impusle_time;
+            info4_imp_time_txt.Text = global::Enums.StringNames.impusle_time;
             info4_imp_time_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             info4_imp_time_txt.LayoutParameters = tParams5;
 
@@ -1161,7 +1161,7 @@ namespace IXBENEX.Droid
             info4_imp_time_txt_ext.SetBackgroundResource(Resource.Drawable.TextButtonV2Border);
             info4_imp_time_txt_ext.Click += delegate
             {
-                SendRequest(IXBENEX.Enums.Dialog_request.IPDOTA_IMP_TIME);
+                SendRequest(global::Enums.Dialog_request.IPDOTA_IMP_TIME);
             };
 
             Menu_service_fr.ElementsEnable(infoView4_3, isFullHardware);
@@ -1191,7 +1191,7 @@ namespace IXBENEX.Droid
             tParams7.AddRule(LayoutRules.CenterVertical);
 
             info4_imp_pwr_txt = (TextView)infoView4_4.FindViewById(Resource.Id.info_text);
-            info4_imp_pwr_txt.Text = IXBENEX.Enums.StringNames.Power_impulse;
+            info4_imp_pwr_txt.Text = global::Enums.StringNames.Power_impulse;
             info4_imp_pwr_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             info4_imp_pwr_txt.LayoutParameters = tParams7;
 
@@ -1207,7 +1207,7 @@ namespace IXBENEX.Droid
             info4_imp_pwr_txt_ext.SetBackgroundResource(Resource.Drawable.TextButtonV2Border);
             info4_imp_pwr_txt_ext.Click += delegate
             {
-                SendRequest(IXBENEX.Enums.Dialog_request.IPDOTA_IMP_PWR);
+                SendRequest(global::Enums.Dialog_request.IPDOTA_IMP_PWR);
             };
 
             Menu_service_fr.ElementsEnable(infoView4_4, isFullHardware);
@@ -1238,7 +1238,7 @@ namespace IXBENEX.Droid
             tParams9.AddRule(LayoutRules.CenterVertical);
 
             info4_lvl_alarm_txt = (TextView)infoView4_5.FindViewById(Resource.Id.info_text);
-            info4_lvl_alarm_txt.Text = IXBENEX.Enums.StringNames.Lvl_alarm;
+            info4_lvl_alarm_txt.Text = global::Enums.StringNames.Lvl_alarm;
             info4_lvl_alarm_txt.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             info4_lvl_alarm_txt.LayoutParameters = tParams9;
 
@@ -1254,7 +1254,7 @@ namespace IXBENEX.Droid
             info4_lvl_alarm_txt_ext.SetBackgroundResource(Resource.Drawable.TextButtonV2Border);
             info4_lvl_alarm_txt_ext.Click += delegate
             {
-                SendRequest(IXBENEX.Enums.Dialog_request.IPDOTA_ALARM);
+                SendRequest(global::Enums.Dialog_request.IPDOTA_ALARM);
             };
 
             Menu_service_fr.ElementsEnable(infoView4_5, isFullHardware);
@@ -1467,12 +1467,12 @@ namespace IXBENEX.Droid
             if ((StID[1] & 1) == 0)
             {
                 info1_alarm_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(1));
-                info1_alarm_info.SetText(IXBENEX.Enums.StringNames.Alarm_not_confirmed, TextView.BufferType.Editable);
+                info1_alarm_info.SetText(global::Enums.StringNames.Alarm_not_confirmed, TextView.BufferType.Editable);
             }
             else
             {
                 info1_alarm_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(2));
-                info1_alarm_info.SetText(IXBENEX.Enums.StringNames.Alarm_confirmed, TextView.BufferType.Editable);
+                info1_alarm_info.SetText(global::Enums.StringNames.Alarm_confirmed, TextView.BufferType.Editable);
             }
 
 
@@ -1484,7 +1484,7 @@ namespace IXBENEX.Droid
             else
             {
                 info1_eeprom_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(1));
-                info1_eeprom_info.SetText(IXBENEX.Enums.StringNames.Norma, TextView.BufferType.Normal);
+                info1_eeprom_info.SetText(global::Enums.StringNames.Norma, TextView.BufferType.Normal);
             }
 
             if (StID.Length > 2)

@@ -1351,7 +1351,7 @@ namespace IXBENEX.Droid
 			int device_error=Menu_service_fr.GetDeviceError();
 			int device_error_extH=Menu_service_fr.GetDeviceExtError(false);
 			int device_error_extL=Menu_service_fr.GetDeviceExtError(true);
-			int device_status=Menu_service_fr.GetStateDevice();
+			int device_status=(int)Menu_service_fr.GetStateDevice();
 
 			if ((StID [1] & 0x01)==0)
 			{

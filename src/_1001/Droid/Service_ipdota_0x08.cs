@@ -606,7 +606,7 @@ namespace IXBENEX.Droid
             if (Lay1info_ll == null || StID == null) return;
             int Error = Menu_service_fr.GetDeviceError();
             int ExtError = Menu_service_fr.GetDeviceExtError(false);
-            int ExtError2 = Menu_service_fr.GetDeviceExtError();
+            int ExtError2 = Menu_service_fr.GetDeviceExtError(true);
             if ((StID[1] & 1) > 0)
             {
                 info1_comp_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(2));

@@ -804,7 +804,7 @@ namespace IXBENEX.Droid
             int _eeprom = Menu_service_fr.GetDeviceError();
             int _dev_err = Menu_service_fr.GetDeviceExtError(false);
             int _dev_err2 = Menu_service_fr.GetDeviceExtError(true);
-            int _dev_state = Menu_service_fr.GetStateDevice();
+            int _dev_state = (int)Menu_service_fr.GetStateDevice();
 
             if ((StID[1] & 1) == 0)
             {

@@ -779,7 +779,7 @@ namespace IXBENEX.Droid
                     break;
             }
 
-            dialog_req = NULL;
+            dialog_req = Dialog_request.NULL;
             UpdateInfo4();
         }
         #endregion
@@ -814,7 +814,7 @@ namespace IXBENEX.Droid
             StID = _id;
             UpdateInfo1();
             UpdateInfo2();
-            if (dialog_req != NULL)
+            if (dialog_req != Dialog_request.NULL)
                 UpdateDialog();
 
             UpdateSaveInfo();

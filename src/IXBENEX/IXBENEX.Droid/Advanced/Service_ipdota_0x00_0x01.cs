@@ -25,7 +25,7 @@ using Android.Support.V4.Widget;
 using Android.Support.V4.App;
 using Android.Hardware.Usb;
 using Debug = System.Diagnostics.Debug;
-using static IXBENEX.Droid.Enums;
+using Enums;
 using Button = Android.Widget.Button;
 
 
@@ -886,8 +886,8 @@ namespace IXBENEX.Droid
             if (StID.Length > 1)
             {
                 int StID_1 = Menu_service_fr.GetDeviceError();
-                bool GetEEPROM = Menu_service_fr.GetDeviceExtError(false);
-                bool GetCodeBar = Menu_service_fr.GetDeviceExtError(true);
+                bool GetEEPROM = Menu_service_fr.GetDeviceExtError(false) != 0;
+                bool GetCodeBar = Menu_service_fr.GetDeviceExtError(true) != 0;
                 //error1
                 if ((StID[1] & 0b00000001) == 0)
                 {

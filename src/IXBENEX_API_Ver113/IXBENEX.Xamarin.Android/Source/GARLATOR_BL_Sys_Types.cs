@@ -853,7 +853,7 @@ namespace TallaTix
         /// Преобразование массива байт в структуру ответа
         /// </summary>
         /// <param name="Arr">массив байтов</param>
-        public static explicit operator Re_Write_Addr_EEPROM(byte[] Arr)
+        public static implicit operator Re_Write_Addr_EEPROM(byte[] Arr)
         {
             Re_Write_Addr_EEPROM t = new Re_Write_Addr_EEPROM();
             t.CMD = Arr[0];
@@ -1321,7 +1321,7 @@ namespace TallaTix
         /// </summary>
         public ushort CRC;
 
-        public static explicit operator byte[](Get_ReadRegVar c)
+        public static implicit operator byte[](Get_ReadRegVar c)
         {
             byte[] t = new byte[] {c.CMD, c.Adr, (byte)(c.Address & 0xFF), (byte)((c.Address >> 8) & 0xFF),
                 c.Size, (byte)(c.CRC & 0xFF), (byte)((c.CRC >> 8) & 0xFF) };
@@ -1465,7 +1465,7 @@ namespace TallaTix
             CRC = global::CRC.CRC16.Crc16((byte[])this);
         }
 
-        public static explicit operator byte[](Set_AutoDetect c)
+        public static implicit operator byte[](Set_AutoDetect c)
         {
             byte[] t = new byte[] { c.CMD, c.Adr, (byte)(c.CRC & 0xFF), (byte)((c.CRC >> 8) & 0xFF) };
             return t;
@@ -1547,7 +1547,7 @@ namespace TallaTix
             CRC = global::CRC.CRC16.Crc16((byte[])this);
         }
 
-        public static explicit operator byte[](DetectorReset c)
+        public static implicit operator byte[](DetectorReset c)
         {
             byte[] t = new byte[] { c.CMD, (byte)(c.CRC & 0xFF), (byte)((c.CRC >> 8) & 0xFF) };
             return t;
@@ -1639,7 +1639,7 @@ namespace TallaTix
         /// Преобразование структуру в массив байтов
         /// </summary>
         /// <param name="c">Структура Write_OutPort</param>
-        public static explicit operator byte[](Write_OutPort c)
+        public static implicit operator byte[](Write_OutPort c)
         {
             byte[] t = new byte[] { c.CMD, c.Adr, c.Port_mask, (byte)(c.CRC & 0xFF), (byte)((c.CRC >> 8) & 0xFF) };
             return t;
@@ -1728,7 +1728,7 @@ namespace TallaTix
         /// Преобразование структуру в массив байтов
         /// </summary>
         /// <param name="c">Структура Get_Version</param>
-        public static explicit operator byte[](Get_Version c)
+        public static implicit operator byte[](Get_Version c)
         {
             byte[] t = new byte[] { c.CMD, (byte)(c.CRC & 0xFF), (byte)((c.CRC >> 8) & 0xFF) };
             return t;
@@ -1842,7 +1842,7 @@ namespace TallaTix
         /// Преобразование структуру в массив байтов
         /// </summary>
         /// <param name="c">Структура IXBENEX_Map_Write</param>
-        public static explicit operator byte[](IXBENEX_Map_Write c)
+        public static implicit operator byte[](IXBENEX_Map_Write c)
         {
             byte[] t = new byte[c.Size + 4];
             int i = 0;
@@ -1948,7 +1948,7 @@ namespace TallaTix
         /// Преобразование структуру в массив байтов
         /// </summary>
         /// <param name="c">Структура IXBENEX_Map_Read</param>
-        public static explicit operator byte[](IXBENEX_Map_Read c)
+        public static implicit operator byte[](IXBENEX_Map_Read c)
         {
             byte[] t = new byte[] { c.CMD, c.Size, (byte)(c.CRC & 0xFF), (byte)((c.CRC >> 8) & 0xFF) };
             return t;

@@ -853,10 +853,10 @@ namespace IXBENEX.Droid
             {
                 return;
             }
-            Int16 dev_err = Menu_service_fr.GetDeviceError();
+            Int16 dev_err = (Int16)Menu_service_fr.GetDeviceError();
             double arg1 = Menu_service_fr.GetDeviceExtError(false);
             double arg2 = Menu_service_fr.GetDeviceExtError(true);
-            Int16 state = Menu_service_fr.GetStateDevice();
+            Int16 state = (Int16)Menu_service_fr.GetStateDevice();
 
             //Состояние кнопки (сигнал тревоги?)
             if ((StID[1] & 1) == 0)

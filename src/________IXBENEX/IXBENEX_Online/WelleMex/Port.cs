@@ -613,7 +613,7 @@ namespace WelleMex
                 Alllines = Scripter.GetAllLines(_assets);
 
                 Scripter.initReadFile(_assets);
-                while (Scripter.retScripterReadStatus() == ScripterReadStatus.NotReady)
+                while (Scripter.retScripterReadStatus() == ScripterReadStatus.OnGoing)
                 {
                     cyc_i = Scripter.readTxtFile(_assets);  //блоки данных от файла
 

@@ -6,7 +6,6 @@ using Android.Widget;
 using Android.Support.V4.App;
 using Java.Lang;
 using Enums;
-using static Enums.Dialog;
 using static Enums.Bit_Operations;
 
 namespace IXBENEX.Droid
@@ -602,8 +601,8 @@ namespace IXBENEX.Droid
             if (StID.Length > 1)
             {
                 int AlarmComp = Menu_service_fr.GetDeviceError();
-                bool ProtectEEPROM1 = Menu_service_fr.GetDeviceExtError(false);
-                bool ProtectEEPROM2 = Menu_service_fr.GetDeviceExtError(true);
+                bool ProtectEEPROM1 = Menu_service_fr.GetDeviceExtError(false) != 0;
+                bool ProtectEEPROM2 = Menu_service_fr.GetDeviceExtError(true) != 0;
 
                 if ((StID[1] & 1) == 0){
                     info1_comp_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(1));

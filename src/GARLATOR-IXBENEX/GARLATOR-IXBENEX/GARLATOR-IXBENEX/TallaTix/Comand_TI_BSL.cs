@@ -11,7 +11,7 @@ namespace TallaTix
         public ushort size;
         public ushort CRC;
 
-        public static explicit operator byte[](Get_bsl_tx_bsl_version c)
+        public static implicit operator byte[](Get_bsl_tx_bsl_version c)
         {
             return new byte[] { c.header, (byte)(c.size & 0xFF), (byte)((c.size >> 8) & 0xFF), c.cmd, (byte)(c.CRC & 0xFF), (byte)((c.CRC >> 8) & 0xFF) };
         }
@@ -74,7 +74,7 @@ namespace TallaTix
         public ushort size;
         public ushort CRC;
 
-        public static explicit operator byte[](Get_bsl_reboot_reset c)
+        public static implicit operator byte[](Get_bsl_reboot_reset c)
         {
             return new byte[] { c.header, (byte)(c.size & 0xFF), (byte)((c.size >> 8) & 0xFF), c.cmd, (byte)(c.CRC & 0xFF), (byte)((c.CRC >> 8) & 0xFF) };
         }
@@ -97,7 +97,7 @@ namespace TallaTix
         public List<byte> data;
         public ushort CRC;
 
-        public static explicit operator byte[](Get_bsl_rx_data_block_secure c)
+        public static implicit operator byte[](Get_bsl_rx_data_block_secure c)
         {
             List<byte> temp = new List<byte>();
             temp.Add(c.header);

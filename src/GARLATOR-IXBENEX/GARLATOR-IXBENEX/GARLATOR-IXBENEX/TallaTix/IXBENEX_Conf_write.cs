@@ -68,7 +68,7 @@ namespace TallaTix
             return new byte[]{c.CMD, c.Status, (byte)(c.CRC), (byte)(c.CRC>>8)};
         }
 
-        public static explicit operator Re_IXBENEX_Conf_Write(byte[] Arr)
+        public static implicit operator Re_IXBENEX_Conf_Write(byte[] Arr)
         {
             return new Re_IXBENEX_Conf_Write() { CMD = Arr[0] , Status = Arr[1] , CRC =  (ushort)(Arr[2] | Arr[3]<<8)};
         }

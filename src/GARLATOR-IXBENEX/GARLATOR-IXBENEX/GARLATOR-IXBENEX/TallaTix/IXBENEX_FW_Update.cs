@@ -14,7 +14,7 @@ namespace TallaTix
             CRC = CRC16.Crc16((byte[])this);
         }
 
-        public static explicit operator byte[](IXBENEX_FW_Update c)
+        public static implicit operator byte[](IXBENEX_FW_Update c)
         {
             return new byte[]{c.CMD, (byte)(c.CRC), (byte)(c.CRC>>8)};
         }

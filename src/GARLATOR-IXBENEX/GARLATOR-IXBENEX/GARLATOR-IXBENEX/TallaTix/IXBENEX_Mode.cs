@@ -57,7 +57,7 @@ namespace TallaTix
             return RE_Read_Data;
         }
 
-        public static explicit operator Re_IXBENEX_Read_Line(byte[] Arr)
+        public static implicit operator Re_IXBENEX_Read_Line(byte[] Arr)
         {
             Re_IXBENEX_Read_Line re = new Re_IXBENEX_Read_Line(8);
             int i = 0;

@@ -20,7 +20,7 @@ namespace TallaTix
             CRC = CRC16.Crc16((byte[])this);
         }
 
-        public static explicit operator byte[](Signal_Send c)
+        public static implicit operator byte[](Signal_Send c)
         {
             return new byte[] { c.CMD, (byte)c.Mode, (byte)(c.Mode >> 8), (byte)c.Pause, (byte)(c.Pause>>8), c.Repeat, (byte)(c.CRC), (byte)(c.CRC >> 8) };
         }

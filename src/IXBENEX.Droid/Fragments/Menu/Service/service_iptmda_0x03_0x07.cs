@@ -1204,7 +1204,7 @@ namespace IXBENEX.Droid
 			int err1 = Menu_service_fr.GetDeviceError();
 			int err2 = Menu_service_fr.GetDeviceExtError(false);
 			int err3 = Menu_service_fr.GetDeviceExtError(true);
-			byte state_act1 = Menu_service_fr.GetStateDevice();
+			byte state_act1 = (byte)Menu_service_fr.GetStateDevice();
 
 			//---------- alarm confirmed flag
 			if ((StID[1] & 1) == 0)

@@ -5,7 +5,7 @@ using Android.Support.V4.App;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using static IXBENEX.Enums;
+using Enums;
 using Android.Text;
 using Android.Util;
 

@@ -13,7 +13,7 @@ using Java.Lang;
 using Orientation = Android.Widget.Orientation;
 using Math = System.Math;
 using Android.Support.V4.Widget;
-using IXBENEX.Droid.Enums;
+using Enums;
 using Android.App;
 
 namespace IXBENEX.Droid
@@ -1046,7 +1046,7 @@ namespace IXBENEX.Droid
 			int flags = Menu_service_fr.GetDeviceError();
 			int ext_flags = Menu_service_fr.GetDeviceExtError(false);
 			int ext_flags2 = Menu_service_fr.GetDeviceExtError(true);
-			int statedevice = Menu_service_fr.GetStateDevice();
+			int statedevice = (int)Menu_service_fr.GetStateDevice();
 
 			if ((StID[1] & 0x01) == 0)
 			{

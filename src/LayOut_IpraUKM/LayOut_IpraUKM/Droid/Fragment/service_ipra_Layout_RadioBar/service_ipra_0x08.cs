@@ -5,7 +5,7 @@ using Android.Support.V4.App;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using static IXBENEX.Droid.Enums;
+using Enums;
 
 namespace IXBENEX.Droid
 {

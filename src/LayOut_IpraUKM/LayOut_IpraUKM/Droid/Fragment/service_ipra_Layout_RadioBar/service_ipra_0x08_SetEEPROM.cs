@@ -12,7 +12,7 @@ using Android.Text.Method;
 using Android.Support.V4.Content;
 using Android.App;
 using Java.Interop;
-using static IXBENEX.Droid.Enums;
+using Enums;
 
 namespace IXBENEX.Droid
 {

@@ -11,7 +11,7 @@ using Android.Views.InputMethods;
 using Android.Webkit;
 using Android.Widget;
 using Android.Runtime;
-using static IXBENEX.Droid.Enums;
+using Enums;
 
 namespace IXBENEX.Droid
 {

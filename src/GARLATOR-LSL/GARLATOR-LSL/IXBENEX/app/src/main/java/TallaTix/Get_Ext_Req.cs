@@ -20,7 +20,7 @@ namespace TallaTix
             CRC = CRC16.Crc16 ((byte[])this);
         }
 
-        public static explicit operator byte[](Get_Ext_Req c)
+        public static implicit operator byte[](Get_Ext_Req c)
         {
             return new byte[] { c.CMD, c.Mode, c.Adr, c.Led, (byte)c.CRC, (byte)(c.CRC >> 8) };
         }

@@ -22,7 +22,7 @@ namespace TallaTix
             CRC = CRC16.Crc16 ((byte[])this);
         }
 
-        public static explicit operator byte[](Get_Request c)
+        public static implicit operator byte[](Get_Request c)
         {
             return new byte[] { c.CMD, c.Mode, c.Adr_Start, c.Adr_End, c.Led, (byte)c.CRC, (byte)(c.CRC >> 8) };
         }

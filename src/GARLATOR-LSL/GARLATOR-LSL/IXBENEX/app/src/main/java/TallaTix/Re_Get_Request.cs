@@ -16,7 +16,7 @@ namespace TallaTix
             return new byte[] { c.CMD, c.Adr, c.Line, c.Priznak, c.Status, (byte)c.CRC, (byte)(c.CRC >> 8) };
         }
 
-        public static explicit operator Re_Get_Request(byte[] Arr)
+        public static implicit operator Re_Get_Request(byte[] Arr)
         {
             Re_Get_Request c = default(Re_Get_Request);
             c.CMD = Arr[0];

@@ -1,0 +1,5 @@
+// Stand-in for Android: result of a permission check.
+namespace Android.Content.PM
+{
+    public enum Permission { Denied = -1, Granted = 0 }
+}

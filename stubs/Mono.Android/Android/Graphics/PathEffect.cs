@@ -1,0 +1,5 @@
+// Stand-in for Android: android.graphics.PathEffect.
+namespace Android.Graphics
+{
+    public class PathEffect : Java.Lang.Object { }
+}

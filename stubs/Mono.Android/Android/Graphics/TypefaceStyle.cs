@@ -1,0 +1,5 @@
+// Stand-in for Android: android.graphics.Typeface styles.
+namespace Android.Graphics
+{
+    public enum TypefaceStyle { Bold = 1 }
+}

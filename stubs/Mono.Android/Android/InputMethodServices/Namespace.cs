@@ -1,0 +1,5 @@
+// Stand-in for Android: the app only imports the namespace Android.InputMethodServices.
+namespace Android.InputMethodServices
+{
+    internal static class Namespace { }
+}

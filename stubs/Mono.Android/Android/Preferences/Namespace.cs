@@ -1,0 +1,5 @@
+// Stand-in for Android: the app only imports the namespace Android.Preferences.
+namespace Android.Preferences
+{
+    internal static class Namespace { }
+}

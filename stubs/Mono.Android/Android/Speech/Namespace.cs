@@ -1,0 +1,5 @@
+// Stand-in for Android: the app only imports the namespace Android.Speech.
+namespace Android.Speech
+{
+    internal static class Namespace { }
+}

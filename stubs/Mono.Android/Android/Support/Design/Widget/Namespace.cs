@@ -1,0 +1,5 @@
+// Stand-in for Android: the app only imports the namespace Android.Support.Design.Widget.
+namespace Android.Support.Design.Widget
+{
+    internal static class Namespace { }
+}

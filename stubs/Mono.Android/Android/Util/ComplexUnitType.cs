@@ -1,0 +1,5 @@
+// Stand-in for Android: units of a dimension.
+namespace Android.Util
+{
+    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2 }
+}

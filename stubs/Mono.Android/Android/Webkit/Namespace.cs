@@ -1,0 +1,5 @@
+// Stand-in for Android: the app only imports the namespace Android.Webkit.
+namespace Android.Webkit
+{
+    internal static class Namespace { }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Android: java.lang.IllegalStateException.
+namespace Java.Lang
+{
+    public class IllegalStateException : RuntimeException
+    {
+        public IllegalStateException() { }
+        public IllegalStateException(string message) : base(message) { }
+    }
+}

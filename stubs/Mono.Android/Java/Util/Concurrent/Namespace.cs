@@ -1,0 +1,5 @@
+// Stand-in for Android: the app only imports the namespace Java.Util.Concurrent.
+namespace Java.Util.Concurrent
+{
+    internal static class Namespace { }
+}
