@@ -247,7 +247,7 @@ namespace IXBENEX.Droid
                         Task.Factory.StartNew(() => service.Read_Map_GARLATOR());
                         if (Port.GARLATOR_Info.BSL_mode) Task.Factory.StartNew(() => service.BSL_update(Assets, Port.GARLATOR_Info.Data_Is_Valid));
                     }
-                    if (current == Enums.Menu_items.MENU_OPTIONS) FnMenuSelected(current);
+                    if (current == Enums.Menu_items.MENU_OPTIONS && arg1 != 1) FnMenuSelected(current);
                     return;
                 case 15: (screen as Menu_topologic_fr)?.UpdateTree(adr); return;
                 case 16:
@@ -374,7 +374,7 @@ namespace IXBENEX.Droid
 
         public Color GetDeviceColor(byte adr, bool b)
         {
-            switch (service.GetDevState(adr))
+            switch (service.GetStateDevice(adr))
             {
                 case Enums.StateDevice.st_Alarm: return Color.ParseColor(Enums.Colors.Red);
                 case Enums.StateDevice.st_Err: return Color.ParseColor(Enums.Colors.Yellow);
@@ -385,12 +385,12 @@ namespace IXBENEX.Droid
 
         public Color GetDeviceTextColor(byte adr)
         {
-            return service.GetDevState(adr) == Enums.StateDevice.st_Err ? Color.Black : Color.White;
+            return service.GetStateDevice(adr) == Enums.StateDevice.st_Err ? Color.Black : Color.White;
         }
 
         public int GetDeviceResourceColor(byte adr)
         {
-            switch (service.GetDevState(adr))
+            switch (service.GetStateDevice(adr))
             {
                 case Enums.StateDevice.st_Alarm: return Resource.Drawable.Red;
                 case Enums.StateDevice.st_Err: return Resource.Drawable.Yellow;
@@ -401,7 +401,7 @@ namespace IXBENEX.Droid
 
         public int GetDeviceResourceColorFull(byte adr)
         {
-            switch (service.GetDevState(adr))
+            switch (service.GetStateDevice(adr))
             {
                 case Enums.StateDevice.st_Alarm: return Resource.Drawable.led_menu_muiar_on;
                 case Enums.StateDevice.st_Err: return Resource.Drawable.led_menu_weather_on;

@@ -158,6 +158,8 @@ namespace Android.App
         {
             var views = new List<View>();
             foreach (Window w in Visible().Reverse()) Collect(w.Decor, views);
+            // among views with the same text, one that takes a touch (a label above a button often repeats its text)
+            views = views.OrderBy(v => v.Clickable || v.LongClickable ? 0 : 1).ToList();
             return views.FirstOrDefault(v => IdName(v) == key || "#" + v.Id == "#" + key)
                 ?? views.FirstOrDefault(v => v is TextView t && t.Text == key)
                 ?? views.FirstOrDefault(v => v is TextView t && key != "" && t.Text.Contains(key, StringComparison.OrdinalIgnoreCase));
