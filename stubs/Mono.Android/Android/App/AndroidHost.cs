@@ -25,8 +25,10 @@ namespace Android.App
         public static Activity Top => activities.LastOrDefault(a => !a.IsFinishing);
 
         // Creates the launcher activity and runs OnCreate(null), OnStart, OnResume; its window becomes the screen.
+        // The phone's locale is Russian, as for this app's users: the runtime's culture follows it (decimal comma).
         public static Activity Launch(Type activityType)
         {
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("ru-RU");
             ResourceTable.App ??= activityType.Assembly;
             var activity = (Activity)Activator.CreateInstance(activityType);
             Start(activity, null, -1);
@@ -140,6 +142,7 @@ namespace Android.App
             if (v.BackgroundName != null) sb.Append(" bg=").Append(v.BackgroundName);
             if (!v.Enabled) sb.Append(" (disabled)");
             if (v.Visibility == ViewStates.Invisible) { sb.AppendLine(" (invisible)"); return; }
+            if (v is TextView ts && ts.SizeText != null) sb.Append(" size=").Append(ts.SizeText);
             sb.AppendLine();
             if (v.GetType().Assembly != typeof(View).Assembly)
             {
@@ -153,15 +156,18 @@ namespace Android.App
 
         static string IdName(View v) => v.Id == View.NoId ? null : ResourceTable.IdName(v.Id) ?? "#" + v.Id;
 
-        // The visible view whose id name (or #number) is key, else whose text is key, else whose text contains it; top window first.
+        // The visible view whose id name (or #number) is key, else whose text is key, else (for views with neither, e.g. a SeekBar)
+        // the first, or with "Class:n" the n-th, of that class, else whose text contains it; top window first.
         public static View Find(string key)
         {
             var views = new List<View>();
             foreach (Window w in Visible().Reverse()) Collect(w.Decor, views);
             // among views with the same text, one that takes a touch (a label above a button often repeats its text)
+            var inOrder = views;
             views = views.OrderBy(v => v.Clickable || v.LongClickable ? 0 : 1).ToList();
             return views.FirstOrDefault(v => IdName(v) == key || "#" + v.Id == "#" + key)
                 ?? views.FirstOrDefault(v => v is TextView t && t.Text == key)
+                ?? inOrder.Where(v => v.GetType().Name == key.Split(':')[0]).ElementAtOrDefault(key.Contains(':') && int.TryParse(key.Split(':')[1], out int n) ? n - 1 : 0)
                 ?? views.FirstOrDefault(v => v is TextView t && key != "" && t.Text.Contains(key, StringComparison.OrdinalIgnoreCase));
         }
 

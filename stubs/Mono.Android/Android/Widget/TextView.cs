@@ -1,4 +1,5 @@
-// Stand-in for Android: android.widget.TextView; keeps its text (through its input filters, as setText does); style is ignored.
+// Stand-in for Android: android.widget.TextView; keeps its text (through its input filters, as setText does) and the
+// text size it was given (shown in the screen dump); other style is ignored.
 using System.Linq;
 using Android.Content;
 using Android.Content.Res;
@@ -15,6 +16,7 @@ namespace Android.Widget
         string text = "";
         IInputFilter[] filters;
         internal string CompoundNames;
+        internal string SizeText;
 
         public TextView(Context context) : base(context) { }
 
@@ -39,7 +41,7 @@ namespace Android.Widget
         public void SetText(string text, BufferType type) => Text = text;
         public void SetText(ICharSequence text, BufferType type) => Text = text?.ToString();
         public virtual void SetFilters(IInputFilter[] filters) => this.filters = filters;
-        public virtual void SetTextSize(ComplexUnitType unit, float size) { }
+        public virtual void SetTextSize(ComplexUnitType unit, float size) => SizeText = size + (unit == ComplexUnitType.Sp ? "sp" : unit == ComplexUnitType.Dip ? "dp" : "px");
         public virtual void SetTextColor(Color color) { }
         public virtual void SetTypeface(Typeface tf, TypefaceStyle style) { }
         public virtual void SetMaxLines(int maxLines) { }
