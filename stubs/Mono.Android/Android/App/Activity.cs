@@ -97,10 +97,12 @@ namespace Android.App
         public void StartActivity(Type activityType) => StartActivity(new Intent(this, activityType));
         public void StartActivityForResult(Type activityType, int requestCode) => StartActivityForResult(new Intent(this, activityType), requestCode);
 
-        // An explicit intent starts that activity; any other (dial, mail, web, settings) is only noted in the screen dump.
+        // An explicit intent starts that activity; any other (dial, mail, web, settings; a chooser: its target, with the
+        // mail recipients) is only noted in the screen dump.
         public virtual void StartActivityForResult(Intent intent, int requestCode)
         {
-            if (intent.ComponentType == null) { AndroidHost.ShowToast("(intent " + intent.Action + " " + intent.Data + ")"); return; }
+            if (intent.Action == Intent.ActionChooser && intent.GetParcelableExtra(Intent.ExtraIntent) is Intent target) intent = target;
+            if (intent.ComponentType == null) { AndroidHost.ShowToast("(intent " + intent.Action + " " + intent.Data + (intent.Extra(Intent.ExtraEmail) is string[] to ? "to " + string.Join(",", to) : "") + ")"); return; }
             var activity = (Activity)Activator.CreateInstance(intent.ComponentType);
             activity.Intent = intent;
             AndroidHost.Start(activity, this, requestCode);

@@ -40,5 +40,6 @@ namespace Android.Content
         public virtual string GetStringExtra(string name) => extras.TryGetValue(name, out var v) ? v as string : null;
         public virtual bool GetBooleanExtra(string name, bool defaultValue) => extras.TryGetValue(name, out var v) && v is bool b ? b : defaultValue;
         public virtual Java.Lang.Object GetParcelableExtra(string name) => extras.TryGetValue(name, out var v) ? v as Java.Lang.Object : null;
+        internal object Extra(string name) => extras.TryGetValue(name, out var v) ? v : null;
     }
 }
