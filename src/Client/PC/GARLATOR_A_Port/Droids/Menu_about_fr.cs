@@ -193,7 +193,7 @@ namespace IXBENEX.Droid
                 {
                     Intent email = new Intent(Intent.ActionSend);
                     email.SetType("message/rfc822");
-                    email.PutExtra(Intent.ExtraEmail, new[] { Enums.StringNames.about_8 });
+                    email.PutExtra(Intent.ExtraEmail, new[] { Enums.StringNames.about_9 });
                     email.PutExtra(Intent.ExtraSubject, "Вопрос из БПИ-А приложения ");
                     email.PutExtra(Intent.ExtraText, "body of email");
                     try
