@@ -471,7 +471,7 @@ namespace IXBENEX.Droid
                     myDialog.FindViewById<NumberPicker>(Resource.Id.numericValueLeft).DescendantFocusability= DescendantFocusability.BlockDescendants;
                     myDialog.FindViewById<NumberPicker>(Resource.Id.numericValueRight).MinValue = 0;
                     myDialog.FindViewById<NumberPicker>(Resource.Id.numericValueRight).MaxValue = 9;
-                    myDialog.FindViewById<NumberPicker>(Resource.Id.numericValueRight).Value = (int)(MainActivity.Config.GetInt("LogicOne", 18) * 0.1960784);
+                    myDialog.FindViewById<NumberPicker>(Resource.Id.numericValueRight).Value = (int)Math.Round(MainActivity.Config.GetInt("LogicOne", 18) * 0.1960784, 1);
                     myDialog.FindViewById<NumberPicker>(Resource.Id.numericValueRight).DescendantFocusability = DescendantFocusability.BlockDescendants;
                     myDialog.CancelEvent += delegate {
                     };
