@@ -18,6 +18,7 @@ namespace Garlator
         readonly byte[] conf = new byte[16];
         byte[] map = { 0, 0, 0, 0, 0, 0, 0, 0x1F };
         int next = -1, end, led;
+        DateTime due;
 
         public byte Major { get; set; } = 4;
         public byte Minor { get; set; }
@@ -121,10 +122,12 @@ namespace Garlator
             }
         }
 
-        // The search stream: the next 0x24 frame is made only when the previous one has been read.
+        // The search stream: the next 0x24 frame is made only when the previous one has been read and the adapter
+        // has polled the next address on the loop (20 ms an address).
         void Pump()
         {
-            if (output.Count > 0 || next < 0) return;
+            if (output.Count > 0 || next < 0 || DateTime.UtcNow < due) return;
+            due = DateTime.UtcNow.AddMilliseconds(20);
             output.AddRange(Poll(0x24, (byte)next, led));
             next = next >= end || next >= 255 ? -1 : next + 1;
         }
