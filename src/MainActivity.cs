@@ -247,6 +247,7 @@ namespace IXBENEX.Droid
                         Task.Factory.StartNew(() => service.Read_Map_GARLATOR());
                         if (Port.GARLATOR_Info.BSL_mode) Task.Factory.StartNew(() => service.BSL_update(Assets, Port.GARLATOR_Info.Data_Is_Valid));
                     }
+                    if (arg1 == 0) JobEnded();
                     if (current == Enums.Menu_items.MENU_OPTIONS && arg1 != 1) FnMenuSelected(current);
                     return;
                 case 15: (screen as Menu_topologic_fr)?.UpdateTree(adr); return;
@@ -419,7 +420,7 @@ namespace IXBENEX.Droid
 
         public int GetInfectResourceColor(int extErrors)
         {
-            return extErrors != 0 ? Resource.Drawable.border_orange_rectangle : Resource.Drawable.border_layout;
+            return extErrors != 3 ? Resource.Drawable.border_orange_rectangle : Resource.Drawable.border_layout;
         }
 
         public void SetBackgndDraw(View v, Drawable d)
