@@ -5,11 +5,13 @@ using Android.Views;
 namespace IXBENEX.Droid
 {
     /// <summary>
-    /// Шкала основного значения в карточке диагностики (развернутая): название, значение и доп. значение
+    /// Шкала основного значения в карточке диагностики (развернутая): название, значение и доп. значение,
+    /// переведенные или исходные (source)
     /// </summary>
     public class ProgressView : View
     {
         string name = "", value = "", ext = "";
+        bool source;
         readonly Paint paint = new Paint();
 
         public ProgressView(Context context) : base(context)
@@ -18,13 +20,14 @@ namespace IXBENEX.Droid
 
         public void SetValues(float[] ranges, int[] colors, int columns, string[] rangesStr, string[] rangesSrcStr, string[] names, bool[] points, bool source)
         {
-            name = names != null && names.Length > 0 ? names[0] : "";
+            this.source = source;
+            name = names != null && names.Length > 2 ? names[source ? 1 : 2] : "";
             Invalidate();
         }
 
         public void SetProgressValue(double _value, string valueStr, string valueTypeStr, float extValue, string extString, string extValueStr, bool b)
         {
-            value = valueTypeStr ?? valueStr ?? _value.ToString();
+            value = (source ? valueTypeStr : valueStr) ?? _value.ToString();
             ext = extString ?? "";
             Invalidate();
         }
@@ -32,7 +35,7 @@ namespace IXBENEX.Droid
         protected override void OnDraw(Canvas canvas)
         {
             base.OnDraw(canvas);
-            canvas.DrawText(name + ": " + value + (ext.Length > 0 ? " (" + ext + ")" : ""), 0, paint.TextSize, paint);
+            canvas.DrawText((name.Length > 0 ? name + ": " : "") + value + (ext.Length > 0 ? " (" + ext + ")" : ""), 0, paint.TextSize, paint);
         }
     }
 
@@ -63,7 +66,7 @@ namespace IXBENEX.Droid
         protected override void OnDraw(Canvas canvas)
         {
             base.OnDraw(canvas);
-            canvas.DrawText(name + ": " + value, 0, paint.TextSize, paint);
+            canvas.DrawText((name.Length > 0 ? name + ": " : "") + value, 0, paint.TextSize, paint);
         }
     }
 }
