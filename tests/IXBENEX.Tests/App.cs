@@ -35,6 +35,8 @@ namespace IXBENEX.Tests
             BluetoothAdapter.DefaultAdapter.ClearRange();
             MainActivity.connectedDeviceAddress = null;  // the radio forgot its bonds: the adapter of an earlier App is not linked
             Line = line == null ? GarlatorAdapter.Default() : GarlatorAdapter.FromText(line);
+            MainActivity.connectedDeviceAddress = null; // a new app process: no adapter chosen yet
+            MainActivity.device_list.Clear(); MainActivity.device_list_number.Clear();
             BluetoothAdapter.DefaultAdapter.PutInRange("GARLATOR-A 01", "00:12:6F:00:00:01", BluetoothDeviceType.Classic, Line);
             Ui(() => { AndroidHost.Reset(); AndroidHost.Launch(typeof(MainActivity)); });
         }
