@@ -134,8 +134,6 @@ namespace IXBENEX.Droid
                         p.Checked = MainActivity.Config.GetBoolean("p" + i.ToString(), true);
 
                         LayInternal.AddView(p);
-
-                        ++i;
                     }
 
                     if (LayOut != null) LayOut.AddView(LayInternal);
@@ -187,7 +185,7 @@ namespace IXBENEX.Droid
             for (int i = MainActivity.Config.GetInt("pm_startAdr", 1); i <= MainActivity.Config.GetInt("pm_endAdr", 60); i++)
             {
                 int start = MainActivity.Config.GetInt("pm_startAdr", 1);
-                int end = MainActivity.Config.GetInt("pm_endAdr", 1);
+                int end = MainActivity.Config.GetInt("pm_endAdr", 60);
 
                 CheckBox button = Activity.FindViewById<CheckBox>(60000 + i);
                 button.SetBackgroundResource(Resource.Drawable.state_list_device);
