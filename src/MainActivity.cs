@@ -275,7 +275,9 @@ namespace IXBENEX.Droid
                 case Serv_msgs.msg_Set_Alarm: (screen as menu_progon_fr)?.ProgonAlarm(adr); break;
                 case Serv_msgs.msg_Set_AlarmHW_SW:
                 case Serv_msgs.msg_Set_ResetStatus: (screen as menu_progon_fr)?.ProgonNormal(adr); break;
-                case Serv_msgs.msg_Set_Error:
+                case Serv_msgs.msg_Set_Error:   // порт шлёт его и для адресов без опроса тревоги (не подключены)
+                    if (!service.GetTestDeviceAlarmEnable(adr)) { (screen as menu_progon_fr)?.ProgonNot(adr); break; }
+                    (screen as menu_progon_fr)?.ProgonError(adr); break;
                 case Serv_msgs.msg_Connect: (screen as menu_progon_fr)?.ProgonError(adr); break;
                 case Serv_msgs.msg_Set_UnConnect: (screen as menu_progon_fr)?.ProgonNot(adr); break;
                 case Serv_msgs.msg_Req_4_Search:
