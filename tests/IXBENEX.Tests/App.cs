@@ -33,7 +33,6 @@ namespace IXBENEX.Tests
             Data = data ?? Directory.CreateTempSubdirectory("ixbenex").FullName;
             Environment.SetEnvironmentVariable("IXBENEX_DATA", Data);
             BluetoothAdapter.DefaultAdapter.ClearRange();
-            MainActivity.connectedDeviceAddress = null;  // the radio forgot its bonds: the adapter of an earlier App is not linked
             Line = line == null ? GarlatorAdapter.Default() : GarlatorAdapter.FromText(line);
             MainActivity.connectedDeviceAddress = null; // a new app process: no adapter chosen yet
             MainActivity.device_list.Clear(); MainActivity.device_list_number.Clear();
