@@ -26,7 +26,7 @@ namespace IXBENEX.Tests
         {
             using var app = Open(NewDevices, 3);
             app.Tap("Старт");
-            string s = app.WaitFor("Завершено. Присвоено 2(из 3) адр. Сопротивление линии 50 Ом");
+            string s = Rows(app.WaitFor("Завершено. Присвоено 2(из 3) адр. Сопротивление линии 50 Ом"));
             Assert.Contains("#40001\n                  TextView \"1\"\n                  TextView \" Есть в линии\"", s);
             Assert.Contains("#40003\n                  TextView \"3\"\n                  TextView \" Адрес изменен\"", s);
             Assert.Equal(new[] { "1", "2", "3" }, Addresses(app));
@@ -57,11 +57,14 @@ namespace IXBENEX.Tests
             app.Tap("Сброс");
             app.WaitFor("Внимание!");
             app.Tap("Подтвердить");
-            string s = app.WaitFor("Завершено. Обработано 2(из 3) адр.");
+            string s = Rows(app.WaitFor("Завершено. Обработано 2(из 3) адр."));
             Assert.Contains("\"3\"\n                  TextView \" Нет устройства\"", s);
             Assert.Contains("\"2\"\n                  TextView \" Адрес изменен\"", s);
             Assert.Contains("\"1\"\n                  TextView \" Адрес изменен\"", s);
             Assert.Equal(new[] { "0", "0" }, Addresses(app));
         }
+    
+        // the screen without text sizes: the rows as lines of text
+        static string Rows(string screen) => System.Text.RegularExpressions.Regex.Replace(screen, " size=\\S+", "");
     }
 }

@@ -50,7 +50,7 @@ namespace IXBENEX.Tests
             TapCard(app, 0);
             string card = Cells(app.WaitFor("diagnostic_ver \"2.10\""))[0];
             Assert.Contains("diagnostic_adrName \"24031800-0000-0001\"", card);
-            Assert.Contains("draw: D, db/m: 0.01", card);
+            Assert.Contains("draw: D, db/m: 0,01", card);
             Assert.Contains("Тек.ур.дыма, db/m", card);
             TapCard(app, 1);
             Assert.Contains("TextView \"Компаратор: Ошибка\"", Cells(app.WaitFor("Компаратор"))[1]);
