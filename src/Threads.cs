@@ -200,7 +200,6 @@ namespace Threads
             {
                 BluetoothDevice device = adapter.GetRemoteDevice(_device);
                 // Отмена любой потока, пытающегося сделать коннект
-                is_ble = _is_ble;
                 if (state == STATE_CONNECTING)
                 {
                     if (connectThread != null)
@@ -217,6 +216,7 @@ namespace Threads
                     connectedThread.Cancel();
                     connectedThread = null;
                 }
+                is_ble = _is_ble;
 
                 // Начало потока - подключения к устройству
                 connectThread = new ConnectThread(device, this);
