@@ -29,6 +29,7 @@ namespace WelleMex
         private static int logic_one = 31;
         private static byte used_line = (byte)Enums.TypeLine.tl_STADARD;
         private bool reset_progon_flag;
+        private Timer myTimer;
 
         public static int service_cmd;
         public static byte[] service_eeprom;
@@ -53,13 +54,14 @@ namespace WelleMex
             handler = _handler;
 
 			TimerState state = new TimerState();
-			Timer myTimer = new Timer(CheckStatus, state, 0, 500);
+			myTimer = new Timer(CheckStatus, state, 0, 500);
         }
 
         #region ~Port
         public void Dispose()
 		{
 			service.Dispose();
+			myTimer.Dispose();
 		}
         #endregion
 
