@@ -34,6 +34,8 @@ namespace IXBENEX.Tests
             Environment.SetEnvironmentVariable("IXBENEX_DATA", Data);
             BluetoothAdapter.DefaultAdapter.ClearRange();
             Line = line == null ? GarlatorAdapter.Default() : GarlatorAdapter.FromText(line);
+            MainActivity.connectedDeviceAddress = null; // a new app process: no adapter chosen yet
+            MainActivity.device_list.Clear(); MainActivity.device_list_number.Clear();
             BluetoothAdapter.DefaultAdapter.PutInRange("GARLATOR-A 01", "00:12:6F:00:00:01", BluetoothDeviceType.Classic, Line);
             Ui(() => { AndroidHost.Reset(); AndroidHost.Launch(typeof(MainActivity)); });
         }
