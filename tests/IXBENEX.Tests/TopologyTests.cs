@@ -1,0 +1,56 @@
+using IXBENEX.Droid;
+using Xunit;
+
+namespace IXBENEX.Tests
+{
+    public class TopologyTests
+    {
+        // A ring A → 1 … 4 → B; 1 and 3 have isolators; 3 in alarm, 4 in fault
+        const string Ring =
+            "1 1 c normal 1A600019140A186496 01143C641C38\n" +
+            "2 2 - normal 24000508           0200140F0000\n" +
+            "3 3 c alarm  4A0000000000190000 030000001C00\n" +
+            "4 4 - fault  24000508           0400140F0000\n";
+
+        static App Topology()
+        {
+            var app = new App(Ring);
+            app.Connect();
+            app.Tap("Топология");
+            app.Tap("Старт");
+            return app;
+        }
+
+        [Fact]
+        public void RingWithIsolatorsIsMappedFromBothEndsWithCountsAndStateColours()
+        {
+            using var app = Topology();
+            string s = app.WaitFor("Анализ завершен", 40);
+            Assert.Contains("2 с/изол.  2 б/изол.", s);
+            Assert.Contains("draw: 1  2  3  4\n", s.Replace("\r", ""));
+            Assert.Contains("draw: A", s);
+            Assert.Contains("draw: B", s);
+            int[,] lines = MainActivity.service.GetCurrentTopologyLines();
+            int[,] adr = MainActivity.service.GetCurrentTopology();
+            int[] state = { 0, 26, 26, 25, 27 }; // green normal, red alarm, orange fault
+            for (int i = 1; i <= 4; i++)
+            {
+                Assert.Equal(i, adr[0, i]);
+                Assert.Equal(1, lines[0, i] >> state[i] & 1);
+                Assert.Equal(i % 2 == 1 ? 1 : 2, lines[0, i] & 3); // solid: isolator, dotted: none
+            }
+            Assert.Equal(3, app.Line.LineSelect);
+        }
+
+        [Fact]
+        public void StopInterruptsTheScanWithItsMessage()
+        {
+            using var app = Topology();
+            app.WaitFor("Создание списка извещателей");
+            app.Tap("Стоп");
+            string s = app.WaitFor("Процесс прерван");
+            Assert.DoesNotContain("draw: 1", s);
+            Assert.Contains("\"Старт\"", s);
+        }
+    }
+}
