@@ -242,12 +242,17 @@ namespace IXBENEX.Droid
             {
                 case 1: ShowMessage(text, false); return;
                 case 2:
+                    if (current == Enums.Menu_items.MENU_OPTIONS && arg1 != 1) FnMenuSelected(current);
                     if (arg1 == 2)
                     {
-                        Task.Factory.StartNew(() => service.Read_Map_GARLATOR());
-                        if (Port.GARLATOR_Info.BSL_mode) Task.Factory.StartNew(() => service.BSL_update(Assets, Port.GARLATOR_Info.Data_Is_Valid));
+                        if (text != null) ShowMessage(text, false);
+                        if (Port.GARLATOR_Info.BSL_mode) info_txt.Text = "БПИ: 0%";
+                        Task.Factory.StartNew(() =>
+                        {
+                            if (Port.GARLATOR_Info.BSL_mode) BslUpdate();
+                            service.Read_Map_GARLATOR();
+                        });
                     }
-                    if (current == Enums.Menu_items.MENU_OPTIONS && arg1 != 1) FnMenuSelected(current);
                     return;
                 case 15: (screen as Menu_topologic_fr)?.UpdateTree(adr); return;
                 case 16:
@@ -308,6 +313,18 @@ namespace IXBENEX.Droid
             }
         }
         #endregion
+
+        // Обновление ПО БПИ; после перезагрузки БПИ читается его версия
+        void BslUpdate()
+        {
+            bool ok = service.BSL_update(Assets, Port.GARLATOR_Info.Data_Is_Valid) == Enums.Err_port.Err_No && service.Get_Version_GARLATOR() == Enums.Err_port.Err_No;
+            if (ok) service.StartTimer(true);
+            RunOnUiThread(() =>
+            {
+                if (current == Enums.Menu_items.MENU_OPTIONS) FnMenuSelected(current);
+                info_txt.Text = ok ? "БПИ: ПО обновлено, v." + service.GARLATOR_info.GetStringBPIinfo() : "БПИ: ошибка обновления ПО";
+            });
+        }
 
         public void ShowDevice(byte adr)
         {

@@ -17,14 +17,17 @@ namespace Garlator
         readonly List<byte[]> bslBlocks = new List<byte[]>();
         readonly byte[] conf = new byte[16];
         byte[] map = { 0, 0, 0, 0, 0, 0, 0, 0x1F };
-        int next = -1, end, led;
+        int next = -1, end, led, image; // image: 0 the firmware it runs, 1 none whole (partly written, erased), 2 the sent one
+        bool bsl;
 
         public byte Major { get; set; } = 4;
         public byte Minor { get; set; }
         public byte SoftVer { get; set; }
         public byte Id4 { get; set; }
         public double LoopOhm { get; set; } = 50;
-        public bool BslMode { get; set; }
+        public bool BslMode { get => bsl; set { bsl = value; image = value ? 1 : 0; } } // true: stuck in its bootloader
+        public Version Flashed { get; set; } = new Version(4, 0); // the version the sent firmware runs as
+        public int RefuseBlocks { get; set; } // the next N data blocks are refused: MSG 5 (password error, flash erased)
         public byte LineSelect => conf[0];
         public byte[] Map { get { lock (sync) return (byte[])map.Clone(); } }
         public IReadOnlyList<byte[]> BslBlocks { get { lock (sync) return bslBlocks.ToArray(); } }
@@ -53,6 +56,7 @@ namespace Garlator
                         case "version": a.Major = byte.Parse(t[1]); a.Minor = byte.Parse(t[2]); a.SoftVer = byte.Parse(t[3]); a.Id4 = byte.Parse(t[4]); break;
                         case "map": a.map = Convert.FromHexString(t[1]); break;
                         case "ohm": a.LoopOhm = double.Parse(t[1], CultureInfo.InvariantCulture); break;
+                        case "bsl": a.BslMode = true; break;
                         default:
                             var d = new LineDevice
                             {
@@ -283,7 +287,7 @@ namespace Garlator
                     break;
                 case 0x65:
                     st = 0;
-                    BslMode = true;
+                    bsl = true;
                     break;
                 case 0x70:
                     st = 0;
@@ -340,10 +344,18 @@ namespace Garlator
             switch (f[3])
             {
                 case 0x19: return ok ? BslReply(0x3A, 0x00, 0x01, 0x04, 0x02) : null; // vendor 0 = TI, CI, API, PI
-                case 0x25: if (ok) BslMode = false; return null; // reboot reset: back to the line firmware, no reply
-                case 0x30:
+                case 0x25: // reboot reset, no reply: a whole firmware runs, else the BSL stays
+                    if (!ok || image == 1) return null;
+                    if (image == 2) { Major = (byte)Flashed.Major; Minor = (byte)Flashed.Minor; }
+                    bsl = false;
+                    image = 0;
+                    return null;
+                case 0x30: // data block: 3 address bytes, then data; the one that reaches the reset vector 0xFFFE completes it
                     if (!ok) return BslReply(0x3B, 0x01);
+                    image = 1;
+                    if (RefuseBlocks > 0) { RefuseBlocks--; return BslReply(0x3B, 0x05); }
                     bslBlocks.Add(f.Skip(4).Take(len - 1).ToArray());
+                    if (len > 3 && (f[4] | f[5] << 8 | f[6] << 16) + len - 4 > 0xFFFF) image = 2;
                     return BslReply(0x3B, 0x00);
                 default: return ok ? BslReply(0x3B, 0x07) : null; // unknown command
             }

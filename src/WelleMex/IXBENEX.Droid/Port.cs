@@ -40,7 +40,7 @@ namespace WelleMex
                                 }
 
                                 if (get_bl == Enums.Err_port.Err_No || Error_Mess != null)
-                                    myservice.SendMessageUp(2, 2, -1, null);
+                                    myservice.SendMessageUp(2, 2, -1, Error_Mess);
 
                                 if (get_bl == Enums.Err_port.Err_No)
                                     myservice.StartTimer(true);
