@@ -9,6 +9,7 @@ using Android.Text.Style;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
+using static Android.Views.ViewGroup;
 
 
 namespace IXBENEX.Droid
