@@ -1544,6 +1544,19 @@ namespace IXBENEX.Droid
 			if (EEPROM == null)
 				return null;
 
+			Enums.Bit_Operations.SetBit(ref EEPROM[1], 2, info3_flash_switch.Checked);
+			Enums.Bit_Operations.SetBit(ref EEPROM[1], 3, info3_iso_switch.Checked);
+			Enums.Bit_Operations.SetBit(ref EEPROM[1], 4, info3_rg_switch.Checked);
+			Enums.Bit_Operations.SetBit(ref EEPROM[1], 5, info3_comp_switch.Checked);
+			Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[2], (byte)(max != -1 ? max : EEPROM[2] & 15), 4, 0);
+			Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[2], (byte)(min != -1 ? min : (EEPROM[2] >> 4) & 15), 4, 4);
+			Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[3], (byte)(freq != -1 ? freq : EEPROM[3] & 63), 6, 0);
+			Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[3], (byte)(error != -1 ? error : (EEPROM[3] >> 6) & 3), 2, 6);
+			Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[4], (byte)(step_pre != -1 ? step_pre : EEPROM[4] & 127), 7, 0);
+			Enums.Bit_Operations.SetBit(ref EEPROM[4], 7, info4_pre_alarm_indicator_sw.Checked);
+			Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[5], (byte)(time != -1 ? time : EEPROM[5] & 63), 6, 0);
+			Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[5], (byte)(step != -1 ? step : (EEPROM[5] >> 6) & 3), 2, 6);
+
 			return EEPROM;
 		}
 		
@@ -1725,6 +1738,8 @@ namespace IXBENEX.Droid
 
 				//режим работы - фонит в каб
 				info3_comp_switch.Checked = ((EEPROM[1] >> 5) & 1) == 0 ? false : true; 
+
+				info4_pre_alarm_indicator_sw.Checked = ((EEPROM[4] >> 7) & 1) == 1;
 			}
 		}
 

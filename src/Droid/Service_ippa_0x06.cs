@@ -1510,6 +1510,16 @@ namespace IXBENEX.Droid
         public void UpdateInfo3()
         {
             if (Lay3info_ll == null) return;
+            info4_max_freq_sw.Checked = (EEPROM[1] & 1) == 0;
+            info4_min_freq_sw.Checked = (EEPROM[1] & 2) == 0;
+            info4_step_sw.Checked = (EEPROM[1] & 4) == 0;
+            info4_mean_dev_sw.Checked = (EEPROM[1] & 8) == 0;
+            info4_offset_sw.Checked = (EEPROM[1] & 16) == 0;
+            info4_meandr_copy_sw.Checked = (EEPROM[1] & 32) == 0;
+            info4_deviation_sw.Checked = (EEPROM[1] & 64) == 0;
+            info4_modulation_sw.Checked = (EEPROM[1] & 128) == 0;
+            info4_error_sw.Checked = (EEPROM[3] & 192) != 0;
+            info4_pre_alarm_indicator_sw.Checked = (EEPROM[4] & 128) != 0;
         }
 
         public void UpdateSaveInfo()
