@@ -153,15 +153,18 @@ namespace Android.App
 
         static string IdName(View v) => v.Id == View.NoId ? null : ResourceTable.IdName(v.Id) ?? "#" + v.Id;
 
-        // The visible view whose id name (or #number) is key, else whose text is key, else whose text contains it; top window first.
+        // The visible view whose id name (or #number) is key, else whose text is key, else (for views with neither, e.g. a SeekBar)
+        // the first, or with "Class:n" the n-th, of that class, else whose text contains it; top window first.
         public static View Find(string key)
         {
             var views = new List<View>();
             foreach (Window w in Visible().Reverse()) Collect(w.Decor, views);
             // among views with the same text, one that takes a touch (a label above a button often repeats its text)
+            var inOrder = views;
             views = views.OrderBy(v => v.Clickable || v.LongClickable ? 0 : 1).ToList();
             return views.FirstOrDefault(v => IdName(v) == key || "#" + v.Id == "#" + key)
                 ?? views.FirstOrDefault(v => v is TextView t && t.Text == key)
+                ?? inOrder.Where(v => v.GetType().Name == key.Split(':')[0]).ElementAtOrDefault(key.Contains(':') && int.TryParse(key.Split(':')[1], out int n) ? n - 1 : 0)
                 ?? views.FirstOrDefault(v => v is TextView t && key != "" && t.Text.Contains(key, StringComparison.OrdinalIgnoreCase));
         }
 
