@@ -33,6 +33,7 @@ namespace IXBENEX.Tests
             Data = data ?? Directory.CreateTempSubdirectory("ixbenex").FullName;
             Environment.SetEnvironmentVariable("IXBENEX_DATA", Data);
             BluetoothAdapter.DefaultAdapter.ClearRange();
+            MainActivity.connectedDeviceAddress = null;
             Line = line == null ? GarlatorAdapter.Default() : GarlatorAdapter.FromText(line);
             BluetoothAdapter.DefaultAdapter.PutInRange("GARLATOR-A 01", "00:12:6F:00:00:01", BluetoothDeviceType.Classic, Line);
             Ui(() => { AndroidHost.Reset(); AndroidHost.Launch(typeof(MainActivity)); });

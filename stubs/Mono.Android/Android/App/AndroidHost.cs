@@ -158,11 +158,19 @@ namespace Android.App
         {
             var views = new List<View>();
             foreach (Window w in Visible().Reverse()) Collect(w.Decor, views);
-            // among views with the same text, one that takes a touch (a label above a button often repeats its text)
-            views = views.OrderBy(v => v.Clickable || v.LongClickable ? 0 : 1).ToList();
+            // among views with the same text, one that takes a touch, itself or through its button or list item
+            // (a label above a button often repeats its text)
+            views = views.OrderBy(v => Takes(v) ? 0 : 1).ToList();
             return views.FirstOrDefault(v => IdName(v) == key || "#" + v.Id == "#" + key)
                 ?? views.FirstOrDefault(v => v is TextView t && t.Text == key)
                 ?? views.FirstOrDefault(v => v is TextView t && key != "" && t.Text.Contains(key, StringComparison.OrdinalIgnoreCase));
+        }
+
+        static bool Takes(View v)
+        {
+            for (; v != null; v = v.Parent)
+                if (v.Clickable || v.LongClickable || v.Parent is AdapterView) return v.Enabled;
+            return false;
         }
 
         static void Collect(View v, List<View> into)
