@@ -780,7 +780,7 @@ namespace IXBENEX.Droid
                     parent.StartDialog(StringNames.I_led, 0, 255, StID[7], EEPROM[3], i_led, Convert_Type.AMPER);
                     break;
                 case Dialog_request.IPDOTA_IMP_TIME:
-                    parent.StartDialog(StringNames.impusle_time, 0, 15, null, ((EEPROM[5] >> 3) & 15), time, Convert_Type.US);
+                    parent.StartDialog(StringNames.impusle_time, 0, 15, null, EEPROM[3] & 15, time, Convert_Type.US);
                     break;
                 case Dialog_request.IPDOTA_IMP_PWR:
                     parent.StartDialog(StringNames.Power_impulse, 0, 7, null, EEPROM[5] & 7, atten1, Convert_Type.PROCENT);
@@ -828,7 +828,7 @@ namespace IXBENEX.Droid
                     parent.SetDialogCurrent(StID[7]);//get i led
                     break;
                 case Dialog_request.IPDOTA_IMP_TIME:
-                    parent.SetDialogCurrent((EEPROM[5] >> 3) & 15);//get time
+                    parent.SetDialogCurrent(EEPROM[3] & 15);//get time
                     break;
                 case Dialog_request.IPDOTA_IMP_PWR:
                     parent.SetDialogCurrent(EEPROM[5] & 7);//get attent
@@ -846,6 +846,10 @@ namespace IXBENEX.Droid
             {
                 return null;
             }
+            EEPROM[1] = (byte)(fon0dbm != -1 ? fon0dbm : EEPROM[1]);
+            EEPROM[2] = (byte)(alarm != -1 ? alarm : EEPROM[2]);
+            Bit_Operations.SetBitVal_OR(ref EEPROM[3], (byte)(time != -1 ? time : EEPROM[3] & 15), 4, 0);
+            Bit_Operations.SetBit(ref EEPROM[3], 7, info4_doublescan_switch.Checked);
             return EEPROM;
         }
         //update methods
@@ -1018,7 +1022,7 @@ namespace IXBENEX.Droid
                 (Java.Lang.ICharSequence)activity.GetConvertValue(EEPROM[1], 0, false, true);
                 info4_time_txt_ext.TextFormatted = time != -1 && time != (EEPROM[3] & 15) ?
                 (Java.Lang.ICharSequence)activity.GetConvertValue(time, 0, true, true) :
-                (Java.Lang.ICharSequence)activity.GetConvertValue(EEPROM[1], 0, false, true);
+                (Java.Lang.ICharSequence)activity.GetConvertValue(EEPROM[3] & 15, 0, false, true);
                 info4_doublescan_switch.Checked = ((EEPROM[3] & 0b10000000) == 0) ? false : true;
             }
         }
@@ -1028,6 +1032,10 @@ namespace IXBENEX.Droid
             {
                 return;
             }
+            info4_alarm_iv.Visibility = alarm != -1 && alarm != EEPROM[2] ? ViewStates.Visible : ViewStates.Invisible;
+            info4_fon0dbm_iv.Visibility = fon0dbm != -1 && fon0dbm != EEPROM[1] ? ViewStates.Visible : ViewStates.Invisible;
+            info4_time_iv.Visibility = time != -1 && time != (EEPROM[3] & 15) ? ViewStates.Visible : ViewStates.Invisible;
+            info4_doublescan_iv.Visibility = info4_doublescan_switch.Checked != ((EEPROM[3] & 0x80) != 0) ? ViewStates.Visible : ViewStates.Invisible;
         }
     }
 
