@@ -430,11 +430,13 @@ namespace IXBENEX.Droid
             }
         }
 
-        // Код загрязнения камеры: 3 - чистая, каждая ступень от 3 - 25%
+        // Код загрязнения камеры (ID1 биты 5-7), как в IPDOTA_0x09_0x0A.GetErrorExtString: 3 - норма
+        static readonly string[] infect_name = { "Нет сигнала", "Средне", "Низко", "Норма", "Низко", "Средне", "Сильно", "Чистка!" };
+        static readonly string[] infect_level = { "-100%", "-50%", "-25%", "0%", "25%", "50%", "75%", "100%" };
+
         public string GetInfectText(int code, bool full)
         {
-            string level = (Math.Abs(code - 3) * 25).ToString() + "%";
-            return full ? Enums.StringNames.Infection_camera + " " + level : level;
+            return (full ? infect_name[code & 7] + " " : "") + infect_level[code & 7];
         }
 
         public int GetInfectResourceColor(int extErrors)

@@ -27,7 +27,7 @@ namespace IXBENEX.Tests
 
         static bool Saving(string screen) => Regex.IsMatch(screen, "img=save_red\\r?$", RegexOptions.Multiline);
 
-        static void Shows(App app, string pattern) => Until(() => Regex.IsMatch(app.Screen(), pattern), app.Screen);
+        static void Shows(App app, string pattern) => Until(() => Regex.IsMatch(Regex.Replace(app.Screen(), " size=\\S+", ""), pattern), app.Screen);
 
         static string Eeprom(App app) => Convert.ToHexString(app.Line.Devices[0].Eeprom);
 
@@ -99,7 +99,7 @@ namespace IXBENEX.Tests
         {
             using var app = new App("3 1 - normal 86000512 03F05A03400A");
             Open(app, "3", "\"64\"");
-            string s = app.Screen();
+            string s = Regex.Replace(app.Screen(), " size=\\S+", "");
             Assert.Matches("\"Порог\"\\s+Switch item_service_switch \\[x\\]", s);
             Assert.Matches("\"Сдвиг баз.уровня\"\\s+Switch item_service_switch \\[ \\]", s);
             FollowsAlarm(app, 3);
