@@ -71,5 +71,9 @@ namespace Devices
             // просвечивает
             this.haveIsolator = true;
         }
+
+        public void UpdEEPROM()
+        {
+        }
     }
 }

@@ -40,6 +40,12 @@ namespace Devices
             buttons = 10;
         }
 
+        public void UpdEEPROM ()
+        {  }
+
+        public void UpdStID ()
+        {  }
+
         public void UpdGraficInfo ()
         {  }
     }
