@@ -325,6 +325,7 @@ namespace IXBENEX.Droid
 			iconParamPer.Height = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, (int)(MainActivity.TextSize * 2.5), Resources.DisplayMetrics);
 			info3_flash_iv.LayoutParameters = iconParamPer;
 			info3_flash_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+			info3_flash_iv.Click += (a, b) => parent.SaveEEPROM();
 			info3_flash_iv.Visibility = ViewStates.Invisible;
 
 			RelativeLayout.LayoutParams param_pos = (RelativeLayout.LayoutParams)infoView3_1.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -352,6 +353,7 @@ namespace IXBENEX.Droid
 			info3_iso_iv = (ImageView)infoView3_2.FindViewById(Resource.Id.service_info_image);
 			info3_iso_iv.LayoutParameters = iconParamPer;
 			info3_iso_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+			info3_iso_iv.Click += (a, b) => parent.SaveEEPROM();
 			info3_iso_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView3_2.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -377,6 +379,7 @@ namespace IXBENEX.Droid
 			info3_rg_iv = (ImageView)infoView3_3.FindViewById(Resource.Id.service_info_image);
 			info3_rg_iv.LayoutParameters = iconParamPer;
 			info3_rg_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+			info3_rg_iv.Click += (a, b) => parent.SaveEEPROM();
 			info3_rg_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView3_3.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -402,6 +405,7 @@ namespace IXBENEX.Droid
 			info3_adr_exp_iv = (ImageView)infoView3_4.FindViewById(Resource.Id.service_info_image);
 			info3_adr_exp_iv.LayoutParameters = iconParamPer;
 			info3_adr_exp_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+			info3_adr_exp_iv.Click += (a, b) => parent.SaveEEPROM();
 			info3_adr_exp_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView3_4.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -427,6 +431,7 @@ namespace IXBENEX.Droid
 			info3_man_ctrl_iv = (ImageView)infoView3_5.FindViewById(Resource.Id.service_info_image);
 			info3_man_ctrl_iv.LayoutParameters = iconParamPer;
 			info3_man_ctrl_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+			info3_man_ctrl_iv.Click += (a, b) => parent.SaveEEPROM();
 			info3_man_ctrl_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView3_5.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -487,6 +492,7 @@ namespace IXBENEX.Droid
 			iconParamPer.Height = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, (int)(MainActivity.TextSize * 2.5), Resources.DisplayMetrics);
 			info4_out1_iv.LayoutParameters = iconParamPer;
 			info4_out1_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+			info4_out1_iv.Click += (a, b) => parent.SaveEEPROM();
 			info4_out1_iv.Visibility = ViewStates.Invisible;
 
 			RelativeLayout.LayoutParams param_pos = (RelativeLayout.LayoutParams)infoView4_1.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -518,6 +524,7 @@ namespace IXBENEX.Droid
 			info4_out2_iv = (ImageView)infoView4_2.FindViewById(Resource.Id.service_info_image);
 			info4_out2_iv.LayoutParameters = iconParamPer;
 			info4_out2_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+			info4_out2_iv.Click += (a, b) => parent.SaveEEPROM();
 			info4_out2_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_2.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -547,6 +554,7 @@ namespace IXBENEX.Droid
 			info4_control_iv = (ImageView)infoView4_3.FindViewById(Resource.Id.service_info_image);
 			info4_control_iv.LayoutParameters = iconParamPer;
 			info4_control_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+			info4_control_iv.Click += (a, b) => parent.SaveEEPROM();
 			info4_control_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_3.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -576,6 +584,7 @@ namespace IXBENEX.Droid
 			info4_rele_iv = (ImageView)infoView4_4.FindViewById(Resource.Id.service_info_image);
 			info4_rele_iv.LayoutParameters = iconParamPer;
 			info4_rele_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+			info4_rele_iv.Click += (a, b) => parent.SaveEEPROM();
 			info4_rele_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_4.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -605,6 +614,7 @@ namespace IXBENEX.Droid
 			info4_cc_iv = (ImageView)infoView4_5.FindViewById(Resource.Id.service_info_image);
 			info4_cc_iv.LayoutParameters = iconParamPer;
 			info4_cc_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+			info4_cc_iv.Click += (a, b) => parent.SaveEEPROM();
 			info4_cc_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_5.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -638,6 +648,7 @@ namespace IXBENEX.Droid
 			info4_oc_iv = (ImageView)infoView4_6.FindViewById(Resource.Id.service_info_image);
 			info4_oc_iv.LayoutParameters = iconParamPer;
 			info4_oc_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+			info4_oc_iv.Click += (a, b) => parent.SaveEEPROM();
 			info4_oc_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_6.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -671,6 +682,7 @@ namespace IXBENEX.Droid
 			info4_kz_iv = (ImageView)infoView4_7.FindViewById(Resource.Id.service_info_image);
 			info4_kz_iv.LayoutParameters = iconParamPer;
 			info4_kz_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+			info4_kz_iv.Click += (a, b) => parent.SaveEEPROM();
 			info4_kz_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_7.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -699,6 +711,7 @@ namespace IXBENEX.Droid
 			info4_start_iv = (ImageView)infoView4_8.FindViewById(Resource.Id.service_info_image);
 			info4_start_iv.LayoutParameters = iconParamPer;
 			info4_start_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+			info4_start_iv.Click += (a, b) => parent.SaveEEPROM();
 			info4_start_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_8.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -732,6 +745,7 @@ namespace IXBENEX.Droid
 			info4_imp_iv = (ImageView)infoView4_9.FindViewById(Resource.Id.service_info_image);
 			info4_imp_iv.LayoutParameters = iconParamPer;
 			info4_imp_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+			info4_imp_iv.Click += (a, b) => parent.SaveEEPROM();
 			info4_imp_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_9.FindViewById(Resource.Id.service_info_txt).LayoutParameters;

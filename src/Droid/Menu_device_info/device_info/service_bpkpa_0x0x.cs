@@ -486,6 +486,7 @@ namespace IXBENEX.Droid
             info_ivLP.Height = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, (int)(MainActivity.TextSize * 2.5), Resources.DisplayMetrics);
             info3_adr_ext_iv.LayoutParameters = info_ivLP;
             info3_adr_ext_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+            info3_adr_ext_iv.Click += (a, b) => parent.SaveEEPROM();
             info3_adr_ext_iv.Visibility = ViewStates.Invisible;
 
             LayoutParams infoView3_1_LP = (LayoutParams)infoView3_1.FindViewById(Resource.Id.info_txt).LayoutParameters;
@@ -517,6 +518,7 @@ namespace IXBENEX.Droid
             info3_u_iv = (ImageView)infoView3_2.FindViewById(Resource.Id.info_iv);
             info3_u_iv.LayoutParameters = info_ivLP;
             info3_u_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+            info3_u_iv.Click += (a, b) => parent.SaveEEPROM();
             info3_u_iv.Visibility = ViewStates.Invisible;
             LayoutParams infoView3_2_LP = (LayoutParams)infoView3_2.FindViewById(Resource.Id.info_txt).LayoutParameters;
             infoView3_2_LP.AddRule(LayoutRules.CenterVertical);           
@@ -567,6 +569,7 @@ namespace IXBENEX.Droid
             info_ivLP.Height = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, (int)(MainActivity.TextSize * 2.5), Resources.DisplayMetrics);
             info4_out1_iv.LayoutParameters = info_ivLP;
             info4_out1_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+            info4_out1_iv.Click += (a, b) => parent.SaveEEPROM();
             info4_out1_iv.Visibility = ViewStates.Invisible;
 
             LayoutParams infoView4_1_LP = (LayoutParams)(infoView4_1.FindViewById(Resource.Id.info_txt).LayoutParameters);
@@ -587,6 +590,7 @@ namespace IXBENEX.Droid
             info4_out1_sw2 = (Switch)infoView4_1.FindViewById(Resource.Id.info_switch2);
             info4_out1_sw2.SetTextSize(ComplexUnitType.Dip, MainActivity.TextSize);
             info4_out1_sw2.SetTypeface(null, TypefaceStyle.Bold);
+            Menu_service_fr.ElementsEnable(infoView4_1, isFullHardware);
 
             //====================================
 
@@ -601,6 +605,7 @@ namespace IXBENEX.Droid
             info4_out2_iv = (ImageView)infoView4_2.FindViewById(Resource.Id.info_iv);
             info4_out2_iv.LayoutParameters = info_ivLP;
             info4_out2_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+            info4_out2_iv.Click += (a, b) => parent.SaveEEPROM();
             info4_out2_iv.Visibility = ViewStates.Invisible;
 
             LayoutParams infoView4_2_LP = (LayoutParams)(infoView4_2.FindViewById(Resource.Id.info_txt).LayoutParameters);
@@ -621,6 +626,7 @@ namespace IXBENEX.Droid
             info4_out2_sw2 = (Switch)infoView4_2.FindViewById(Resource.Id.info_switch2);
             info4_out2_sw2.SetTextSize(ComplexUnitType.Dip, MainActivity.TextSize);
             info4_out2_sw2.SetTypeface(null, TypefaceStyle.Bold);
+            Menu_service_fr.ElementsEnable(infoView4_2, isFullHardware);
 
             //====================================
 
@@ -632,6 +638,7 @@ namespace IXBENEX.Droid
             info4_break_iv = (ImageView)infoView4_3.FindViewById(Resource.Id.info_iv);
             info4_break_iv.LayoutParameters = info_ivLP;
             info4_break_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+            info4_break_iv.Click += (a, b) => parent.SaveEEPROM();
             info4_break_iv.Visibility = ViewStates.Invisible;
 
             LayoutParams infoView4_3_LP = (LayoutParams)infoView4_3.FindViewById(Resource.Id.info_txt).LayoutParameters;
@@ -664,6 +671,7 @@ namespace IXBENEX.Droid
             info4_overpower_iv = (ImageView)infoView4_4.FindViewById(Resource.Id.info_iv);
             info4_overpower_iv.LayoutParameters = info_ivLP;
             info4_overpower_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+            info4_overpower_iv.Click += (a, b) => parent.SaveEEPROM();
             info4_overpower_iv.Visibility = ViewStates.Invisible;
 
             LayoutParams infoView4_4_LP = (LayoutParams)infoView4_4.FindViewById(Resource.Id.info_txt).LayoutParameters;
@@ -696,6 +704,7 @@ namespace IXBENEX.Droid
             info4_kz_iv = (ImageView)infoView4_5.FindViewById(Resource.Id.info_iv);
             info4_kz_iv.LayoutParameters = info_ivLP;
             info4_kz_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
+            info4_kz_iv.Click += (a, b) => parent.SaveEEPROM();
             info4_kz_iv.Visibility = ViewStates.Invisible;
 
             LayoutParams infoView4_5_LP = (LayoutParams)(infoView4_5.FindViewById(Resource.Id.info_txt).LayoutParameters);
