@@ -504,6 +504,7 @@ namespace IXBENEX.Droid
             info4_out1_sw2 = (Switch)infoView4_1.FindViewById(Resource.Id.bt_r2);
             info4_out1_sw2.SetTextSize(ComplexUnitType.Dip, (float)TextSize);
             info4_out1_sw2.SetTypeface(null, TypefaceStyle.Bold);
+            Menu_service_fr.ElementsEnable(infoView4_1, isFullHardware);
 
             LinearLayout.LayoutParams divider_params = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, 2);
             tv_params.SetMargins(5, 5, 5, 5);
@@ -535,6 +536,7 @@ namespace IXBENEX.Droid
             info4_out2_sw2 = (Switch)infoView4_2.FindViewById(Resource.Id.bt_r2);
             info4_out2_sw2.SetTextSize(ComplexUnitType.Dip, (float)TextSize);
             info4_out2_sw2.SetTypeface(null, TypefaceStyle.Bold);
+            Menu_service_fr.ElementsEnable(infoView4_2, isFullHardware);
 
             TextView divider2 = new TextView(activity) { LayoutParameters = divider_params };
             divider2.SetBackgroundColor(Color.ParseColor(Activity.GetString(Resource.Color.strip)));
@@ -563,6 +565,7 @@ namespace IXBENEX.Droid
             info4_out3_sw2 = (Switch)infoView4_3.FindViewById(Resource.Id.bt_r2);
             info4_out3_sw2.SetTextSize(ComplexUnitType.Dip, (float)TextSize);
             info4_out3_sw2.SetTypeface(null, TypefaceStyle.Bold);
+            Menu_service_fr.ElementsEnable(infoView4_3, isFullHardware);
 
             TextView divider3 = new TextView(activity) { LayoutParameters = divider_params };
             divider3.SetBackgroundColor(Color.ParseColor(Activity.GetString(Resource.Color.strip)));
@@ -591,6 +594,7 @@ namespace IXBENEX.Droid
             info4_out4_sw2 = (Switch)infoView4_4.FindViewById(Resource.Id.bt_r2);
             info4_out4_sw2.SetTextSize(ComplexUnitType.Dip, (float)TextSize);
             info4_out4_sw2.SetTypeface(null, TypefaceStyle.Bold);
+            Menu_service_fr.ElementsEnable(infoView4_4, isFullHardware);
 
             TextView divider4 = new TextView(activity) { LayoutParameters = divider_params };
             divider4.SetBackgroundColor(Color.ParseColor(Activity.GetString(Resource.Color.strip)));

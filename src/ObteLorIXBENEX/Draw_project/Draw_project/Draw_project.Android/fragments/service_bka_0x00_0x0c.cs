@@ -550,6 +550,7 @@ namespace IXBENEX.Droid
       info4_out1_enable = infoView4_1.FindViewById<Switch>(Resource.Id.info_switch1);
       info4_out1_enable.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
       info4_out1_enable.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
+      Menu_service_fr.ElementsEnable(infoView4_1, isFullHardware);
 
       Android.Widget.LinearLayout.LayoutParams Lay_line = new Android.Widget.LinearLayout.LayoutParams(
                   Android.Widget.LinearLayout.LayoutParams.MatchParent, 2);
@@ -590,6 +591,7 @@ namespace IXBENEX.Droid
       info4_out2_enable = infoView4_2.FindViewById<Switch>(Resource.Id.info_switch1);
       info4_out2_enable.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
       info4_out2_enable.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
+      Menu_service_fr.ElementsEnable(infoView4_2, isFullHardware);
 
       TextView info_line1 = new TextView(activity)
       {
