@@ -68,8 +68,6 @@ namespace IXBENEX.Droid
 
             my_drawable = new VectorDrawables(this);
             service = new Port(new PortHandler(), this);
-            service.SetTimeout(Config.GetInt("Timeout", 200));
-            service.SetLogicOne(Config.GetInt("LogicOne", 18));
             service.SetARU(Config.GetBoolean("AUenable", true));
             service.SetR(Config.GetBoolean("showR", false));
 
@@ -90,6 +88,8 @@ namespace IXBENEX.Droid
         public void FnMenuSelected(Enums.Menu_items item)
         {
             Work_stop();
+            service.SetTimeout(Config.GetInt("Timeout", 200));     // то, что сохранили Настройки, - в порт
+            service.SetLogicOne(Config.GetInt("LogicOne", 18));
             current = item;
             switch (item)
             {
@@ -167,7 +167,7 @@ namespace IXBENEX.Droid
         public void Work_stop()
         {
             if (service != null) service.SetWork(false);
-            if (screen is menu_test_fr) ((menu_test_fr)screen).FinishTest();
+            if (screen is menu_test_fr test) { test.FinishTest(); test.TestResetEnable(); }
             JobEnded();
         }
 

@@ -43,6 +43,8 @@ namespace IXBENEX.Tests
             app.WaitFor("Тревога, ");
             app.Tap("Стоп");
             app.WaitFor("\"Старт\"");
+            app.Tap("50005"); // after Stop the grid takes ticks again
+            app.WaitFor(Box(50005, "x", "checkbox_test_norm"));
         }
 
         static App Progon(string set = null)

@@ -93,9 +93,10 @@ namespace IXBENEX.Tests
             again.Back();
             again.Tap("Настройки");
             again.Tap("Автоматическая регулировка");
+            PickLogicOne(again, "7", "0", "btnOK");
             again.Back();
             ReadDetails(again);
-            Assert.Equal(50, again.Line.Map[7]);
+            Assert.Equal(36, again.Line.Map[7]); // the logic one saved in this session, not 9,9 read at the start
         }
 
         [Fact]
