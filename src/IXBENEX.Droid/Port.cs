@@ -553,6 +553,8 @@ namespace WelleMex
             else
                 SendMessageUp((int)Serv_msgs.msg_Mess, _startAdr, 0, "Операция завершилась ошибкой");
 
+            in_work = false;
+
             try
             {
                 Work_Mutex.ReleaseMutex();
@@ -560,8 +562,6 @@ namespace WelleMex
             catch (Exception ignore)
             {
             }
-
-            in_work = false;
         }
         #endregion
 
@@ -813,7 +813,7 @@ namespace WelleMex
                         }
                     }
 
-                } while (in_work && !exist_stop); 
+                } while (!exist_stop); 
             #endregion
 
                 #region вычисляем типы
@@ -887,6 +887,11 @@ namespace WelleMex
             if (fail)
                 service.ConnectionLost();
 
+            if (!fail && in_work)
+                SendMessageUp((int)Serv_msgs.msg_Mess, _startAdr, 0, "Поиск успешно завершен");
+
+            in_work = false;
+
             try
             {
                 Port_Mutex.ReleaseMutex();
@@ -902,11 +907,6 @@ namespace WelleMex
             catch (Exception ignore)
             {
             }
-
-            if (!fail && in_work)
-                SendMessageUp((int)Serv_msgs.msg_Mess, _startAdr, 0, "Поиск успешно завершен");
-
-            in_work = false;
 
             return err;
         }

@@ -81,6 +81,8 @@ namespace IXBENEX.Tests
             string s = app.WaitFor("Поиск прерван пользователем");
             Assert.DoesNotContain("Поиск успешно завершен", s);
             Assert.Contains("#14000 \"Старт\"", s);
+            app.Tap("Старт"); // at once: the adapter stopped streaming, the new scan finds the line
+            Assert.Equal(3, Cells(app.WaitFor("Поиск успешно завершен", 5)).Count);
         }
 
         [Fact]

@@ -91,6 +91,20 @@ namespace IXBENEX.Tests
         }
 
         [Fact]
+        public void CellTappedWhileTheScanRunsOpensALiveServiceScreen()
+        {
+            using var app = new App(Ipdota0A);
+            app.Connect();
+            app.Tap("Сервис");
+            app.Tap("Старт");
+            app.WaitFor("text_adr \"21\"");
+            Thread.Sleep(300); // past the grid's double-tap guard; the scan still reads 22..60
+            app.Tap("21");
+            Until(() => State(app, "Адрес") == "21", "the service poll runs");
+            Assert.Contains("Toast: Поиск прерван пользователем", app.Screen());
+        }
+
+        [Fact]
         public void LedButtonSwitchesTheDeviceLed()
         {
             using var app = new App(Ipdota0A);

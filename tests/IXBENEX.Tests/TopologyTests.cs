@@ -46,11 +46,12 @@ namespace IXBENEX.Tests
         public void StopInterruptsTheScanWithItsMessage()
         {
             using var app = Topology();
-            app.WaitFor("Создание списка извещателей");
+            app.WaitFor("Старт создания топологии"); // the first read of the line is running
             app.Tap("Стоп");
-            string s = app.WaitFor("Процесс прерван");
+            string s = app.WaitFor("Процесс прерван", 3);
             Assert.DoesNotContain("draw: 1", s);
             Assert.Contains("\"Старт\"", s);
+            Assert.True(MainActivity.service.GetState()); // the link is kept
         }
     }
 }

@@ -149,7 +149,7 @@ namespace WelleMex
                                         }
                                         else { notSt = true; ret = Enums.Err_port.Err_CRC; }
 
-                                        if (notSt == true)
+                                        if (notSt == true || in_work == false)
                                         {
                                             byte [] stop_mes = new byte[7];
                                             stop_mes[0] = 36; // $
@@ -206,7 +206,7 @@ namespace WelleMex
                                             notSt = true; ret = Enums.Err_port.Err_CRC;
                                         }
 
-                                        if (notSt == true)
+                                        if (notSt == true || in_work == false)
                                         {
                                             byte[] stop_mes = new byte[7];
                                             stop_mes[0] = 36; // $
@@ -261,7 +261,7 @@ namespace WelleMex
                                             notSt = true; ret = Enums.Err_port.Err_CRC;
                                         }
 
-                                        if (notSt == true)
+                                        if (notSt == true || in_work == false)
                                         {
                                             byte[] stop_mes = new byte[7];
                                             stop_mes[0] = 36; // $
@@ -317,7 +317,7 @@ namespace WelleMex
                                             notSt = true; ret = Enums.Err_port.Err_CRC;
                                         }
 
-                                        if (notSt == true)
+                                        if (notSt == true || in_work == false)
                                         {
                                             byte[] stop_mes = new byte[7];
                                             stop_mes[0] = 36; // $
@@ -370,7 +370,7 @@ namespace WelleMex
                                             notSt = true; ret = Enums.Err_port.Err_CRC;
                                         }
 
-                                        if (notSt == true)
+                                        if (notSt == true || in_work == false)
                                         {
                                             byte[] stop_mes = new byte[7];
                                             stop_mes[0] = 36; // $
