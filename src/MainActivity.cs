@@ -46,11 +46,13 @@ namespace IXBENEX.Droid
         const int START_BTN = 14000;    // Старт/Стоп
         const int EXT_BTN = 14001;      // Сброс: прогон - перезапуск, адрес - технологические адреса
         const int INFO_TXT = 14002;     // сведения об устройстве (тест, прогон), сообщения порта
+        const int OPT_BTN = 14003;      // настройки задания: диапазон адресов и флаги, которые оно читает
         const int REQUEST_CONNECT = 1;
 
         Enums.Menu_items current = Enums.Menu_items.MENU_MAIN;
         Android.Support.V4.App.Fragment screen;
         Button start_btn, ext_btn;
+        ImageButton opt_btn;
         TextView info_txt;
         bool in_work;
 
@@ -78,8 +80,12 @@ namespace IXBENEX.Droid
             ext_btn = new Button(this) { Id = EXT_BTN, Text = Enums.StringNames.Reset };
             ext_btn.Click += (s, e) => ExtClick();
             info_txt = new TextView(this) { Id = INFO_TXT };
+            opt_btn = new ImageButton(this) { Id = OPT_BTN };
+            opt_btn.SetImageDrawable(my_drawable.GetMenuOption2Drawable());
+            opt_btn.Click += (s, e) => JobOptions();
             bar.AddView(start_btn);
             bar.AddView(ext_btn);
+            bar.AddView(opt_btn);
             bar.AddView(info_txt);
 
             FnMenuSelected(Enums.Menu_items.MENU_MAIN);
@@ -122,6 +128,7 @@ namespace IXBENEX.Droid
                 Enums.Menu_items.MENU_TEST | Enums.Menu_items.MENU_PROGON | Enums.Menu_items.MENU_TOPOLOGIC;
             start_btn.Visibility = (jobs & current) != 0 ? ViewStates.Visible : ViewStates.Gone;
             ext_btn.Visibility = (current & (Enums.Menu_items.MENU_ADDRESS | Enums.Menu_items.MENU_PROGON)) != 0 ? ViewStates.Visible : ViewStates.Gone;
+            opt_btn.Visibility = (jobs & ~Enums.Menu_items.MENU_TOPOLOGIC & current) != 0 ? ViewStates.Visible : ViewStates.Gone;
             info_txt.Text = "";
             Title = current == Enums.Menu_items.MENU_MAIN ? "IXBENEX" : current.ToString();
             SupportFragmentManager.BeginTransaction().Replace(Resource.Id.main_frame, screen).CommitAllowingStateLoss();
@@ -162,6 +169,63 @@ namespace IXBENEX.Droid
                 menu_address_fr.address_set = false;
                 StartJob();
             }
+        }
+
+        // Настройки текущего задания: ключи, которые оно читает (префикс задания + имя), с подписями
+        void JobOptions()
+        {
+            string job;
+            string[] flags;
+            switch (current)
+            {
+                case Enums.Menu_items.MENU_SEARCH: job = "sm_"; flags = new[] { "stopFirst", "showAll", "resetLine" }; break;
+                case Enums.Menu_items.MENU_DIAGNOSTIC: job = "dm_"; flags = new[] { "stopFirst" }; break;
+                case Enums.Menu_items.MENU_ADDRESS: job = "am_"; flags = new string[0]; break;
+                case Enums.Menu_items.MENU_TEST: job = "tm_"; flags = new[] { "led" }; break;
+                default: job = "pm_"; flags = new[] { "demo", "showAll" }; break;
+            }
+            var labels = new Dictionary<string, string> { ["stopFirst"] = Enums.StringNames.stopFirst, ["showAll"] = Enums.StringNames.Select_all,
+                ["resetLine"] = Enums.StringNames.ResetLineBeforeAsk, ["led"] = Enums.StringNames.Indicator, ["demo"] = Enums.StringNames.Demonstration_full };
+            bool range = current != Enums.Menu_items.MENU_TEST;
+
+            Dialog dialog = new Dialog(this);
+            LinearLayout lay = new LinearLayout(this) { Orientation = Orientation.Vertical };
+            EditText from = new EditText(this) { Text = Config.GetInt(job + "startAdr", 1).ToString() };
+            EditText to = new EditText(this) { Text = Config.GetInt(job + "endAdr", 60).ToString() };
+            if (range)
+            {
+                lay.AddView(new TextView(this) { Text = Enums.StringNames.From });
+                lay.AddView(from);
+                lay.AddView(new TextView(this) { Text = Enums.StringNames.to });
+                lay.AddView(to);
+            }
+            var boxes = new List<CheckBox>();
+            foreach (string flag in flags)
+            {
+                boxes.Add(new CheckBox(this) { Text = labels[flag], Checked = Config.GetBoolean(job + flag, false) });
+                lay.AddView(boxes[boxes.Count - 1]);
+            }
+            Button ok = new Button(this) { Text = GetString(Resource.String.ok) };
+            ok.Click += (s, e) =>
+            {
+                byte start = 0, end = 0;
+                if (range && !(byte.TryParse(from.Text, out start) && byte.TryParse(to.Text, out end) && start <= 127 && end <= 127))
+                {
+                    ShowMessage("Введите корректное значение от 0 до 127", true);
+                    return;
+                }
+                if (range)
+                {
+                    ConfigEditor.PutInt(job + "startAdr", start);
+                    ConfigEditor.PutInt(job + "endAdr", end);
+                }
+                for (int i = 0; i < flags.Length; i++) ConfigEditor.PutBoolean(job + flags[i], boxes[i].Checked);
+                ConfigEditor.Commit();
+                dialog.Dismiss();
+            };
+            lay.AddView(ok);
+            dialog.SetContentView(lay);
+            dialog.Show();
         }
 
         public void Work_stop()

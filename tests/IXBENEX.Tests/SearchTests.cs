@@ -70,6 +70,31 @@ namespace IXBENEX.Tests
         }
 
         [Fact]
+        public void JobOptionsDialogSetsTheScanRangeAndRefusesABadEntry()
+        {
+            using var app = new App("12 1 - normal 24000508 0C00140F0000\n65 2 - normal 24000508 4100140F0000\n");
+            app.Connect();
+            app.Tap("Сервис");
+            app.Tap("14003");
+            app.Type("EditText", "61");
+            app.Type("EditText:2", "200");
+            app.Tap("OK");
+            Assert.Contains("== Dialog (dialog)", app.WaitFor("Введите корректное значение от 0 до 127"));
+            app.Back();
+            app.Tap("14003");
+            string s = app.WaitFor("Остановиться на первом найденном\" [ ]");
+            Assert.Contains("EditText \"1\"", s); // the refused entry saved nothing
+            Assert.Contains("EditText \"60\"", s);
+            app.Type("EditText", "61");
+            app.Type("EditText:2", "70");
+            app.Tap("OK");
+            app.Tap("Старт");
+            var cells = Cells(app.WaitFor("Поиск успешно завершен"));
+            Assert.Single(cells);
+            Assert.Contains("text_adr \"65\"", cells[0]);
+        }
+
+        [Fact]
         public void StopDuringTheScanEndsItAsInterrupted()
         {
             using var app = new App(Line);
