@@ -207,7 +207,7 @@ namespace Garlator
         bool Powered(LineDevice d)
         {
             int first = int.MaxValue, last = int.MinValue, line = conf[0] == 1 || conf[0] == 2 ? conf[0] : 3;
-            foreach (var o in devices.Where(o => o.Open)) { first = Math.Min(first, o.Position); last = Math.Max(last, o.Position); }
+            foreach (var o in devices.Where(o => o.Open)) { first = Math.Min(first, o.Position); last = Math.Max(last, o.isoHw || o.Address == 0 ? o.Position : o.Position - 1); }
             return (line & 1) != 0 && d.Position <= first || (line & 2) != 0 && d.Position > last;
         }
 

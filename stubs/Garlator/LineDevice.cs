@@ -22,7 +22,8 @@ namespace Garlator
         public bool IsolatorSoftOpen => isoSw;
         public byte[] Eeprom => (byte[])ee.Clone();
 
-        // The isolator cuts the loop after this device: opened by a short (hardware), by 0x5A mask 4, or while unaddressed.
+        // The isolator cuts the loop after this device (one opened by 0x5A cuts it before the device for end B, so the
+        // device still answers from both ends): opened by a short (hardware), by 0x5A mask 4, or while unaddressed.
         internal bool Open => HasIsolator && (isoHw || isoSw || Address == 0);
         internal int Priznak => State == DeviceState.Fault ? 0 : 0x33;
         internal int Status => State == DeviceState.Normal ? 0 : 0x33;

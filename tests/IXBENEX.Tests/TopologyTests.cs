@@ -12,9 +12,9 @@ namespace IXBENEX.Tests
             "3 3 c alarm  4A0000000000190000 030000001C00\n" +
             "4 4 - fault  24000508           0400140F0000\n";
 
-        static App Topology()
+        static App Topology(string line = Ring)
         {
-            var app = new App(Ring);
+            var app = new App(line);
             app.Connect();
             app.Tap("Топология");
             app.Tap("Старт");
@@ -25,9 +25,9 @@ namespace IXBENEX.Tests
         public void RingWithIsolatorsIsMappedFromBothEndsWithCountsAndStateColours()
         {
             using var app = Topology();
-            string s = app.WaitFor("Анализ завершен", 40);
+            string s = app.WaitFor("Анализ завершен", 40).Replace("\r", "");
             Assert.Contains("2 с/изол.  2 б/изол.", s);
-            Assert.Contains("draw: 1  2  3  4\n", s.Replace("\r", ""));
+            Assert.Contains("draw: 1  2  3  4\n", s);
             Assert.Contains("draw: A", s);
             Assert.Contains("draw: B", s);
             int[,] lines = MainActivity.service.GetCurrentTopologyLines();
@@ -40,6 +40,21 @@ namespace IXBENEX.Tests
                 Assert.Equal(i % 2 == 1 ? 1 : 2, lines[0, i] & 3); // solid: isolator, dotted: none
             }
             Assert.Equal(3, app.Line.LineSelect);
+        }
+
+        [Fact]
+        public void RingOpenAtAnIsolatorIsMappedFromBothEnds()
+        {
+            using var app = Topology( // A → 11 14 17 | 25 29 40 → B; the isolator of 17 is open
+                "11 1 c normal 1A600019140A186496 0B143C641C38\n14 2 c normal 1A600019140A186496 0E143C641C38\n" +
+                "17 3 o normal 1A600019140A186496 11143C641C38\n25 4 c normal 1A600019140A186496 19143C641C38\n" +
+                "29 5 c normal 1A600019140A186496 1D143C641C38\n40 6 c normal 1A600019140A186496 28143C641C38\n");
+            string s = app.WaitFor("Анализ завершен", 60).Replace("\r", "");
+            Assert.Contains("6 с/изол.  0 б/изол.", s);
+            Assert.Contains("draw: 11  14  17\n", s);
+            Assert.Contains("draw: 40  29  25\n", s);
+            Assert.Contains("draw: A\n", s);
+            Assert.Contains("draw: B\n", s);
         }
 
         [Fact]
