@@ -28,6 +28,8 @@ namespace IXBENEX.Tests
             string s = app.WaitFor("Анализ завершен", 40).Replace("\r", "");
             Assert.Contains("2 с/изол.  2 б/изол.", s);
             Assert.Contains("draw: 1  2  3  4\n", s);
+            // the A mark, then per device its state fill (25 %) and its line: normal green, alarm red, fault orange
+            Assert.Contains("draw: o#FF000000  o#40548D5F  o#FF548D5F  o#40548D5F  o#FF548D5F  o#40FF0000  o#FFFF0000  o#40FFA500  o#FFFFA500\n", s);
             Assert.Contains("draw: A", s);
             Assert.Contains("draw: B", s);
             int[,] lines = MainActivity.service.GetCurrentTopologyLines();

@@ -1,4 +1,4 @@
-// Stand-in for Android: android.graphics.Canvas. Nothing is rendered; the text drawn is recorded so a screen dump can show it.
+// Stand-in for Android: android.graphics.Canvas. Nothing is rendered; the text and circles drawn are recorded so a screen dump can show them.
 using System.Collections.Generic;
 
 namespace Android.Graphics
@@ -24,7 +24,8 @@ namespace Android.Graphics
             if (bitmap != null && left <= 0 && top <= 0 && right >= bitmap.Width && bottom >= bitmap.Height) Texts.Clear();
         }
 
-        public virtual void DrawCircle(float cx, float cy, float radius, Paint paint) { }
+        // A circle is recorded at its centre as "o#AARRGGBB", the colour of its paint.
+        public virtual void DrawCircle(float cx, float cy, float radius, Paint paint) => Texts.Add((cx, cy, "o#" + paint.Color.argb.ToString("X8")));
         public virtual void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) { }
         public virtual void DrawPoint(float x, float y, Paint paint) { }
     }

@@ -1,11 +1,11 @@
-// Stand-in for Android: android.graphics.Color as the Xamarin struct (an ARGB value); only stored by the views.
+// Stand-in for Android: android.graphics.Color as the Xamarin struct (an ARGB value); stored by the views, read by Canvas.
 using System.Globalization;
 
 namespace Android.Graphics
 {
     public struct Color
     {
-        readonly uint argb;
+        internal readonly uint argb;
 
         public Color(int argb) { this.argb = unchecked((uint)argb); }
 
