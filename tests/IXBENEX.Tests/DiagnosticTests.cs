@@ -65,6 +65,21 @@ namespace IXBENEX.Tests
         }
 
         [Fact]
+        public void ReadSnAloneShowsTheSerialWithoutFirmware()
+        {
+            using var app = new App("1 1 c normal 1A600019140A186496 01143C641C38 sn=0100000000180324 fw=2.10\n", Data("int\tdm_endAdr\t1\n"));
+            app.Connect();
+            app.Tap("Настройки");
+            app.Tap("Чтение SN извещателя");
+            app.Back();
+            app.Tap("Диагностика");
+            app.Tap("Старт");
+            app.WaitFor("Операция завершена успешно");
+            TapCard(app, 0);
+            Assert.DoesNotContain("Прошивка", Cells(app.WaitFor("diagnostic_adrName \"24031800-0000-0001\""))[0]);
+        }
+
+        [Fact]
         public void StopEndsTheDiagnosticEarly()
         {
             using var app = new App(Line);

@@ -137,8 +137,8 @@ namespace IXBENEX.Droid
                     /*startAdr*/        (byte)MainActivity.Config.GetInt("dm_startAdr", 1),
                     /*endAdr*/          (byte)MainActivity.Config.GetInt("dm_endAdr", 60),
                     /*stopWork*/        MainActivity.Config.GetBoolean("dm_stopFirst", false),
-                    /*showSW*/          MainActivity.Config.GetBoolean("showSW", false),
                     /*showFW*/          MainActivity.Config.GetBoolean("showFW", false),
+                    /*showSW*/          MainActivity.Config.GetBoolean("showSW", false),
                     /*use_line*/        (byte)MainActivity.used_line)
                     );
             }
