@@ -20,6 +20,7 @@ namespace IXBENEX.Tests
 
             app.Tap("Реле");
             ServiceTests.Until(() => HeatServiceTests.Device(app, 20).Relay && HeatServiceTests.Button(app, "Реле") == "ВКЛ", "relay on");
+            app.WaitFor("\" Запуск\"");
             Assert.DoesNotContain("Обрыв", app.Screen());
             app.Tap("Реле");
             ServiceTests.Until(() => !HeatServiceTests.Device(app, 20).Relay && HeatServiceTests.Button(app, "Реле") == "ВЫКЛ", "relay off");

@@ -1023,17 +1023,17 @@ namespace IXBENEX.Droid
       int error = Menu_service_fr.GetDeviceError();
       int error_full = Menu_service_fr.GetDeviceExtError(false);
 
-      if ((error_full & (1 << (int)BKA_Errors.BKA_BROKE_CF)) != 0)
+      if ((error_full & ((int)BKA_Errors.BKA_BROKE_CF)) != 0)
       {
         info1_alarm_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(3));
         info1_alarm_info.Text = StringNames.Break_control_full;
       }
-      else if ((error_full & (1 << (int)BKA_Errors.BKA_ERROR)) != 0)
+      else if ((error_full & ((int)BKA_Errors.BKA_ERROR)) != 0)
       {
         info1_alarm_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(3));
         info1_alarm_info.Text = StringNames.Mistake;
       }
-      else if ((error_full & (1 << (int)BKA_Errors.BKA_RUN)) != 0)
+      else if ((error_full & ((int)BKA_Errors.BKA_RUN)) != 0)
       {
         info1_alarm_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(2));
         info1_alarm_info.Text = StringNames.Run;
@@ -1044,7 +1044,7 @@ namespace IXBENEX.Droid
         info1_alarm_info.Text = StringNames.Norma;
       }
 
-      if ((error & (1 << (int)Device.SUBLINE_1_2)) != 0)
+      if ((error & ((int)Device.SUBLINE_1_2)) != 0)
       {
         info1_eeprom_info.SetText(Resource.String.broken);
         info1_eeprom_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(2));
@@ -1068,7 +1068,7 @@ namespace IXBENEX.Droid
 
       int error = Menu_service_fr.GetDeviceExtError(false);
 
-      if ((error & (1 << (int)BKA_Errors.SUBLINE1_ALARM)) != 0)
+      if ((error & ((int)BKA_Errors.SUBLINE1_ALARM)) != 0)
       {
         info2_ch1_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(2));
         info2_ch1_info.Visibility = ViewStates.Visible;
@@ -1077,7 +1077,7 @@ namespace IXBENEX.Droid
         info2_ch1_info.Text = errstr.Remove(0, errstr.IndexOf(':') + 1);
         parent.SetVerticalAlign(info2_ch1_txt, false);
       }
-      else if ((error & (1 << (int)BKA_Errors.SUBLINE1_BREAK)) != 0)
+      else if ((error & ((int)BKA_Errors.SUBLINE1_BREAK)) != 0)
       {
         info2_ch1_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(3));
         info2_ch1_info.Visibility = ViewStates.Visible;
@@ -1086,7 +1086,7 @@ namespace IXBENEX.Droid
         info2_ch1_info.Text = errstr.Remove(0, errstr.IndexOf(':') + 1);
         parent.SetVerticalAlign(info2_ch1_txt, false);
       }
-      else if ((error & (1 << (int)BKA_Errors.SUBLINE1_SHORT)) != 0)
+      else if ((error & ((int)BKA_Errors.SUBLINE1_SHORT)) != 0)
       {
         info2_ch1_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(3));
         info2_ch1_info.Visibility = ViewStates.Visible;
@@ -1105,7 +1105,7 @@ namespace IXBENEX.Droid
         parent.SetVerticalAlign(info2_ch1_txt, false);
       }
 
-      if ((error & (1 << (int)BKA_Errors.SUBLINE2_ALARM)) != 0)
+      if ((error & ((int)BKA_Errors.SUBLINE2_ALARM)) != 0)
       {
         info2_ch2_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(2));
         info2_ch2_info.Visibility = ViewStates.Visible;
@@ -1114,7 +1114,7 @@ namespace IXBENEX.Droid
         info2_ch2_info.Text = errstr.Remove(0, errstr.IndexOf(':') + 1);
         parent.SetVerticalAlign(info2_ch2_txt, false);
       }
-      else if ((error & (1 << (int)BKA_Errors.SUBLINE2_BREAK)) != 0)
+      else if ((error & ((int)BKA_Errors.SUBLINE2_BREAK)) != 0)
       {
         info2_ch2_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(3));
         info2_ch2_info.Visibility = ViewStates.Visible;
@@ -1123,7 +1123,7 @@ namespace IXBENEX.Droid
         info2_ch2_info.Text = errstr.Remove(0, errstr.IndexOf(':') + 1);
         parent.SetVerticalAlign(info2_ch2_txt, false);
       }
-      else if ((error & (1 << (int)BKA_Errors.SUBLINE2_SHORT)) != 0)
+      else if ((error & ((int)BKA_Errors.SUBLINE2_SHORT)) != 0)
       {
         info2_ch2_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(3));
         info2_ch2_info.Visibility = ViewStates.Visible;
@@ -1142,7 +1142,7 @@ namespace IXBENEX.Droid
         parent.SetVerticalAlign(info2_ch2_txt, false);
       }
 
-      if ((error & (1 << (int)BKA_Errors.BKA_BROKE_CR)) != 0)
+      if ((error & ((int)BKA_Errors.BKA_BROKE_CR)) != 0)
       {
         info2_rele_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(3));
         info2_rele_info.Visibility = ViewStates.Visible;
@@ -1151,7 +1151,7 @@ namespace IXBENEX.Droid
         info2_rele_info.Text = errstr.Remove(0, errstr.IndexOf(':') + 1);
         parent.SetVerticalAlign(info2_rele_txt, false);
       }
-      else if ((error & (1 << (int)BKA_Errors.BKA_ERROR)) != 0)
+      else if ((error & ((int)BKA_Errors.BKA_ERROR)) != 0)
       {
         info2_rele_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(3));
         info2_rele_info.Visibility = ViewStates.Visible;
@@ -1160,7 +1160,7 @@ namespace IXBENEX.Droid
         info2_rele_info.Text = errstr.Remove(0, errstr.IndexOf(':') + 1);
         parent.SetVerticalAlign(info2_rele_txt, false);
       }
-      else if ((error & (1 << (int)BKA_Errors.BKA_RUN)) != 0)
+      else if ((error & ((int)BKA_Errors.BKA_RUN)) != 0)
       {
         info2_rele_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(2));
         info2_rele_info.Visibility = ViewStates.Visible;
@@ -1234,21 +1234,21 @@ namespace IXBENEX.Droid
         {
           info4_out1_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(0));
         }
-        else if ((error & (1 << (int)BKA_Errors.SUBLINE1_ALARM)) != 0)
+        else if ((error & ((int)BKA_Errors.SUBLINE1_ALARM)) != 0)
         {
           info4_out1_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(2));
           info4_out1_info.Visibility = ViewStates.Visible;
           info4_out1_info.Text = StringNames.Alarm;
           parent.SetVerticalAlign(info4_out1_txt, false);
         }
-        else if ((error & (1 << (int)BKA_Errors.SUBLINE1_BREAK)) != 0)
+        else if ((error & ((int)BKA_Errors.SUBLINE1_BREAK)) != 0)
         {
           info4_out1_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(3));
           info4_out1_info.Visibility = ViewStates.Visible;
           info4_out1_info.Text = StringNames.Break_control_full;
           parent.SetVerticalAlign(info4_out1_txt, false);
         }
-        else if ((error & (1 << (int)BKA_Errors.SUBLINE1_SHORT)) != 0)
+        else if ((error & ((int)BKA_Errors.SUBLINE1_SHORT)) != 0)
         {
           info4_out1_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(3));
           info4_out1_info.Visibility = ViewStates.Visible;
@@ -1277,21 +1277,21 @@ namespace IXBENEX.Droid
         {
           info4_out2_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(0));
         }
-        else if ((error & (1 << (int)BKA_Errors.SUBLINE2_ALARM)) != 0)
+        else if ((error & ((int)BKA_Errors.SUBLINE2_ALARM)) != 0)
         {
           info4_out2_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(2));
           info4_out2_info.Visibility = ViewStates.Visible;
           info4_out2_info.Text = StringNames.Alarm;
           parent.SetVerticalAlign(info4_out2_txt, false);
         }
-        else if ((error & (1 << (int)BKA_Errors.SUBLINE2_BREAK)) != 0)
+        else if ((error & ((int)BKA_Errors.SUBLINE2_BREAK)) != 0)
         {
           info4_out2_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(3));
           info4_out2_info.Visibility = ViewStates.Visible;
           info4_out2_info.Text = StringNames.Break_control_full;
           parent.SetVerticalAlign(info4_out2_txt, false);
         }
-        else if ((error & (1 << (int)BKA_Errors.SUBLINE2_SHORT)) != 0)
+        else if ((error & ((int)BKA_Errors.SUBLINE2_SHORT)) != 0)
         {
           info4_out2_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(3));
           info4_out2_info.Visibility = ViewStates.Visible;
