@@ -463,7 +463,7 @@ namespace IXBENEX.Droid
                     info2_ch_info.Text = StringNames.Break_;
                     info2_ch_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(3));
                 }
-                else if ((exterror & 8) != 0)
+                else if ((exterror & 524288) != 0)
                 {
                     info2_ch_info.Text = StringNames.kz;
                     info2_ch_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(3));

@@ -59,9 +59,10 @@ namespace IXBENEX.Tests
         [Fact]
         public void Bsa0BVirtualShowsTheBaseVoltageReadOnlyAndItsAlarm()
         {
-            using var app = new App("40 1 c normal 6D000000A019A0A0A0 281C0AF00E00\n41 1 - normal 6B400000 290000000000\n");
+            using var app = new App("40 1 c normal 6D000000A019A0A0A0 281C0AF00E00\n41 1 - normal 6B400200 290000000000\n");
             ServiceTests.Open(app, "41");
             string s = app.WaitFor("\"2,06 В\"");
+            Assert.Contains("info_info \"К.З.\"", s);
             Assert.Contains("виртуальный", s);
             Assert.Contains("RelativeLayout (disabled)", s);
             Assert.False(HeatServiceTests.Takes(app, "Ур.зам.контакта"));
