@@ -786,6 +786,7 @@ namespace Threads
                                             if (count + i < size)
                                                 find_out_data[count + i] = tx_buffer[0][i];
                                         }
+                                        count += tx_buffer[0].Length;
                                         if (count >= size)
                                         {
                                             data_ready = (tx_buffer[0].Length > size);
@@ -802,8 +803,9 @@ namespace Threads
                                                 tx_buffer.RemoveAt(0);
                                             find = true;
                                         }
+                                        else
+                                            tx_buffer.RemoveAt(0);
                                     }
-                                    count = tx_buffer[0].Length;
                                 }
                                 catch (Exception)
                                 {

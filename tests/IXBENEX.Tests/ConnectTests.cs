@@ -44,11 +44,11 @@ namespace IXBENEX.Tests
         }
 
         [Fact]
-        public void BleAdapterConnectsThroughGattAndRunsASearch()
+        public void BleAdapterConnectsThroughGattAndRunsASearchAndADiagnostic()
         {
-            using var app = new App();
-            BluetoothAdapter.DefaultAdapter.PutInRange("GARLATOR-A BLE 02", Ble, BluetoothDeviceType.Le,
-                GarlatorAdapter.FromText("version 4 9 0 0\n5 1 - normal 24000508 0500140F0000\n"));
+            using var app = new App(null, SearchTests.Data("int\tdm_startAdr\t5\nint\tdm_endAdr\t6\n"));
+            BluetoothAdapter.DefaultAdapter.PutInRange("GARLATOR-A BLE 02", Ble, BluetoothDeviceType.Le, GarlatorAdapter.FromText(
+                "version 4 9 0 0\n5 1 - normal 24000508 0500140F0000\n6 2 - normal 3500201032320000 060510208C0403326EAA000110007239\n"));
             app.Tap("Настройки");
             app.Tap("Выбор Bluetooth устройства");
             app.Tap("GARLATOR-A BLE 02");
@@ -59,6 +59,10 @@ namespace IXBENEX.Tests
             app.Tap("Старт");
             app.WaitFor("Поиск успешно завершен");
             Assert.Contains("text_adr \"5\"", app.Screen());
+            app.Back();
+            app.Tap("Диагностика");
+            app.Tap("Старт");
+            Assert.Contains("diagnostic_adr \"6\"", app.WaitFor("Операция завершена успешно"));
         }
 
         [Fact]
