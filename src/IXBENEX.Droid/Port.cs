@@ -382,6 +382,8 @@ namespace WelleMex
                 while (_repeat && in_work);
             }
 
+            in_work = false;
+
             try
             {
                 Work_Mutex.ReleaseMutex();
@@ -389,8 +391,6 @@ namespace WelleMex
             catch (Exception ignore)
             {
             }
-
-            in_work = false;
 
             if (_progon)
                 SendMessageUp((int)Serv_msgs.msg_Stop_Testing, 1, 0, null);
