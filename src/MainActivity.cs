@@ -179,13 +179,14 @@ namespace IXBENEX.Droid
             switch (current)
             {
                 case Enums.Menu_items.MENU_SEARCH: job = "sm_"; flags = new[] { "stopFirst", "showAll", "resetLine" }; break;
-                case Enums.Menu_items.MENU_DIAGNOSTIC: job = "dm_"; flags = new[] { "stopFirst" }; break;
+                case Enums.Menu_items.MENU_DIAGNOSTIC: job = "dm_"; flags = new[] { "stopFirst", "autop" }; break;
                 case Enums.Menu_items.MENU_ADDRESS: job = "am_"; flags = new string[0]; break;
                 case Enums.Menu_items.MENU_TEST: job = "tm_"; flags = new[] { "led" }; break;
                 default: job = "pm_"; flags = new[] { "demo", "showAll" }; break;
             }
             var labels = new Dictionary<string, string> { ["stopFirst"] = Enums.StringNames.stopFirst, ["showAll"] = Enums.StringNames.Select_all,
-                ["resetLine"] = Enums.StringNames.ResetLineBeforeAsk, ["led"] = Enums.StringNames.Indicator, ["demo"] = Enums.StringNames.Demonstration_full };
+                ["resetLine"] = Enums.StringNames.ResetLineBeforeAsk, ["led"] = Enums.StringNames.Indicator, ["demo"] = Enums.StringNames.Demonstration_full,
+                ["autop"] = Enums.StringNames.Auto_scroll_full };
             bool range = current != Enums.Menu_items.MENU_TEST;
 
             Dialog dialog = new Dialog(this);
