@@ -402,7 +402,14 @@ namespace WelleMex
                 }
                 else
                 {
-                    _startAdr -= (byte)step;
+                    if ((_startAdr > _endAdr && step == 1) || (_startAdr < _endAdr && step == -1))
+                    {
+                        _startAdr -= (byte)step;
+                    }
+                    else
+                    {
+                        end_search = true;
+                    }
                 }
 
             }
