@@ -137,8 +137,7 @@ namespace General
             int y = 0;
             for(int i=0; i< SettingValue_0_27.Length;i++)
             {
-                if ((x > SettingValue_0_27[i] && (x - SettingValue_0_27[i]) < (x - SettingValue_0_27[y])) ||
-                    (x < SettingValue_0_27[i] && (SettingValue_0_27[i] - x) < (SettingValue_0_27[y] - x))) y = i;
+                if (System.Math.Abs(x - SettingValue_0_27[i]) < System.Math.Abs(x - SettingValue_0_27[y])) y = i;
             }
 
             return y;
