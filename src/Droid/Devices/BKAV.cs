@@ -136,7 +136,7 @@ namespace Devices
                     error_main |= (((stID[1] >> 3) & 1) != 0 ? (int)DeviceErrors.ERROR_ISO_PR : 0);//включение сигнала Предупреждение
                 }
                 error_main |= (((stID[1] >> 4) & 1) != 0 ? (int)DeviceErrors.ERROR_EEPROM : 0);//включение сигнала Предупреждение
-                error_main |= (error_ext != 0 ? (int)DeviceErrors.ERROR_OTHER : 0);//включение сигнала Предупреждение
+                error_main |= ((error_ext & ~0b0000100000000000) != 0 ? (int)DeviceErrors.ERROR_OTHER : 0);//включение сигнала Предупреждение
             }
         }
 
