@@ -431,7 +431,8 @@ namespace IXBENEX.Droid
             g_params.Height = (int)Android.Util.TypedValue.ApplyDimension(Android.Util.ComplexUnitType.Dip, (int)(TextSize * 2.5), Resources.DisplayMetrics);
             info3_adr_exp_iv.LayoutParameters = g_params;
             info3_adr_exp_iv.SetImageDrawable(my_drawable.GetSaveRed());
-            info3_adr_exp_iv.Click += delegate { parent.SaveEEPROM(); };
+            info3_adr_exp_iv.Click -= SaveEEPROM_Click;
+            info3_adr_exp_iv.Click += SaveEEPROM_Click;
             info3_adr_exp_iv.Visibility = ViewStates.Invisible;
 
             RelativeLayout.LayoutParams rel_params = (RelativeLayout.LayoutParams)infoView3_1.FindViewById(Resource.Id.txt_TV).LayoutParameters;
@@ -483,7 +484,8 @@ namespace IXBENEX.Droid
             g_params.Height = (int)Android.Util.TypedValue.ApplyDimension(Android.Util.ComplexUnitType.Dip, (int)(TextSize * 2.5), Resources.DisplayMetrics);
             info4_out1_iv.LayoutParameters = g_params;
             info4_out1_iv.SetImageDrawable(my_drawable.GetSaveRed());
-            info4_out1_iv.Click += delegate { parent.SaveEEPROM(); };
+            info4_out1_iv.Click -= SaveEEPROM_Click;
+            info4_out1_iv.Click += SaveEEPROM_Click;
             info4_out1_iv.Visibility = ViewStates.Invisible;
 
             RelativeLayout.LayoutParams rel_params = (RelativeLayout.LayoutParams)infoView4_1.FindViewById(Resource.Id.txt_TV).LayoutParameters;
@@ -515,7 +517,8 @@ namespace IXBENEX.Droid
             info4_out2_iv = (ImageView)infoView4_2.FindViewById(Resource.Id.status_iv);
             info4_out2_iv.LayoutParameters = g_params;
             info4_out2_iv.SetImageDrawable(my_drawable.GetSaveRed());
-            info4_out2_iv.Click += delegate { parent.SaveEEPROM(); };
+            info4_out2_iv.Click -= SaveEEPROM_Click;
+            info4_out2_iv.Click += SaveEEPROM_Click;
             info4_out2_iv.Visibility = ViewStates.Invisible;
 
             rel_params = (RelativeLayout.LayoutParams)infoView4_2.FindViewById(Resource.Id.txt_TV).LayoutParameters;
@@ -544,7 +547,8 @@ namespace IXBENEX.Droid
             info4_out3_iv = (ImageView)infoView4_3.FindViewById(Resource.Id.status_iv);
             info4_out3_iv.LayoutParameters = g_params;
             info4_out3_iv.SetImageDrawable(my_drawable.GetSaveRed());
-            info4_out3_iv.Click += delegate { parent.SaveEEPROM(); };
+            info4_out3_iv.Click -= SaveEEPROM_Click;
+            info4_out3_iv.Click += SaveEEPROM_Click;
             info4_out3_iv.Visibility = ViewStates.Invisible;
 
             rel_params = (RelativeLayout.LayoutParams)infoView4_3.FindViewById(Resource.Id.txt_TV).LayoutParameters;
@@ -573,7 +577,8 @@ namespace IXBENEX.Droid
             info4_out4_iv = (ImageView)infoView4_4.FindViewById(Resource.Id.status_iv);
             info4_out4_iv.LayoutParameters = g_params;
             info4_out4_iv.SetImageDrawable(my_drawable.GetSaveRed());
-            info4_out4_iv.Click += delegate { parent.SaveEEPROM(); };
+            info4_out4_iv.Click -= SaveEEPROM_Click;
+            info4_out4_iv.Click += SaveEEPROM_Click;
             info4_out4_iv.Visibility = ViewStates.Invisible;
 
             rel_params = (RelativeLayout.LayoutParams)infoView4_4.FindViewById(Resource.Id.txt_TV).LayoutParameters;
@@ -602,7 +607,8 @@ namespace IXBENEX.Droid
             info4_cc_iv = (ImageView)infoView4_5.FindViewById(Resource.Id.status_iv);
             info4_cc_iv.LayoutParameters = g_params;
             info4_cc_iv.SetImageDrawable(my_drawable.GetSaveRed());
-            info4_cc_iv.Click += delegate { parent.SaveEEPROM(); };
+            info4_cc_iv.Click -= SaveEEPROM_Click;
+            info4_cc_iv.Click += SaveEEPROM_Click;
             info4_cc_iv.Visibility = ViewStates.Invisible;
 
             rel_params = (RelativeLayout.LayoutParams)infoView4_5.FindViewById(Resource.Id.txt_TV).LayoutParameters;
@@ -622,7 +628,8 @@ namespace IXBENEX.Droid
             info4_cc_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_cc_txt_ext.SetBackgroundResource(Resource.Drawable.bg_border_button3);
             info4_cc_txt_ext.Clickable = isFullHardware;
-            info4_cc_txt_ext.Click += delegate { SendRequest(Dialog_request.BKA_CC); };
+            info4_cc_txt_ext.Click -= Cc_Click;
+            info4_cc_txt_ext.Click += Cc_Click;
 
             Menu_service_fr.ElementsEnable(infoView4_5, isFullHardware);
 
@@ -632,7 +639,8 @@ namespace IXBENEX.Droid
             info4_oc_iv = (ImageView)infoView4_6.FindViewById(Resource.Id.status_iv);
             info4_oc_iv.LayoutParameters = g_params;
             info4_oc_iv.SetImageDrawable(my_drawable.GetSaveRed());
-            info4_oc_iv.Click += delegate { parent.SaveEEPROM(); };
+            info4_oc_iv.Click -= SaveEEPROM_Click;
+            info4_oc_iv.Click += SaveEEPROM_Click;
             info4_oc_iv.Visibility = ViewStates.Invisible;
 
             rel_params = (RelativeLayout.LayoutParams)infoView4_6.FindViewById(Resource.Id.txt_TV).LayoutParameters;
@@ -652,7 +660,8 @@ namespace IXBENEX.Droid
             info4_oc_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_oc_txt_ext.SetBackgroundResource(Resource.Drawable.bg_border_button3);
             info4_oc_txt_ext.Clickable = isFullHardware;
-            info4_oc_txt_ext.Click += delegate { SendRequest(Dialog_request.BKA_OC); };
+            info4_oc_txt_ext.Click -= Oc_Click;
+            info4_oc_txt_ext.Click += Oc_Click;
 
             Menu_service_fr.ElementsEnable(infoView4_6, isFullHardware);
 
@@ -662,7 +671,8 @@ namespace IXBENEX.Droid
             info4_kz_iv = (ImageView)infoView4_7.FindViewById(Resource.Id.status_iv);
             info4_kz_iv.LayoutParameters = g_params;
             info4_kz_iv.SetImageDrawable(my_drawable.GetSaveRed());
-            info4_kz_iv.Click += delegate { parent.SaveEEPROM(); };
+            info4_kz_iv.Click -= SaveEEPROM_Click;
+            info4_kz_iv.Click += SaveEEPROM_Click;
             info4_kz_iv.Visibility = ViewStates.Invisible;
 
             rel_params = (RelativeLayout.LayoutParams)infoView4_7.FindViewById(Resource.Id.txt_TV).LayoutParameters;
@@ -682,7 +692,8 @@ namespace IXBENEX.Droid
             info4_kz_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_kz_txt_ext.SetBackgroundResource(Resource.Drawable.bg_border_button3);
             info4_kz_txt_ext.Clickable = isFullHardware;
-            info4_kz_txt_ext.Click += delegate { SendRequest(Dialog_request.BKA_KZ); };
+            info4_kz_txt_ext.Click -= Kz_Click;
+            info4_kz_txt_ext.Click += Kz_Click;
 
             Menu_service_fr.ElementsEnable(infoView4_7, isFullHardware);
 
@@ -709,8 +720,19 @@ namespace IXBENEX.Droid
             kz = -1;
         }
 
+        private void SaveEEPROM_Click(object sender, System.EventArgs e) { parent.SaveEEPROM(); }
+
+        private void Cc_Click(object sender, System.EventArgs e) { SendRequest(Dialog_request.BKA_CC); }
+
+        private void Oc_Click(object sender, System.EventArgs e) { SendRequest(Dialog_request.BKA_OC); }
+
+        private void Kz_Click(object sender, System.EventArgs e) { SendRequest(Dialog_request.BKA_KZ); }
+
         private void SendRequest(Dialog_request request)
         {
+            if (EEPROM == null)
+                return;
+
             dialog_req = request;
 
             switch(dialog_req) 
@@ -751,25 +773,26 @@ namespace IXBENEX.Droid
 
         internal byte[] GetNewEEPROM()
         {
+            byte[] new_eeprom = (byte[])EEPROM?.Clone();
             byte[] old_eeprom = EEPROM;
 
             if (EEPROM != null)
             {
-                EEPROM[1] = (kz != -1) ? (byte)kz : old_eeprom[1];
-                EEPROM[2] = (oc != -1) ? (byte)oc : old_eeprom[2];
-                Bit_Operations.SetBit_State(ref EEPROM[3], 0, !info4_out1_sw1.Checked);
-                Bit_Operations.SetBit_State(ref EEPROM[3], 1, !info4_out2_sw1.Checked);
-                Bit_Operations.SetBit_State(ref EEPROM[3], 2, !info4_out3_sw1.Checked);
-                Bit_Operations.SetBit_State(ref EEPROM[3], 3, !info4_out4_sw1.Checked);
-                Bit_Operations.SetBit_State(ref EEPROM[3], 4, info4_out1_sw2.Checked);
-                Bit_Operations.SetBit_State(ref EEPROM[3], 5, info4_out2_sw2.Checked);
-                Bit_Operations.SetBit_State(ref EEPROM[3], 6, info4_out3_sw2.Checked);
-                Bit_Operations.SetBit_State(ref EEPROM[3], 7, info4_out4_sw2.Checked);
-                EEPROM[4] = (cc != -1) ? (byte)cc : old_eeprom[4];
-                Bit_Operations.SetBit_State(ref EEPROM[5], 0, info3_adr_exp_switch.Checked);
+                new_eeprom[1] = (kz != -1) ? (byte)kz : old_eeprom[1];
+                new_eeprom[2] = (oc != -1) ? (byte)oc : old_eeprom[2];
+                Bit_Operations.SetBit_State(ref new_eeprom[3], 0, !info4_out1_sw1.Checked);
+                Bit_Operations.SetBit_State(ref new_eeprom[3], 1, !info4_out2_sw1.Checked);
+                Bit_Operations.SetBit_State(ref new_eeprom[3], 2, !info4_out3_sw1.Checked);
+                Bit_Operations.SetBit_State(ref new_eeprom[3], 3, !info4_out4_sw1.Checked);
+                Bit_Operations.SetBit_State(ref new_eeprom[3], 4, info4_out1_sw2.Checked);
+                Bit_Operations.SetBit_State(ref new_eeprom[3], 5, info4_out2_sw2.Checked);
+                Bit_Operations.SetBit_State(ref new_eeprom[3], 6, info4_out3_sw2.Checked);
+                Bit_Operations.SetBit_State(ref new_eeprom[3], 7, info4_out4_sw2.Checked);
+                new_eeprom[4] = (cc != -1) ? (byte)cc : old_eeprom[4];
+                Bit_Operations.SetBit_State(ref new_eeprom[5], 0, info3_adr_exp_switch.Checked);
             }
 
-            return EEPROM;
+            return new_eeprom;
         }
 
         public void UpdateStID(byte[] _id)
