@@ -486,7 +486,8 @@ namespace IXBENEX.Droid
             info_ivLP.Height = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, (int)(MainActivity.TextSize * 2.5), Resources.DisplayMetrics);
             info3_adr_ext_iv.LayoutParameters = info_ivLP;
             info3_adr_ext_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-            info3_adr_ext_iv.Click += (a, b) => parent.SaveEEPROM();
+            info3_adr_ext_iv.Click -= SaveEEPROM_Click;
+            info3_adr_ext_iv.Click += SaveEEPROM_Click;
             info3_adr_ext_iv.Visibility = ViewStates.Invisible;
 
             LayoutParams infoView3_1_LP = (LayoutParams)infoView3_1.FindViewById(Resource.Id.info_txt).LayoutParameters;
@@ -518,7 +519,8 @@ namespace IXBENEX.Droid
             info3_u_iv = (ImageView)infoView3_2.FindViewById(Resource.Id.info_iv);
             info3_u_iv.LayoutParameters = info_ivLP;
             info3_u_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-            info3_u_iv.Click += (a, b) => parent.SaveEEPROM();
+            info3_u_iv.Click -= SaveEEPROM_Click;
+            info3_u_iv.Click += SaveEEPROM_Click;
             info3_u_iv.Visibility = ViewStates.Invisible;
             LayoutParams infoView3_2_LP = (LayoutParams)infoView3_2.FindViewById(Resource.Id.info_txt).LayoutParameters;
             infoView3_2_LP.AddRule(LayoutRules.CenterVertical);           
@@ -569,7 +571,8 @@ namespace IXBENEX.Droid
             info_ivLP.Height = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, (int)(MainActivity.TextSize * 2.5), Resources.DisplayMetrics);
             info4_out1_iv.LayoutParameters = info_ivLP;
             info4_out1_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-            info4_out1_iv.Click += (a, b) => parent.SaveEEPROM();
+            info4_out1_iv.Click -= SaveEEPROM_Click;
+            info4_out1_iv.Click += SaveEEPROM_Click;
             info4_out1_iv.Visibility = ViewStates.Invisible;
 
             LayoutParams infoView4_1_LP = (LayoutParams)(infoView4_1.FindViewById(Resource.Id.info_txt).LayoutParameters);
@@ -605,7 +608,8 @@ namespace IXBENEX.Droid
             info4_out2_iv = (ImageView)infoView4_2.FindViewById(Resource.Id.info_iv);
             info4_out2_iv.LayoutParameters = info_ivLP;
             info4_out2_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-            info4_out2_iv.Click += (a, b) => parent.SaveEEPROM();
+            info4_out2_iv.Click -= SaveEEPROM_Click;
+            info4_out2_iv.Click += SaveEEPROM_Click;
             info4_out2_iv.Visibility = ViewStates.Invisible;
 
             LayoutParams infoView4_2_LP = (LayoutParams)(infoView4_2.FindViewById(Resource.Id.info_txt).LayoutParameters);
@@ -638,7 +642,8 @@ namespace IXBENEX.Droid
             info4_break_iv = (ImageView)infoView4_3.FindViewById(Resource.Id.info_iv);
             info4_break_iv.LayoutParameters = info_ivLP;
             info4_break_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-            info4_break_iv.Click += (a, b) => parent.SaveEEPROM();
+            info4_break_iv.Click -= SaveEEPROM_Click;
+            info4_break_iv.Click += SaveEEPROM_Click;
             info4_break_iv.Visibility = ViewStates.Invisible;
 
             LayoutParams infoView4_3_LP = (LayoutParams)infoView4_3.FindViewById(Resource.Id.info_txt).LayoutParameters;
@@ -658,7 +663,8 @@ namespace IXBENEX.Droid
             info4_break_txt_ext.SetBackgroundResource(Resource.Drawable.button_selector);
 
             info4_break_txt_ext.Clickable = isFullHardware;
-            info4_break_txt_ext.Click += (a, b) => { SendRequest(BPKPA_BREAK); };
+            info4_break_txt_ext.Click -= Break_Click;
+            info4_break_txt_ext.Click += Break_Click;
             Menu_service_fr.ElementsEnable(infoView4_3, isFullHardware);
 
             //====================================
@@ -671,7 +677,8 @@ namespace IXBENEX.Droid
             info4_overpower_iv = (ImageView)infoView4_4.FindViewById(Resource.Id.info_iv);
             info4_overpower_iv.LayoutParameters = info_ivLP;
             info4_overpower_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-            info4_overpower_iv.Click += (a, b) => parent.SaveEEPROM();
+            info4_overpower_iv.Click -= SaveEEPROM_Click;
+            info4_overpower_iv.Click += SaveEEPROM_Click;
             info4_overpower_iv.Visibility = ViewStates.Invisible;
 
             LayoutParams infoView4_4_LP = (LayoutParams)infoView4_4.FindViewById(Resource.Id.info_txt).LayoutParameters;
@@ -691,7 +698,8 @@ namespace IXBENEX.Droid
             info4_overpower_txt_ext.SetBackgroundResource(Resource.Drawable.button_selector);
 
             info4_overpower_txt_ext.Clickable = isFullHardware;
-            info4_overpower_txt_ext.Click += (a, b) => { SendRequest(BPKPA_OVERPOWER); };
+            info4_overpower_txt_ext.Click -= Overpower_Click;
+            info4_overpower_txt_ext.Click += Overpower_Click;
             Menu_service_fr.ElementsEnable(infoView4_4, isFullHardware);
 
             //====================================
@@ -704,7 +712,8 @@ namespace IXBENEX.Droid
             info4_kz_iv = (ImageView)infoView4_5.FindViewById(Resource.Id.info_iv);
             info4_kz_iv.LayoutParameters = info_ivLP;
             info4_kz_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-            info4_kz_iv.Click += (a, b) => parent.SaveEEPROM();
+            info4_kz_iv.Click -= SaveEEPROM_Click;
+            info4_kz_iv.Click += SaveEEPROM_Click;
             info4_kz_iv.Visibility = ViewStates.Invisible;
 
             LayoutParams infoView4_5_LP = (LayoutParams)(infoView4_5.FindViewById(Resource.Id.info_txt).LayoutParameters);
@@ -724,7 +733,8 @@ namespace IXBENEX.Droid
             info4_kz_txt_ext.SetBackgroundResource(Resource.Drawable.button_selector);
 
             info4_kz_txt_ext.Clickable = isFullHardware;
-            info4_kz_txt_ext.Click += (a, b) => { SendRequest(BPKPA_KZ); };
+            info4_kz_txt_ext.Click -= Kz_Click;
+            info4_kz_txt_ext.Click += Kz_Click;
             Menu_service_fr.ElementsEnable(infoView4_5, isFullHardware);
 
             //====================================
@@ -765,6 +775,11 @@ namespace IXBENEX.Droid
             }
         }
 
+        private void SaveEEPROM_Click(object sender, System.EventArgs e) { parent.SaveEEPROM(); }
+        private void Break_Click(object sender, System.EventArgs e) { SendRequest(BPKPA_BREAK); }
+        private void Overpower_Click(object sender, System.EventArgs e) { SendRequest(BPKPA_OVERPOWER); }
+        private void Kz_Click(object sender, System.EventArgs e) { SendRequest(BPKPA_KZ); }
+
         void ResetSaveData()
         {
             br = -1;
@@ -801,21 +816,22 @@ namespace IXBENEX.Droid
         {
             if (EEPROM == null)
                 return null;
+            byte[] new_eeprom = (byte[])EEPROM.Clone();
 
-            if (kz != -1) EEPROM[1] = (byte)kz;
-            if (op != -1) EEPROM[2] = (byte)op;
+            if (kz != -1) new_eeprom[1] = (byte)kz;
+            if (op != -1) new_eeprom[2] = (byte)op;
 
-            SetBit_State(ref EEPROM[3], 2, !info4_out1_sw1.Checked);
-            SetBit_State(ref EEPROM[3], 3, !info4_out2_sw1.Checked);
+            SetBit_State(ref new_eeprom[3], 2, !info4_out1_sw1.Checked);
+            SetBit_State(ref new_eeprom[3], 3, !info4_out2_sw1.Checked);
 
-            SetBit_State(ref EEPROM[3], 6, info4_out1_sw2.Checked);
-            SetBit_State(ref EEPROM[3], 7, info4_out2_sw2.Checked);
+            SetBit_State(ref new_eeprom[3], 6, info4_out1_sw2.Checked);
+            SetBit_State(ref new_eeprom[3], 7, info4_out2_sw2.Checked);
 
-            if (br != -1) EEPROM[4] = (byte)br;
+            if (br != -1) new_eeprom[4] = (byte)br;
 
-            SetBit_State(ref EEPROM[5], 0, info3_adr_ext_switch.Checked);
-            SetBit_State(ref EEPROM[5], 1, info3_u_switch.Checked);
-            return EEPROM;
+            SetBit_State(ref new_eeprom[5], 0, info3_adr_ext_switch.Checked);
+            SetBit_State(ref new_eeprom[5], 1, info3_u_switch.Checked);
+            return new_eeprom;
         }
 
         public void UpdateStID(byte[] _id)
