@@ -312,23 +312,8 @@ namespace IXBENEX.Droid
                 ADDRESS_led = (LinearLayout)ADDRESS.FindViewById(Resource.Id.led);
                 ADDRESS_led.SetBackgroundResource(Resource.Drawable.led_menu_off);
                 ADDRESS_btn.Clickable = true;
-                ADDRESS_btn.Click += (a, b) =>
-                {
-                    if (my_number_dialog != null || !ADDRESS_btn.Clickable) return;
-
-                    Android.Support.V4.App.FragmentTransaction f_trans;
-
-                    f_trans = base.FragmentManager.BeginTransaction();
-                    Android.Support.V4.App.Fragment prev = base.FragmentManager.FindFragmentByTag("dialog");
-                    if (prev != null) f_trans.Remove(prev);
-                    f_trans.AddToBackStack(null);
-
-                    if ((byte)service.GetFragmentType(address) != (byte)Enums.Fragment_Type.FRAGMENT_NULL &&
-                        service.GetFragmentType(address) != Enums.Fragment_Type.FRAGMENT_UNKNOWN)
-                        my_number_dialog = new NumericDialogKeys(activity, Resource.Style.alert_dialog, 0, 127, address, service.GetUnAddresSupport(address));
-                    else my_number_dialog = new NumericDialogKeys(activity, Resource.Style.alert_dialog, 0, 127, address, false);
-                    my_number_dialog.Show(f_trans, "dialog");
-                };
+                ADDRESS_btn.Click -= ADDRESS_btn_Click;
+                ADDRESS_btn.Click += ADDRESS_btn_Click;
                 
                 LayBottom_ll.AddView(ADDRESS);
             }
@@ -347,13 +332,8 @@ namespace IXBENEX.Droid
                 LED_led = (LinearLayout)LED.FindViewById(Resource.Id.led);
                 LED_led.SetBackgroundResource(Resource.Drawable.led_menu_off);
                 
-                LED_btn.Click += (a, b) =>
-                                {
-                                    if (LED_state == Enums.ButtonState.ON) service.SetLEDstate(false);
-                                    else if (LED_state == Enums.ButtonState.OFF) service.SetLEDstate(true);
-                                    LED_state = Enums.ButtonState.WAIT;
-                                    LED_txt.SetText(Enums.StringNames.wait, TextView.BufferType.Normal);
-                                };
+                LED_btn.Click -= LED_btn_Click;
+                LED_btn.Click += LED_btn_Click;
                 
                 LayBottom_ll.AddView(LED);
             }
@@ -372,13 +352,8 @@ namespace IXBENEX.Droid
                 ISO_led = (LinearLayout)ISO.FindViewById(Resource.Id.led);
                 ISO_led.SetBackgroundResource(Resource.Drawable.led_menu_off);
                 
-                ISO_btn.Click += (a, b) =>
-                                {
-                                    if (ISO_state == Enums.ButtonState.OFF) service.Set_State_Rele_ISO(4);
-                                    else if (ISO_state == Enums.ButtonState.ON) service.Set_State_Rele_ISO(8);
-                                    ISO_state = Enums.ButtonState.WAIT;
-                                    ISO_txt.SetText(Enums.StringNames.wait, TextView.BufferType.Normal);
-                                };
+                ISO_btn.Click -= ISO_btn_Click;
+                ISO_btn.Click += ISO_btn_Click;
                 
                 LayBottom_ll.AddView(ISO);
             }
@@ -397,13 +372,8 @@ namespace IXBENEX.Droid
                 RELE_led = (LinearLayout)RELE.FindViewById(Resource.Id.led);
                 RELE_led.SetBackgroundResource(Resource.Drawable.led_menu_off);
                 
-                RELE_btn.Click += (a, b) =>
-                                {
-                                    if (RELE_state == Enums.ButtonState.OFF) service.Set_State_Rele_ISO(1);
-                                    else if (RELE_state == Enums.ButtonState.ON) service.Set_State_Rele_ISO(2);
-                                    RELE_state = Enums.ButtonState.WAIT;
-                                    RELE_txt.SetText(Enums.StringNames.wait, TextView.BufferType.Normal);
-                                };
+                RELE_btn.Click -= RELE_btn_Click;
+                RELE_btn.Click += RELE_btn_Click;
                 
                 LayBottom_ll.AddView(RELE);
             }
@@ -422,13 +392,8 @@ namespace IXBENEX.Droid
                 ALERT_led = (LinearLayout)ALERT.FindViewById(Resource.Id.led);
                 ALERT_led.SetBackgroundResource(Resource.Drawable.led_menu_off);
                 
-                ALERT_btn.Click += (a, b) =>
-                                {
-                                    if (ALERT_state == Enums.ButtonState.OFF) service.Set_State_Rele_ISO(1);
-                                    else if (ALERT_state == Enums.ButtonState.ON) service.Set_State_Rele_ISO(2);
-                                    ALERT_state = Enums.ButtonState.WAIT;
-                                    ALERT_txt.SetText(Enums.StringNames.wait, TextView.BufferType.Normal);
-                                };
+                ALERT_btn.Click -= ALERT_btn_Click;
+                ALERT_btn.Click += ALERT_btn_Click;
 
                 LayBottom_ll.AddView(ALERT);
             }
@@ -447,20 +412,76 @@ namespace IXBENEX.Droid
                 RESET_led = (LinearLayout)RESET.FindViewById(Resource.Id.led);
                 RESET_led.SetBackgroundResource(Resource.Drawable.led_menu_off);
 
-                RESET_btn.Click += (a, b) =>
-                                {
-                                    if ((DateTime.UtcNow - dual_click).TotalMilliseconds >= MainActivity.DELAY_MS) 
-                                        activity.ShowMessage("Для сброса компенсатора требуется длинное нажатие на кнопку Сброс", false);
-                                    dual_click = DateTime.UtcNow;
-                                };
+                RESET_btn.Click -= RESET_btn_Click;
+                RESET_btn.Click += RESET_btn_Click;
 
-                RESET_btn.LongClick += (a, b) =>
-                                    {
-                                        StartAlertDialog();
-                                    };
+                RESET_btn.LongClick -= RESET_btn_LongClick;
+                RESET_btn.LongClick += RESET_btn_LongClick;
 
                 LayBottom_ll.AddView(RESET);
             }
+        }
+
+        private void ADDRESS_btn_Click(object sender, EventArgs e)
+        {
+            if (my_number_dialog != null || !ADDRESS_btn.Clickable) return;
+
+            Android.Support.V4.App.FragmentTransaction f_trans;
+
+            f_trans = base.FragmentManager.BeginTransaction();
+            Android.Support.V4.App.Fragment prev = base.FragmentManager.FindFragmentByTag("dialog");
+            if (prev != null) f_trans.Remove(prev);
+            f_trans.AddToBackStack(null);
+
+            if ((byte)service.GetFragmentType(address) != (byte)Enums.Fragment_Type.FRAGMENT_NULL &&
+                service.GetFragmentType(address) != Enums.Fragment_Type.FRAGMENT_UNKNOWN)
+                my_number_dialog = new NumericDialogKeys(activity, Resource.Style.alert_dialog, 0, 127, address, service.GetUnAddresSupport(address));
+            else my_number_dialog = new NumericDialogKeys(activity, Resource.Style.alert_dialog, 0, 127, address, false);
+            my_number_dialog.Show(f_trans, "dialog");
+        }
+
+        private void LED_btn_Click(object sender, EventArgs e)
+        {
+            if (LED_state == Enums.ButtonState.ON) service.SetLEDstate(false);
+            else if (LED_state == Enums.ButtonState.OFF) service.SetLEDstate(true);
+            LED_state = Enums.ButtonState.WAIT;
+            LED_txt.SetText(Enums.StringNames.wait, TextView.BufferType.Normal);
+        }
+
+        private void ISO_btn_Click(object sender, EventArgs e)
+        {
+            if (ISO_state == Enums.ButtonState.OFF) service.Set_State_Rele_ISO(4);
+            else if (ISO_state == Enums.ButtonState.ON) service.Set_State_Rele_ISO(8);
+            ISO_state = Enums.ButtonState.WAIT;
+            ISO_txt.SetText(Enums.StringNames.wait, TextView.BufferType.Normal);
+        }
+
+        private void RELE_btn_Click(object sender, EventArgs e)
+        {
+            if (RELE_state == Enums.ButtonState.OFF) service.Set_State_Rele_ISO(1);
+            else if (RELE_state == Enums.ButtonState.ON) service.Set_State_Rele_ISO(2);
+            RELE_state = Enums.ButtonState.WAIT;
+            RELE_txt.SetText(Enums.StringNames.wait, TextView.BufferType.Normal);
+        }
+
+        private void ALERT_btn_Click(object sender, EventArgs e)
+        {
+            if (ALERT_state == Enums.ButtonState.OFF) service.Set_State_Rele_ISO(1);
+            else if (ALERT_state == Enums.ButtonState.ON) service.Set_State_Rele_ISO(2);
+            ALERT_state = Enums.ButtonState.WAIT;
+            ALERT_txt.SetText(Enums.StringNames.wait, TextView.BufferType.Normal);
+        }
+
+        private void RESET_btn_Click(object sender, EventArgs e)
+        {
+            if ((DateTime.UtcNow - dual_click).TotalMilliseconds >= MainActivity.DELAY_MS)
+                activity.ShowMessage("Для сброса компенсатора требуется длинное нажатие на кнопку Сброс", false);
+            dual_click = DateTime.UtcNow;
+        }
+
+        private void RESET_btn_LongClick(object sender, View.LongClickEventArgs e)
+        {
+            StartAlertDialog();
         }
 
         private void UpdateBottomInfo()
@@ -1083,7 +1104,7 @@ namespace IXBENEX.Droid
 
             if ((info & (1 << 0)) != 0 && ADDRESS_btn != null) ADDRESS_btn.Clickable = true;
             if ((info & (1 << 1)) != 0 && ADDRESS_btn != null) ADDRESS_txt.Text = address.ToString();
-            if (ADDRESS != null)
+            if (ADDRESS_led != null && ADDRESS_txt != null)
             {
                 ADDRESS_led.SetBackgroundResource(activity.GetDeviceResourceColorFull(address));
                 ADDRESS_txt.SetTextColor(activity.GetDeviceTextColor(address));
