@@ -437,10 +437,8 @@ namespace IXBENEX.Droid
             info2_step_iv.LayoutParameters = iconLayParams;
             info2_step_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info2_step_iv.Clickable = false;
-            info2_step_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info2_step_iv.Click -= SaveEEPROM_Click;
+            info2_step_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView2_4.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -463,10 +461,8 @@ namespace IXBENEX.Droid
             info2_min_freq_iv.LayoutParameters = iconLayParams;
             info2_min_freq_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info2_min_freq_iv.Clickable = false;
-            info2_min_freq_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info2_min_freq_iv.Click -= SaveEEPROM_Click;
+            info2_min_freq_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView2_5.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -488,10 +484,8 @@ namespace IXBENEX.Droid
             info2_max_freq_iv.LayoutParameters = iconLayParams;
             info2_max_freq_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info2_max_freq_iv.Clickable = false;
-            info2_max_freq_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info2_max_freq_iv.Click -= SaveEEPROM_Click;
+            info2_max_freq_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView2_6.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -513,10 +507,8 @@ namespace IXBENEX.Droid
             info2_offset_iv.LayoutParameters = iconLayParams;
             info2_offset_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info2_offset_iv.Clickable = false;
-            info2_offset_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info2_offset_iv.Click -= SaveEEPROM_Click;
+            info2_offset_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView2_7.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -538,10 +530,8 @@ namespace IXBENEX.Droid
             info2_meandr_copy_iv.LayoutParameters = iconLayParams;
             info2_meandr_copy_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info2_meandr_copy_iv.Clickable = false;
-            info2_meandr_copy_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info2_meandr_copy_iv.Click -= SaveEEPROM_Click;
+            info2_meandr_copy_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView2_8.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -563,10 +553,8 @@ namespace IXBENEX.Droid
             info2_deviation_iv.LayoutParameters = iconLayParams;
             info2_deviation_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info2_deviation_iv.Clickable = false;
-            info2_deviation_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info2_deviation_iv.Click -= SaveEEPROM_Click;
+            info2_deviation_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView2_9.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -588,10 +576,8 @@ namespace IXBENEX.Droid
             info2_modulation_iv.LayoutParameters = iconLayParams;
             info2_modulation_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info2_modulation_iv.Clickable = false;
-            info2_modulation_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info2_modulation_iv.Click -= SaveEEPROM_Click;
+            info2_modulation_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView2_10.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -613,10 +599,8 @@ namespace IXBENEX.Droid
             info2_mean_dev_iv.LayoutParameters = iconLayParams;
             info2_mean_dev_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info2_mean_dev_iv.Clickable = false;
-            info2_mean_dev_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info2_mean_dev_iv.Click -= SaveEEPROM_Click;
+            info2_mean_dev_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView2_11.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -638,10 +622,8 @@ namespace IXBENEX.Droid
             info2_error_iv.LayoutParameters = iconLayParams;
             info2_error_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info2_error_iv.Clickable = false;
-            info2_error_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info2_error_iv.Click -= SaveEEPROM_Click;
+            info2_error_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView2_12.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -723,10 +705,8 @@ namespace IXBENEX.Droid
             info4_pre_alarm_step_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_pre_alarm_step_iv.Visibility = ViewStates.Invisible;
             info4_pre_alarm_step_iv.Clickable = false;
-            info4_pre_alarm_step_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_pre_alarm_step_iv.Click -= SaveEEPROM_Click;
+            info4_pre_alarm_step_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams layPars = (RelativeLayout.LayoutParams)infoView4_1.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -743,10 +723,8 @@ namespace IXBENEX.Droid
             info4_pre_alarm_step_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
             info4_pre_alarm_step_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_pre_alarm_step_txt_ext.SetBackgroundResource(Resource.Drawable.borders_08_0);
-            info4_pre_alarm_step_txt_ext.Click += delegate
-              {
-                  SendRequest(Enums.Dialog_request.IPPA_PREALARM);
-              };
+            info4_pre_alarm_step_txt_ext.Click -= Info4_pre_alarm_step_txt_ext_Click;
+            info4_pre_alarm_step_txt_ext.Click += Info4_pre_alarm_step_txt_ext_Click;
 
             Menu_service_fr.ElementsEnable(infoView4_1, isFullHardware);
 
@@ -759,10 +737,8 @@ namespace IXBENEX.Droid
             info4_pre_alarm_indicator_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_pre_alarm_indicator_iv.Visibility = ViewStates.Invisible;
             info4_pre_alarm_indicator_iv.Clickable = false;
-            info4_pre_alarm_indicator_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_pre_alarm_indicator_iv.Click -= SaveEEPROM_Click;
+            info4_pre_alarm_indicator_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView4_2.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -790,10 +766,8 @@ namespace IXBENEX.Droid
             info4_time_alarm_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_time_alarm_iv.Visibility = ViewStates.Invisible;
             info4_time_alarm_iv.Clickable = false;
-            info4_time_alarm_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_time_alarm_iv.Click -= SaveEEPROM_Click;
+            info4_time_alarm_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView4_3.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -810,10 +784,8 @@ namespace IXBENEX.Droid
             info4_time_alarm_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
             info4_time_alarm_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_time_alarm_txt_ext.SetBackgroundResource(Resource.Drawable.borders_08_0);
-            info4_time_alarm_txt_ext.Click += delegate
-            {
-                SendRequest(Enums.Dialog_request.IPPA_TIME);
-            };
+            info4_time_alarm_txt_ext.Click -= Info4_time_alarm_txt_ext_Click;
+            info4_time_alarm_txt_ext.Click += Info4_time_alarm_txt_ext_Click;
 
             Menu_service_fr.ElementsEnable(infoView4_3, isFullHardware);
 
@@ -826,10 +798,8 @@ namespace IXBENEX.Droid
             info4_step_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_step_iv.Visibility = ViewStates.Invisible;
             info4_step_iv.Clickable = false;
-            info4_step_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_step_iv.Click -= SaveEEPROM_Click;
+            info4_step_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView4_4.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -850,10 +820,8 @@ namespace IXBENEX.Droid
             info4_step_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
             info4_step_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_step_txt_ext.SetBackgroundResource(Resource.Drawable.borders_08_0);
-            info4_step_txt_ext.Click += delegate
-            {
-                SendRequest(Enums.Dialog_request.IPPA_STEP);
-            };
+            info4_step_txt_ext.Click -= Info4_step_txt_ext_Click;
+            info4_step_txt_ext.Click += Info4_step_txt_ext_Click;
 
             Menu_service_fr.ElementsEnable(infoView4_4, isFullHardware);
 
@@ -866,10 +834,8 @@ namespace IXBENEX.Droid
             info4_min_freq_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_min_freq_iv.Visibility = ViewStates.Invisible;
             info4_min_freq_iv.Clickable = false;
-            info4_min_freq_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_min_freq_iv.Click -= SaveEEPROM_Click;
+            info4_min_freq_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView4_5.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -897,10 +863,8 @@ namespace IXBENEX.Droid
             info4_max_freq_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_max_freq_iv.Visibility = ViewStates.Invisible;
             info4_max_freq_iv.Clickable = false;
-            info4_max_freq_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_max_freq_iv.Click -= SaveEEPROM_Click;
+            info4_max_freq_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView4_6.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -921,10 +885,8 @@ namespace IXBENEX.Droid
             info4_max_freq_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
             info4_max_freq_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_max_freq_txt_ext.SetBackgroundResource(Resource.Drawable.borders_08_0);
-            info4_max_freq_txt_ext.Click += delegate
-            {
-                SendRequest(Enums.Dialog_request.IPPA_FREQ);
-            };
+            info4_max_freq_txt_ext.Click -= Info4_max_freq_txt_ext_Click;
+            info4_max_freq_txt_ext.Click += Info4_max_freq_txt_ext_Click;
 
             Menu_service_fr.ElementsEnable(infoView4_6, isFullHardware);
 
@@ -937,10 +899,8 @@ namespace IXBENEX.Droid
             info4_offset_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_offset_iv.Visibility = ViewStates.Invisible;
             info4_offset_iv.Clickable = false;
-            info4_offset_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_offset_iv.Click -= SaveEEPROM_Click;
+            info4_offset_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView4_7.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -968,10 +928,8 @@ namespace IXBENEX.Droid
             info4_meandr_copy_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_meandr_copy_iv.Visibility = ViewStates.Invisible;
             info4_meandr_copy_iv.Clickable = false;
-            info4_meandr_copy_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_meandr_copy_iv.Click -= SaveEEPROM_Click;
+            info4_meandr_copy_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView4_8.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -999,10 +957,8 @@ namespace IXBENEX.Droid
             info4_deviation_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_deviation_iv.Visibility = ViewStates.Invisible;
             info4_deviation_iv.Clickable = false;
-            info4_deviation_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_deviation_iv.Click -= SaveEEPROM_Click;
+            info4_deviation_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView4_9.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -1030,10 +986,8 @@ namespace IXBENEX.Droid
             info4_modulation_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_modulation_iv.Visibility = ViewStates.Invisible;
             info4_modulation_iv.Clickable = false;
-            info4_modulation_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_modulation_iv.Click -= SaveEEPROM_Click;
+            info4_modulation_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView4_10.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -1061,10 +1015,8 @@ namespace IXBENEX.Droid
             info4_mean_dev_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_mean_dev_iv.Visibility = ViewStates.Invisible;
             info4_mean_dev_iv.Clickable = false;
-            info4_mean_dev_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_mean_dev_iv.Click -= SaveEEPROM_Click;
+            info4_mean_dev_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView4_11.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -1092,10 +1044,8 @@ namespace IXBENEX.Droid
             info4_error_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_error_iv.Visibility = ViewStates.Invisible;
             info4_error_iv.Clickable = false;
-            info4_error_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_error_iv.Click -= SaveEEPROM_Click;
+            info4_error_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView4_12.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -1116,10 +1066,8 @@ namespace IXBENEX.Droid
             info4_error_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
             info4_error_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_error_txt_ext.SetBackgroundResource(Resource.Drawable.borders_08_0);
-            info4_error_txt_ext.Click += delegate
-            {
-                SendRequest(Enums.Dialog_request.IPPA_ERROR);
-            };
+            info4_error_txt_ext.Click -= Info4_error_txt_ext_Click;
+            info4_error_txt_ext.Click += Info4_error_txt_ext_Click;
 
             Menu_service_fr.ElementsEnable(infoView4_12, isFullHardware);
 
@@ -1132,10 +1080,8 @@ namespace IXBENEX.Droid
             info4_max_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_max_iv.Visibility = ViewStates.Invisible;
             info4_max_iv.Clickable = false;
-            info4_max_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_max_iv.Click -= SaveEEPROM_Click;
+            info4_max_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView4_13.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -1152,10 +1098,8 @@ namespace IXBENEX.Droid
             info4_max_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
             info4_max_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_max_txt_ext.SetBackgroundResource(Resource.Drawable.borders_08_0);
-            info4_max_txt_ext.Click += delegate
-            {
-                SendRequest(Enums.Dialog_request.IPPA_MAX);
-            };
+            info4_max_txt_ext.Click -= Info4_max_txt_ext_Click;
+            info4_max_txt_ext.Click += Info4_max_txt_ext_Click;
 
             Menu_service_fr.ElementsEnable(infoView4_13, isFullHardware);
 
@@ -1168,10 +1112,8 @@ namespace IXBENEX.Droid
             info4_min_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_min_iv.Visibility = ViewStates.Invisible;
             info4_min_iv.Clickable = false;
-            info4_min_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_min_iv.Click -= SaveEEPROM_Click;
+            info4_min_iv.Click += SaveEEPROM_Click;
 
             layPars = (RelativeLayout.LayoutParams)infoView4_14.FindViewById(Resource.Id.item_service_info_txt).LayoutParameters;
             layPars.AddRule(LayoutRules.CenterVertical);
@@ -1188,10 +1130,8 @@ namespace IXBENEX.Droid
             info4_min_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
             info4_min_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_min_txt_ext.SetBackgroundResource(Resource.Drawable.borders_08_0);
-            info4_min_txt_ext.Click += delegate
-            {
-                SendRequest(Enums.Dialog_request.IPPA_MIN);
-            };
+            info4_min_txt_ext.Click -= Info4_min_txt_ext_Click;
+            info4_min_txt_ext.Click += Info4_min_txt_ext_Click;
 
             Menu_service_fr.ElementsEnable(infoView4_14, isFullHardware);
 
@@ -1227,6 +1167,46 @@ namespace IXBENEX.Droid
             Lay4info_ll.AddView(infoView4_14);
         }
 
+        private void Info4_pre_alarm_step_txt_ext_Click(object sender, EventArgs e)
+        {
+            SendRequest(Enums.Dialog_request.IPPA_PREALARM);
+        }
+
+        private void Info4_time_alarm_txt_ext_Click(object sender, EventArgs e)
+        {
+            SendRequest(Enums.Dialog_request.IPPA_TIME);
+        }
+
+        private void Info4_step_txt_ext_Click(object sender, EventArgs e)
+        {
+            SendRequest(Enums.Dialog_request.IPPA_STEP);
+        }
+
+        private void Info4_max_freq_txt_ext_Click(object sender, EventArgs e)
+        {
+            SendRequest(Enums.Dialog_request.IPPA_FREQ);
+        }
+
+        private void Info4_error_txt_ext_Click(object sender, EventArgs e)
+        {
+            SendRequest(Enums.Dialog_request.IPPA_ERROR);
+        }
+
+        private void Info4_max_txt_ext_Click(object sender, EventArgs e)
+        {
+            SendRequest(Enums.Dialog_request.IPPA_MAX);
+        }
+
+        private void Info4_min_txt_ext_Click(object sender, EventArgs e)
+        {
+            SendRequest(Enums.Dialog_request.IPPA_MIN);
+        }
+
+        private void SaveEEPROM_Click(object sender, EventArgs e)
+        {
+            parent.SaveEEPROM();
+        }
+
         void ResetSaveData()
         {
             step_pre = -1; time = -1; step = -1; freq = -1; error = -1; min = -1; max = -1;
@@ -1234,6 +1214,8 @@ namespace IXBENEX.Droid
 
         void SendRequest(Enums.Dialog_request request)
         {
+            if (EEPROM == null) return;
+
             dialog_req = request;
 
             switch (dialog_req)
@@ -1336,32 +1318,33 @@ namespace IXBENEX.Droid
         internal byte[] GetNewEEPROM()
         {
             if (EEPROM == null) return null;
+            byte[] new_eeprom = (byte[])EEPROM.Clone();
 
             if (EEPROM != null)
             {
-                Enums.Bit_Operations.SetBit(ref EEPROM[1], 0, !info4_max_freq_sw.Checked);
-                Enums.Bit_Operations.SetBit(ref EEPROM[1], 1, !info4_min_freq_sw.Checked);
-                Enums.Bit_Operations.SetBit(ref EEPROM[1], 2, !info4_step_sw.Checked);
-                Enums.Bit_Operations.SetBit(ref EEPROM[1], 3, !info4_mean_dev_sw.Checked);
-                Enums.Bit_Operations.SetBit(ref EEPROM[1], 4, !info4_offset_sw.Checked);
-                Enums.Bit_Operations.SetBit(ref EEPROM[1], 5, !info4_meandr_copy_sw.Checked);
-                Enums.Bit_Operations.SetBit(ref EEPROM[1], 6, !info4_deviation_sw.Checked);
-                Enums.Bit_Operations.SetBit(ref EEPROM[1], 7, !info4_modulation_sw.Checked);
+                Enums.Bit_Operations.SetBit(ref new_eeprom[1], 0, !info4_max_freq_sw.Checked);
+                Enums.Bit_Operations.SetBit(ref new_eeprom[1], 1, !info4_min_freq_sw.Checked);
+                Enums.Bit_Operations.SetBit(ref new_eeprom[1], 2, !info4_step_sw.Checked);
+                Enums.Bit_Operations.SetBit(ref new_eeprom[1], 3, !info4_mean_dev_sw.Checked);
+                Enums.Bit_Operations.SetBit(ref new_eeprom[1], 4, !info4_offset_sw.Checked);
+                Enums.Bit_Operations.SetBit(ref new_eeprom[1], 5, !info4_meandr_copy_sw.Checked);
+                Enums.Bit_Operations.SetBit(ref new_eeprom[1], 6, !info4_deviation_sw.Checked);
+                Enums.Bit_Operations.SetBit(ref new_eeprom[1], 7, !info4_modulation_sw.Checked);
 
-                Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[2], (byte)(max != -1 ? max : (EEPROM[2] & 15)), 4, 0);
-                Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[2], (byte)(min != -1 ? min : ((EEPROM[2] & 240) >> 4) & 15), 4, 4);
+                Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[2], (byte)(max != -1 ? max : (new_eeprom[2] & 15)), 4, 0);
+                Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[2], (byte)(min != -1 ? min : ((new_eeprom[2] & 240) >> 4) & 15), 4, 4);
 
-                Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[3], (byte)(freq != -1 ? freq : EEPROM[3] & 63), 6, 0);
-                Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[3], (byte)(error != -1 ? error : ((EEPROM[3] & 192) >> 6) & 3), 2, 6);
+                Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[3], (byte)(freq != -1 ? freq : new_eeprom[3] & 63), 6, 0);
+                Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[3], (byte)(error != -1 ? error : ((new_eeprom[3] & 192) >> 6) & 3), 2, 6);
 
-                Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[4], (byte)(step_pre != -1 ? step_pre : EEPROM[4] & 127), 7, 0);
-                Enums.Bit_Operations.SetBit(ref EEPROM[4], 7, info4_pre_alarm_indicator_sw.Checked);
+                Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[4], (byte)(step_pre != -1 ? step_pre : new_eeprom[4] & 127), 7, 0);
+                Enums.Bit_Operations.SetBit(ref new_eeprom[4], 7, info4_pre_alarm_indicator_sw.Checked);
 
-                Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[5], (byte)(time != -1 ? time : EEPROM[5] & 63), 6, 0);
-                Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[5], (byte)(step != -1 ? step : ((EEPROM[5] & 192) >> 6) & 3), 2, 6);
+                Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[5], (byte)(time != -1 ? time : new_eeprom[5] & 63), 6, 0);
+                Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[5], (byte)(step != -1 ? step : ((new_eeprom[5] & 192) >> 6) & 3), 2, 6);
             }
 
-            return EEPROM;
+            return new_eeprom;
         }
 
         /// <summary>
