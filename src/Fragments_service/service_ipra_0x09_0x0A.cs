@@ -160,6 +160,11 @@ namespace IXBENEX.Droid
         TextView info4_type_info;
         ImageView info4_type_iv;
 
+        private void SaveIcon_Click(object sender, EventArgs e)
+        {
+            if (((View)sender).Clickable) parent.SaveEEPROM();
+        }
+
         private void CreateInfo1()
         {
             Lay1info_ll = (LinearLayout)Activity.FindViewById(Resource.Id.infoLayout_ll1_ll);
@@ -323,10 +328,8 @@ namespace IXBENEX.Droid
             info3_flash_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_flash_iv.Visibility = ViewStates.Invisible;
             info3_flash_iv.Clickable = false;
-            info3_flash_iv.Click += delegate
-            {
-                if (info3_flash_iv.Clickable) parent.SaveEEPROM();
-            };            
+            info3_flash_iv.Click -= SaveIcon_Click;
+            info3_flash_iv.Click += SaveIcon_Click;
 
             RelativeLayout.LayoutParams parametersTextFlash = (RelativeLayout.LayoutParams)infoView3_1.FindViewById(Resource.Id.service_fr_info_text).LayoutParameters;
             parametersTextFlash.AddRule(LayoutRules.CenterVertical);
@@ -355,10 +358,8 @@ namespace IXBENEX.Droid
             info3_iso_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_iso_iv.Visibility = ViewStates.Invisible;
             info3_iso_iv.Clickable = false;
-            info3_iso_iv.Click += delegate
-            {
-                if (info3_iso_iv.Clickable) parent.SaveEEPROM();
-            };
+            info3_iso_iv.Click -= SaveIcon_Click;
+            info3_iso_iv.Click += SaveIcon_Click;
 
             RelativeLayout.LayoutParams parametersTextISO = (RelativeLayout.LayoutParams)infoView3_2.FindViewById(Resource.Id.service_fr_info_text).LayoutParameters;
             parametersTextISO.AddRule(LayoutRules.CenterVertical);
@@ -385,10 +386,8 @@ namespace IXBENEX.Droid
             info3_rg_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_rg_iv.Visibility = ViewStates.Invisible;
             info3_rg_iv.Clickable = false;
-            info3_rg_iv.Click += delegate
-            {
-                if (info3_rg_iv.Clickable) parent.SaveEEPROM();
-            };
+            info3_rg_iv.Click -= SaveIcon_Click;
+            info3_rg_iv.Click += SaveIcon_Click;
 
             RelativeLayout.LayoutParams parametersTextRG = (RelativeLayout.LayoutParams)infoView3_3.FindViewById(Resource.Id.service_fr_info_text).LayoutParameters;
             parametersTextRG.AddRule(LayoutRules.CenterVertical);
@@ -444,10 +443,8 @@ namespace IXBENEX.Droid
             info4_type_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_type_iv.Visibility = ViewStates.Invisible;
             info4_type_iv.Clickable = false;
-            info4_type_iv.Click += delegate
-            {
-                if (info4_type_iv.Clickable) parent.SaveEEPROM();
-            };
+            info4_type_iv.Click -= SaveIcon_Click;
+            info4_type_iv.Click += SaveIcon_Click;
 
             info4_type_txt = (TextView)infoView4_1.FindViewById(Resource.Id.service_fr_info_text);
             info4_type_txt.Text = Enums.StringNames.Type_contact;
@@ -475,25 +472,26 @@ namespace IXBENEX.Droid
         #region Обработка EEPROM
         internal byte[] GetNewEEPROM()
         {
+            byte[] new_eeprom = (byte[])EEPROM?.Clone();
             if (EEPROM != null)
             {
                 //4-й байт
-                EEPROM[4] = 0;
-                EEPROM[4] |= (byte)(info3_flash_switch.Checked ? 0x04 : 0);
-                EEPROM[4] |= (byte)(info3_iso_switch.Checked ? 0x08 : 0);
-                EEPROM[4] |= (byte)(info3_rg_switch.Checked ? 0x10 : 0);
+                new_eeprom[4] = 0;
+                new_eeprom[4] |= (byte)(info3_flash_switch.Checked ? 0x04 : 0);
+                new_eeprom[4] |= (byte)(info3_iso_switch.Checked ? 0x08 : 0);
+                new_eeprom[4] |= (byte)(info3_rg_switch.Checked ? 0x10 : 0);
                 //3 байт
                 if (info4_type_switch.Checked)
                 {
-                    Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[3], 2, 2, 5);
+                    Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[3], 2, 2, 5);
                 }
                 else
                 {
-                    Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[3], 3, 2, 5);
+                    Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[3], 3, 2, 5);
                 }
             }
 
-            return EEPROM;
+            return new_eeprom;
         }
         #endregion
 
