@@ -43,10 +43,7 @@ namespace IXBENEX.Droid
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             rootView = inflater.Inflate(Resource.Layout.content_menu_progon, container, false);
-            if (LayOut == null)
-            {
-                parentView = new LinearLayout(Activity);
-            }
+            parentView = new LinearLayout(Activity);
             parentView.AddView(rootView);
             return parentView;
         }
@@ -75,11 +72,8 @@ namespace IXBENEX.Droid
 
         void CreateProgon()
         {
-            if (LayOut == null)
-            {
-                LayOut = Activity.FindViewById<LinearLayout>(Resource.Id.L2);
-                if (LayOut == null) return;
-            }
+            LayOut = Activity.FindViewById<LinearLayout>(Resource.Id.L2);
+            if (LayOut == null) return;
 
             LayOut.RemoveAllViews();
             while (LayOut.ChildCount > 0);
