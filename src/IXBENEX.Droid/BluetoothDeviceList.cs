@@ -269,7 +269,7 @@ namespace IXBENEX.Droid
             {
                 start_timer_dis_finish = false;
                 start_timer_dis_start = false;
-                if (device == null)
+                if (device == null || device.Address != info)
                     device = adapter.GetRemoteDevice(info);
                 is_ble = (device.Type == BluetoothDeviceType.Le);
                 if (CheckMAC(info))
