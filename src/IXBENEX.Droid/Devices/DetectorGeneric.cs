@@ -888,6 +888,7 @@ namespace Devices
 
         public string[,] GetMainErrorString()
         {
+            Array.Clear(error_main_txt, 0, error_main_txt.Length);
 
             if (error_main != 0 || error_ext != 0)
             {
