@@ -505,7 +505,8 @@ namespace IXBENEX.Droid
 			info4_border_smoke_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_border_smoke_iv.Visibility = ViewStates.Invisible;
 			info4_border_smoke_iv.Clickable = false;
-			info4_border_smoke_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_border_smoke_iv.Click -= SaveEEPROM_Click;
+			info4_border_smoke_iv.Click += SaveEEPROM_Click;
 			info4_border_smoke_txt = (TextView)infoView4_1.FindViewById(Resource.Id.service_item_txt);
 			info4_border_smoke_txt.Text = Enums.StringNames.Step_smoke;
 			info4_border_smoke_txt.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
@@ -519,7 +520,8 @@ namespace IXBENEX.Droid
 			info4_border_smoke_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_border_smoke_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_border_smoke_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_border_smoke_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_S_STEP); };
+			info4_border_smoke_txt_ext.Click -= Info4_border_smoke_txt_ext_Click;
+			info4_border_smoke_txt_ext.Click += Info4_border_smoke_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_1, isFullHardware);
 
 			//------------
@@ -535,7 +537,8 @@ namespace IXBENEX.Droid
 			info4_lvl_smoke_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_lvl_smoke_iv.Visibility = ViewStates.Invisible;
 			info4_lvl_smoke_iv.Clickable = false;
-			info4_lvl_smoke_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_lvl_smoke_iv.Click -= SaveEEPROM_Click;
+			info4_lvl_smoke_iv.Click += SaveEEPROM_Click;
 			RelativeLayout.LayoutParams lp_lvl_smoke_txt_p1 = (RelativeLayout.LayoutParams)infoView4_2.FindViewById(Resource.Id.service_item_txt).LayoutParameters;
 			lp_lvl_smoke_txt_p1.AddRule(LayoutRules.CenterVertical);
 			info4_lvl_smoke_txt = (TextView)infoView4_2.FindViewById(Resource.Id.service_item_txt);
@@ -549,7 +552,8 @@ namespace IXBENEX.Droid
 			info4_lvl_smoke_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_lvl_smoke_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_lvl_smoke_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_lvl_smoke_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_S_LVL); };
+			info4_lvl_smoke_txt_ext.Click -= Info4_lvl_smoke_txt_ext_Click;
+			info4_lvl_smoke_txt_ext.Click += Info4_lvl_smoke_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_2, isFullHardware);
 
 			//-------
@@ -562,7 +566,8 @@ namespace IXBENEX.Droid
 			info4_light_smoke_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_light_smoke_iv.Visibility = ViewStates.Invisible;
 			info4_light_smoke_iv.Clickable = false;
-			info4_light_smoke_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_light_smoke_iv.Click -= SaveEEPROM_Click;
+			info4_light_smoke_iv.Click += SaveEEPROM_Click;
 			RelativeLayout.LayoutParams lp_light_smoke_txt_p1 = (RelativeLayout.LayoutParams)infoView4_3.FindViewById(Resource.Id.service_item_txt).LayoutParameters;
 			lp_light_smoke_txt_p1.AddRule(LayoutRules.CenterVertical);
 			info4_light_smoke_txt = (TextView)infoView4_3.FindViewById(Resource.Id.service_item_txt);
@@ -576,7 +581,8 @@ namespace IXBENEX.Droid
 			info4_light_smoke_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_light_smoke_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_light_smoke_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_light_smoke_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_S_LIGHT); };
+			info4_light_smoke_txt_ext.Click -= Info4_light_smoke_txt_ext_Click;
+			info4_light_smoke_txt_ext.Click += Info4_light_smoke_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_3, isFullHardware);
 
 			//-------
@@ -589,7 +595,8 @@ namespace IXBENEX.Droid
 			info4_delay_smoke_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_delay_smoke_iv.Visibility = ViewStates.Invisible;
 			info4_delay_smoke_iv.Clickable = false;
-			info4_delay_smoke_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_delay_smoke_iv.Click -= SaveEEPROM_Click;
+			info4_delay_smoke_iv.Click += SaveEEPROM_Click;
 			RelativeLayout.LayoutParams lp_delay_smoke_txt_p1 = (RelativeLayout.LayoutParams)infoView4_4.FindViewById(Resource.Id.service_item_txt).LayoutParameters;
 			lp_delay_smoke_txt_p1.AddRule(LayoutRules.CenterVertical);
 			info4_delay_smoke_txt = (TextView)infoView4_4.FindViewById(Resource.Id.service_item_txt);
@@ -603,7 +610,8 @@ namespace IXBENEX.Droid
 			info4_delay_smoke_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_delay_smoke_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_delay_smoke_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_delay_smoke_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_S_D); };
+			info4_delay_smoke_txt_ext.Click -= Info4_delay_smoke_txt_ext_Click;
+			info4_delay_smoke_txt_ext.Click += Info4_delay_smoke_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_4, isFullHardware);
 
 			//-------
@@ -616,7 +624,8 @@ namespace IXBENEX.Droid
 			info4_border_temp_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_border_temp_iv.Visibility = ViewStates.Invisible;
 			info4_border_temp_iv.Clickable = false;
-			info4_border_temp_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_border_temp_iv.Click -= SaveEEPROM_Click;
+			info4_border_temp_iv.Click += SaveEEPROM_Click;
 			RelativeLayout.LayoutParams lp_border_temp_txt_p1 = (RelativeLayout.LayoutParams)infoView4_5.FindViewById(Resource.Id.service_item_txt).LayoutParameters;
 			lp_border_temp_txt_p1.AddRule(LayoutRules.CenterVertical);
 			info4_border_temp_txt = (TextView)infoView4_5.FindViewById(Resource.Id.service_item_txt);
@@ -630,7 +639,8 @@ namespace IXBENEX.Droid
 			info4_border_temp_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_border_temp_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_border_temp_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_border_temp_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_T_STEP); };
+			info4_border_temp_txt_ext.Click -= Info4_border_temp_txt_ext_Click;
+			info4_border_temp_txt_ext.Click += Info4_border_temp_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_5, isFullHardware);
 
 			//-------
@@ -643,7 +653,8 @@ namespace IXBENEX.Droid
 			info4_speed_temp_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_speed_temp_iv.Visibility = ViewStates.Invisible;
 			info4_speed_temp_iv.Clickable = false;
-			info4_speed_temp_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_speed_temp_iv.Click -= SaveEEPROM_Click;
+			info4_speed_temp_iv.Click += SaveEEPROM_Click;
 			RelativeLayout.LayoutParams lp_speed_temp_txt_p1 = (RelativeLayout.LayoutParams)infoView4_6.FindViewById(Resource.Id.service_item_txt).LayoutParameters;
 			lp_speed_temp_txt_p1.AddRule(LayoutRules.CenterVertical);
 			info4_speed_temp_txt = (TextView)infoView4_6.FindViewById(Resource.Id.service_item_txt);
@@ -657,7 +668,8 @@ namespace IXBENEX.Droid
 			info4_speed_temp_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_speed_temp_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_speed_temp_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_speed_temp_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_T_SPEED); };
+			info4_speed_temp_txt_ext.Click -= Info4_speed_temp_txt_ext_Click;
+			info4_speed_temp_txt_ext.Click += Info4_speed_temp_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_6, isFullHardware);
 
 			//-------
@@ -670,7 +682,8 @@ namespace IXBENEX.Droid
 			info4_time_temp_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_time_temp_iv.Visibility = ViewStates.Invisible;
 			info4_time_temp_iv.Clickable = false;
-			info4_time_temp_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_time_temp_iv.Click -= SaveEEPROM_Click;
+			info4_time_temp_iv.Click += SaveEEPROM_Click;
 			RelativeLayout.LayoutParams lp_time_temp_txt_p1 = (RelativeLayout.LayoutParams)infoView4_7.FindViewById(Resource.Id.service_item_txt).LayoutParameters;
 			lp_time_temp_txt_p1.AddRule(LayoutRules.CenterVertical);
 			info4_time_temp_txt = (TextView)infoView4_7.FindViewById(Resource.Id.service_item_txt);
@@ -684,7 +697,8 @@ namespace IXBENEX.Droid
 			info4_time_temp_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_time_temp_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_time_temp_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_time_temp_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_T_TIME); };
+			info4_time_temp_txt_ext.Click -= Info4_time_temp_txt_ext_Click;
+			info4_time_temp_txt_ext.Click += Info4_time_temp_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_7, isFullHardware);
 
 			//-------
@@ -697,7 +711,8 @@ namespace IXBENEX.Droid
 			info4_delay_psens_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_delay_psens_iv.Visibility = ViewStates.Invisible;
 			info4_delay_psens_iv.Clickable = false;
-			info4_delay_psens_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_delay_psens_iv.Click -= SaveEEPROM_Click;
+			info4_delay_psens_iv.Click += SaveEEPROM_Click;
 			RelativeLayout.LayoutParams lp_delay_psens_txt_p1 = (RelativeLayout.LayoutParams)infoView4_8.FindViewById(Resource.Id.service_item_txt).LayoutParameters;
 			lp_delay_psens_txt_p1.AddRule(LayoutRules.CenterVertical);
 			info4_delay_psens_txt = (TextView)infoView4_8.FindViewById(Resource.Id.service_item_txt);
@@ -711,7 +726,8 @@ namespace IXBENEX.Droid
 			info4_delay_psens_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_delay_psens_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_delay_psens_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_delay_psens_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_PS_D); };
+			info4_delay_psens_txt_ext.Click -= Info4_delay_psens_txt_ext_Click;
+			info4_delay_psens_txt_ext.Click += Info4_delay_psens_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_8, isFullHardware);
 
 			//-------
@@ -724,7 +740,8 @@ namespace IXBENEX.Droid
 			info4_delay_dsens_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_delay_dsens_iv.Visibility = ViewStates.Invisible;
 			info4_delay_dsens_iv.Clickable = false;
-			info4_delay_dsens_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_delay_dsens_iv.Click -= SaveEEPROM_Click;
+			info4_delay_dsens_iv.Click += SaveEEPROM_Click;
 			RelativeLayout.LayoutParams lp_delay_dsens_txt_p1 = (RelativeLayout.LayoutParams)infoView4_9.FindViewById(Resource.Id.service_item_txt).LayoutParameters;
 			lp_delay_dsens_txt_p1.AddRule(LayoutRules.CenterVertical);
 			info4_delay_dsens_txt = (TextView)infoView4_9.FindViewById(Resource.Id.service_item_txt);
@@ -738,7 +755,8 @@ namespace IXBENEX.Droid
 			info4_delay_dsens_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_delay_dsens_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_delay_dsens_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_delay_dsens_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_DS_D); };
+			info4_delay_dsens_txt_ext.Click -= Info4_delay_dsens_txt_ext_Click;
+			info4_delay_dsens_txt_ext.Click += Info4_delay_dsens_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_9, isFullHardware);
 
 			//-------
@@ -751,7 +769,8 @@ namespace IXBENEX.Droid
 			info4_delay_dtime_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_delay_dtime_iv.Visibility = ViewStates.Invisible;
 			info4_delay_dtime_iv.Clickable = false;
-			info4_delay_dtime_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_delay_dtime_iv.Click -= SaveEEPROM_Click;
+			info4_delay_dtime_iv.Click += SaveEEPROM_Click;
 			RelativeLayout.LayoutParams lp_delay_dtime_txt_p1 = (RelativeLayout.LayoutParams)infoView4_10.FindViewById(Resource.Id.service_item_txt).LayoutParameters;
 			lp_delay_dtime_txt_p1.AddRule(LayoutRules.CenterVertical);
 			info4_delay_dtime_txt = (TextView)infoView4_10.FindViewById(Resource.Id.service_item_txt);
@@ -765,7 +784,8 @@ namespace IXBENEX.Droid
 			info4_delay_dtime_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_delay_dtime_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_delay_dtime_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_delay_dtime_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_DT_D); };
+			info4_delay_dtime_txt_ext.Click -= Info4_delay_dtime_txt_ext_Click;
+			info4_delay_dtime_txt_ext.Click += Info4_delay_dtime_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_10, isFullHardware);
 
 			//-------
@@ -778,7 +798,8 @@ namespace IXBENEX.Droid
 			info4_cal25_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_cal25_iv.Visibility = ViewStates.Invisible;
 			info4_cal25_iv.Clickable = false;
-			info4_cal25_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_cal25_iv.Click -= SaveEEPROM_Click;
+			info4_cal25_iv.Click += SaveEEPROM_Click;
 			RelativeLayout.LayoutParams lp_cal25_txt_p1 = (RelativeLayout.LayoutParams)infoView4_11.FindViewById(Resource.Id.service_item_txt).LayoutParameters;
 			lp_cal25_txt_p1.AddRule(LayoutRules.CenterVertical);
 			info4_cal25_txt = (TextView)infoView4_11.FindViewById(Resource.Id.service_item_txt);
@@ -792,7 +813,8 @@ namespace IXBENEX.Droid
 			info4_cal25_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_cal25_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_cal25_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_cal25_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_CAL25); };
+			info4_cal25_txt_ext.Click -= Info4_cal25_txt_ext_Click;
+			info4_cal25_txt_ext.Click += Info4_cal25_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_11, isFullHardware);
 
 			//-------
@@ -805,7 +827,8 @@ namespace IXBENEX.Droid
 			info4_cal55_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_cal55_iv.Visibility = ViewStates.Invisible;
 			info4_cal55_iv.Clickable = false;
-			info4_cal55_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_cal55_iv.Click -= SaveEEPROM_Click;
+			info4_cal55_iv.Click += SaveEEPROM_Click;
 			RelativeLayout.LayoutParams lp_cal55_txt_p1 = (RelativeLayout.LayoutParams)infoView4_12.FindViewById(Resource.Id.service_item_txt).LayoutParameters;
 			lp_cal55_txt_p1.AddRule(LayoutRules.CenterVertical);
 			info4_cal55_txt = (TextView)infoView4_12.FindViewById(Resource.Id.service_item_txt);
@@ -819,7 +842,8 @@ namespace IXBENEX.Droid
 			info4_cal55_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_cal55_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_cal55_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_cal55_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_CAL55); };
+			info4_cal55_txt_ext.Click -= Info4_cal55_txt_ext_Click;
+			info4_cal55_txt_ext.Click += Info4_cal55_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_12, isFullHardware);
 
 			//-------
@@ -832,7 +856,8 @@ namespace IXBENEX.Droid
 			info4_cal85_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_cal85_iv.Visibility = ViewStates.Invisible;
 			info4_cal85_iv.Clickable = false;
-			info4_cal85_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_cal85_iv.Click -= SaveEEPROM_Click;
+			info4_cal85_iv.Click += SaveEEPROM_Click;
 			RelativeLayout.LayoutParams lp_cal85_txt_p1 = (RelativeLayout.LayoutParams)infoView4_13.FindViewById(Resource.Id.service_item_txt).LayoutParameters;
 			lp_cal85_txt_p1.AddRule(LayoutRules.CenterVertical);
 			info4_cal85_txt = (TextView)infoView4_13.FindViewById(Resource.Id.service_item_txt);
@@ -846,7 +871,8 @@ namespace IXBENEX.Droid
 			info4_cal85_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_cal85_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_cal85_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_cal85_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_CAL85); };
+			info4_cal85_txt_ext.Click -= Info4_cal85_txt_ext_Click;
+			info4_cal85_txt_ext.Click += Info4_cal85_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_13, isFullHardware);
 
 			//-------
@@ -859,7 +885,8 @@ namespace IXBENEX.Droid
 			info4_error_filter_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_error_filter_iv.Visibility = ViewStates.Invisible;
 			info4_error_filter_iv.Clickable = false;
-			info4_error_filter_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_error_filter_iv.Click -= SaveEEPROM_Click;
+			info4_error_filter_iv.Click += SaveEEPROM_Click;
 			RelativeLayout.LayoutParams lp_error_filter_txt_p1 = (RelativeLayout.LayoutParams)infoView4_14.FindViewById(Resource.Id.service_item_txt).LayoutParameters;
 			lp_error_filter_txt_p1.AddRule(LayoutRules.CenterVertical);
 			info4_error_filter_txt = (TextView)infoView4_14.FindViewById(Resource.Id.service_item_txt);
@@ -873,7 +900,8 @@ namespace IXBENEX.Droid
 			info4_error_filter_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_error_filter_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_error_filter_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_error_filter_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_ERROR); };
+			info4_error_filter_txt_ext.Click -= Info4_error_filter_txt_ext_Click;
+			info4_error_filter_txt_ext.Click += Info4_error_filter_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_14, isFullHardware);
 
 			//-------
@@ -886,7 +914,8 @@ namespace IXBENEX.Droid
 			info4_wdt_cal_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_wdt_cal_iv.Visibility = ViewStates.Invisible;
 			info4_wdt_cal_iv.Clickable = false;
-			info4_wdt_cal_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_wdt_cal_iv.Click -= SaveEEPROM_Click;
+			info4_wdt_cal_iv.Click += SaveEEPROM_Click;
 			RelativeLayout.LayoutParams lp_wdt_cal_txt_p1 = (RelativeLayout.LayoutParams)infoView4_15.FindViewById(Resource.Id.service_item_txt).LayoutParameters;
 			lp_wdt_cal_txt_p1.AddRule(LayoutRules.CenterVertical);
 			info4_wdt_cal_txt = (TextView)infoView4_15.FindViewById(Resource.Id.service_item_txt);
@@ -900,7 +929,8 @@ namespace IXBENEX.Droid
 			info4_wdt_cal_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_wdt_cal_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_wdt_cal_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_wdt_cal_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_WDT); };
+			info4_wdt_cal_txt_ext.Click -= Info4_wdt_cal_txt_ext_Click;
+			info4_wdt_cal_txt_ext.Click += Info4_wdt_cal_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_15, isFullHardware);
 
 			//-------
@@ -913,7 +943,8 @@ namespace IXBENEX.Droid
 			info4_time_dif_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_time_dif_iv.Visibility = ViewStates.Invisible;
 			info4_time_dif_iv.Clickable = false;
-			info4_time_dif_iv.Click += (object sender, System.EventArgs e) => { parent.SaveEEPROM(); };
+			info4_time_dif_iv.Click -= SaveEEPROM_Click;
+			info4_time_dif_iv.Click += SaveEEPROM_Click;
 			RelativeLayout.LayoutParams lp_time_dif_txt_p1 = (RelativeLayout.LayoutParams)infoView4_16.FindViewById(Resource.Id.service_item_txt).LayoutParameters;
 			lp_time_dif_txt_p1.AddRule(LayoutRules.CenterVertical);
 			info4_time_dif_txt = (TextView)infoView4_16.FindViewById(Resource.Id.service_item_txt);
@@ -927,7 +958,8 @@ namespace IXBENEX.Droid
 			info4_time_dif_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_time_dif_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_time_dif_txt_ext.SetBackgroundResource(Resource.Drawable.item_rect);
-			info4_time_dif_txt_ext.Click += (object sender, System.EventArgs e) => { SendRequest(Enums.Dialog_request.IPTMDA_DIF); };
+			info4_time_dif_txt_ext.Click -= Info4_time_dif_txt_ext_Click;
+			info4_time_dif_txt_ext.Click += Info4_time_dif_txt_ext_Click;
 			Menu_service_fr.ElementsEnable(infoView4_16, isFullHardware);
 			//------
 			Lay4info_ll.AddView(InfoUst);
@@ -964,6 +996,24 @@ namespace IXBENEX.Droid
 			Lay4info_ll.AddView(infoView4_16);
 		}
 
+		void SaveEEPROM_Click(object sender, System.EventArgs e) { parent.SaveEEPROM(); }
+		void Info4_border_smoke_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_S_STEP); }
+		void Info4_lvl_smoke_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_S_LVL); }
+		void Info4_light_smoke_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_S_LIGHT); }
+		void Info4_delay_smoke_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_S_D); }
+		void Info4_border_temp_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_T_STEP); }
+		void Info4_speed_temp_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_T_SPEED); }
+		void Info4_time_temp_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_T_TIME); }
+		void Info4_delay_psens_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_PS_D); }
+		void Info4_delay_dsens_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_DS_D); }
+		void Info4_delay_dtime_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_DT_D); }
+		void Info4_cal25_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_CAL25); }
+		void Info4_cal55_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_CAL55); }
+		void Info4_cal85_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_CAL85); }
+		void Info4_error_filter_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_ERROR); }
+		void Info4_wdt_cal_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_WDT); }
+		void Info4_time_dif_txt_ext_Click(object sender, System.EventArgs e) { SendRequest(Enums.Dialog_request.IPTMDA_DIF); }
+
 		//--------------
 		void ResetSaveData()
 		{
@@ -988,6 +1038,7 @@ namespace IXBENEX.Droid
 		//-------------- открывает диалоговое окно
 		void SendRequest(Enums.Dialog_request request)
 		{
+			if (EEPROM == null) return;
 			dialog_req = request;
 			switch (dialog_req)
 			{
@@ -1141,34 +1192,35 @@ namespace IXBENEX.Droid
 		internal byte[] GetNewEEPROM()
 		{
 			if (EEPROM == null) return null;
+			byte[] new_eeprom = (byte[])EEPROM.Clone();
 
 			byte[] old = EEPROM;
 
 			if(EEPROM!=null)
 			{
-				EEPROM[1] = (smoke_border != -1) ? (byte)smoke_border : old[1];
-				EEPROM[2] = (smoke_light != -1) ? (byte)smoke_light : old[2];
-				EEPROM[3] = (smoke_lvl != -1) ? (byte)smoke_lvl : old[3];
-				EEPROM[4] = (temp_border != -1) ? (byte)temp_border : old[4];
-				EEPROM[5] = (temp_speed != -1) ? (byte)temp_speed : old[5];
-				EEPROM[6] = (temp_time != -1) ? (byte)temp_time : old[6];
-				EEPROM[7] = (cal_25 != -1) ? (byte)cal_25 : old[7];
-				EEPROM[8] = (cal_55 != -1) ? (byte)cal_55 : old[8];
-				EEPROM[9] = (cal_85 != -1) ? (byte)cal_85 : old[9];
+				new_eeprom[1] = (smoke_border != -1) ? (byte)smoke_border : old[1];
+				new_eeprom[2] = (smoke_light != -1) ? (byte)smoke_light : old[2];
+				new_eeprom[3] = (smoke_lvl != -1) ? (byte)smoke_lvl : old[3];
+				new_eeprom[4] = (temp_border != -1) ? (byte)temp_border : old[4];
+				new_eeprom[5] = (temp_speed != -1) ? (byte)temp_speed : old[5];
+				new_eeprom[6] = (temp_time != -1) ? (byte)temp_time : old[6];
+				new_eeprom[7] = (cal_25 != -1) ? (byte)cal_25 : old[7];
+				new_eeprom[8] = (cal_55 != -1) ? (byte)cal_55 : old[8];
+				new_eeprom[9] = (cal_85 != -1) ? (byte)cal_85 : old[9];
 
-				if (smoke_delay != -1) Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[10], (byte)smoke_delay, 2, 0);
-				if (psens != -1) Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[10], (byte)psens, 2, 2);
-				if (dsens != -1) Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[10], (byte)dsens, 2, 4);
-				if (dtime != -1) Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[10], (byte)dtime, 2, 6);
-				if (error != -1) Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[11], (byte)(error + 4), 2, 0);
-				if (wdt != -1) Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[12], (byte)wdt, 5, 0);
-				if (diff != -1) Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[12], (byte)diff, 3, 5);
+				if (smoke_delay != -1) Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[10], (byte)smoke_delay, 2, 0);
+				if (psens != -1) Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[10], (byte)psens, 2, 2);
+				if (dsens != -1) Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[10], (byte)dsens, 2, 4);
+				if (dtime != -1) Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[10], (byte)dtime, 2, 6);
+				if (error != -1) Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[11], (byte)(error + 4), 2, 0);
+				if (wdt != -1) Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[12], (byte)wdt, 5, 0);
+				if (diff != -1) Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[12], (byte)diff, 3, 5);
 
-				EEPROM[13] = 0;
-				EEPROM[14] = 0;
-				EEPROM[15] = 0;
+				new_eeprom[13] = 0;
+				new_eeprom[14] = 0;
+				new_eeprom[15] = 0;
 			}
-			return EEPROM;
+			return new_eeprom;
 		}
 		//-------------- обновляет информацию базу для будущей работы методов
 		public void UpdateStID(byte[] _id)
