@@ -514,10 +514,13 @@ namespace WelleMex
                             }
                         }
 
-                        err = Read_StID(ex_adr, 0);
+                        if (DeviceGenList[ex_adr] != null)
+                        {
+                            err = Read_StID(ex_adr, 0);
 
-                        ((Devices.DetectorGeneric)DeviceGenList[startAdr]).SetBaseStID(((Devices.DetectorGeneric)DeviceGenList[ex_adr]).GetStID());
-                        ((Devices.DetectorGeneric)DeviceGenList[startAdr]).UpdStID();
+                            ((Devices.DetectorGeneric)DeviceGenList[startAdr]).SetBaseStID(((Devices.DetectorGeneric)DeviceGenList[ex_adr]).GetStID());
+                            ((Devices.DetectorGeneric)DeviceGenList[startAdr]).UpdStID();
+                        }
                     }
 
                     ((Devices.DetectorGeneric)DeviceGenList[startAdr]).UpdGrafic();
@@ -673,7 +676,10 @@ namespace WelleMex
             try
             {
                 if (!Work_Mutex.WaitOne(2000))
-                    return Enums.Err_port.Err_Mutex_Time_Out;                
+                {
+                    Port_Mutex.ReleaseMutex();
+                    return Enums.Err_port.Err_Mutex_Time_Out;
+                }
             }
             catch(Exception ignore)
             {
@@ -759,6 +765,7 @@ namespace WelleMex
                     {
                         fail = true;
                         err = Enums.Err_port.Err_Read_Port;
+                        break;
                     }
                     else
                     {
