@@ -169,10 +169,10 @@ namespace IXBENEX.Droid
 
         public void SetDialogCurrent(int _data)
         {
-            if (this.max == 1000)
+            if (this.dop_val == -1)
                 this.DialogCurrent.TextFormatted = this.activity.GetConvertValue(_data, 0, false, true, this.req_type);
             else
-                this.DialogCurrent.TextFormatted = this.activity.GetConvertValue(_data, 0, false, true, this.req_type);
+                this.DialogCurrent.TextFormatted = this.activity.GetConvertValue(_data, this.dop_val, false, true, this.req_type);
         }
     }
 }
