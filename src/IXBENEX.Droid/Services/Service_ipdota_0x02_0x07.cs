@@ -410,7 +410,8 @@ namespace IXBENEX.Droid
             info3_ipdota_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_ipdota_iv.Visibility = ViewStates.Invisible;               //скроем до появления изменений struct_desk
             info3_ipdota_iv.Clickable = false;
-            info3_ipdota_iv.Click += (e, a) => { if (info3_ipdota_iv.Clickable == true) parent.SaveEEPROM(); };
+            info3_ipdota_iv.Click -= SaveIcon_Click;
+            info3_ipdota_iv.Click += SaveIcon_Click;
 
             RelativeLayout.LayoutParams layoutParams2 = (RelativeLayout.LayoutParams)infoView3_1.FindViewById(Resource.Id.infoview2_1_txt).LayoutParameters;
             layoutParams2.AddRule(LayoutRules.CenterVertical);
@@ -438,7 +439,8 @@ namespace IXBENEX.Droid
             info3_iptma_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_iptma_iv.Visibility = ViewStates.Invisible;               //скроем до появления изменений struct_desk
             info3_iptma_iv.Clickable = false;
-            info3_iptma_iv.Click += (e, a) => { if (info3_iptma_iv.Clickable == true) parent.SaveEEPROM(); };
+            info3_iptma_iv.Click -= SaveIcon_Click;
+            info3_iptma_iv.Click += SaveIcon_Click;
 
             info3_iptma_txt = (TextView)infoView3_2.FindViewById(Resource.Id.infoview2_1_txt);
             info3_iptma_txt.Text = StringNames.iptma;
@@ -465,7 +467,8 @@ namespace IXBENEX.Droid
             info3_ipra_nc_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_ipra_nc_iv.Visibility = ViewStates.Invisible;               //скроем до появления изменений struct_desk
             info3_ipra_nc_iv.Clickable = false;
-            info3_ipra_nc_iv.Click += (e, a) => { parent.SaveEEPROM(); };
+            info3_ipra_nc_iv.Click -= SaveEEPROM_Click;
+            info3_ipra_nc_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams layoutParams1 = (RelativeLayout.LayoutParams)infoView3_3.FindViewById(Resource.Id.infoview2_1_txt).LayoutParameters;
             layoutParams1.AddRule(LayoutRules.CenterVertical);
@@ -492,7 +495,8 @@ namespace IXBENEX.Droid
             info3_ipra_no_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_ipra_no_iv.Visibility = ViewStates.Invisible;               //скроем до появления изменений struct_desk
             info3_ipra_no_iv.Clickable = false;
-            info3_ipra_no_iv.Click += (e, a) => { parent.SaveEEPROM(); };
+            info3_ipra_no_iv.Click -= SaveEEPROM_Click;
+            info3_ipra_no_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams layoutParams3 = (RelativeLayout.LayoutParams)infoView3_4.FindViewById(Resource.Id.infoview2_1_txt).LayoutParameters;
             layoutParams3.AddRule(LayoutRules.CenterVertical);
@@ -510,42 +514,14 @@ namespace IXBENEX.Droid
             Menu_service_fr.ElementsEnable(infoView3_4, isFullHardware);
 
             //***************** Отработка переключателей
-            info3_ipdota_switch.CheckedChange += delegate
-            {
-                if(info3_ipdota_switch.Checked == true)
-                {
-                    info3_iptma_switch.Checked = false;
-                    info3_ipra_nc_switch.Checked = false;
-                    info3_ipra_no_switch.Checked = false;
-                }               
-            };
-            info3_iptma_switch.CheckedChange += delegate
-            {
-                if (info3_iptma_switch.Checked == true)
-                {
-                    info3_ipdota_switch.Checked = false;
-                    info3_ipra_nc_switch.Checked = false;
-                    info3_ipra_no_switch.Checked = false;
-                }
-            };
-            info3_ipra_nc_switch.CheckedChange += delegate
-            {
-                if (info3_ipra_nc_switch.Checked == true)
-                {
-                    info3_ipdota_switch.Checked = false;
-                    info3_iptma_switch.Checked = false;
-                    info3_ipra_no_switch.Checked = false;
-                }
-            };
-            info3_ipra_no_switch.CheckedChange += delegate
-            {
-                if (info3_ipra_no_switch.Checked == true)
-                {
-                    info3_ipdota_switch.Checked = false;
-                    info3_iptma_switch.Checked = false;
-                    info3_ipra_nc_switch.Checked = false;
-                }
-            };
+            info3_ipdota_switch.CheckedChange -= Info3_ipdota_switch_CheckedChange;
+            info3_ipdota_switch.CheckedChange += Info3_ipdota_switch_CheckedChange;
+            info3_iptma_switch.CheckedChange -= Info3_iptma_switch_CheckedChange;
+            info3_iptma_switch.CheckedChange += Info3_iptma_switch_CheckedChange;
+            info3_ipra_nc_switch.CheckedChange -= Info3_ipra_nc_switch_CheckedChange;
+            info3_ipra_nc_switch.CheckedChange += Info3_ipra_nc_switch_CheckedChange;
+            info3_ipra_no_switch.CheckedChange -= Info3_ipra_no_switch_CheckedChange;
+            info3_ipra_no_switch.CheckedChange += Info3_ipra_no_switch_CheckedChange;
             //*****************
 
             Lay3info_ll.AddView(DevElementsTitle1);
@@ -595,7 +571,8 @@ namespace IXBENEX.Droid
             info4_alarm_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_alarm_iv.Visibility = ViewStates.Invisible;               //скроем до появления изменений struct_desk
             info4_alarm_iv.Clickable = false;
-            info4_alarm_iv.Click += (e, a) => { parent.SaveEEPROM(); };
+            info4_alarm_iv.Click -= SaveEEPROM_Click;
+            info4_alarm_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams layoutParams2 = (RelativeLayout.LayoutParams)infoView4_1.FindViewById(Resource.Id.infoview2_1_txt).LayoutParameters;
             layoutParams2.AddRule(LayoutRules.CenterVertical);
@@ -612,7 +589,8 @@ namespace IXBENEX.Droid
             info4_alarm_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
             info4_alarm_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_alarm_txt_ext.SetBackgroundResource(Resource.Drawable.shape_border1);
-            info4_alarm_txt_ext.Click += (o, e) => SendRequest(Dialog_request.IPDOTA_ALARM);
+            info4_alarm_txt_ext.Click -= Info4_alarm_txt_ext_Click;
+            info4_alarm_txt_ext.Click += Info4_alarm_txt_ext_Click;
             Menu_service_fr.ElementsEnable(infoView4_1, isFullHardware);
 
             //divider
@@ -625,7 +603,8 @@ namespace IXBENEX.Droid
             info4_atten1_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_atten1_iv.Visibility = ViewStates.Invisible;               //скроем до появления изменений struct_desk
             info4_atten1_iv.Clickable = false;
-            info4_atten1_iv.Click += (e, a) => { parent.SaveEEPROM(); };
+            info4_atten1_iv.Click -= SaveEEPROM_Click;
+            info4_atten1_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams layoutParams3 = (RelativeLayout.LayoutParams)infoView4_2.FindViewById(Resource.Id.infoview2_1_txt).LayoutParameters;
             layoutParams3.AddRule(LayoutRules.CenterVertical);
@@ -642,7 +621,8 @@ namespace IXBENEX.Droid
             info4_atten1_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
             info4_atten1_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_atten1_txt_ext.SetBackgroundResource(Resource.Drawable.shape_border1);
-            info4_atten1_txt_ext.Click += (o, e) => SendRequest(Dialog_request.IPDOTA_ATTEN);
+            info4_atten1_txt_ext.Click -= Info4_atten1_txt_ext_Click;
+            info4_atten1_txt_ext.Click += Info4_atten1_txt_ext_Click;
             Menu_service_fr.ElementsEnable(infoView4_2, isFullHardware);
 
             //divider
@@ -655,7 +635,8 @@ namespace IXBENEX.Droid
             info4_fon0dbm_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_fon0dbm_iv.Visibility = ViewStates.Invisible;               //скроем до появления изменений struct_desk
             info4_fon0dbm_iv.Clickable = false;
-            info4_fon0dbm_iv.Click += (e, a) => { parent.SaveEEPROM(); };
+            info4_fon0dbm_iv.Click -= SaveEEPROM_Click;
+            info4_fon0dbm_iv.Click += SaveEEPROM_Click;
 
             info4_fon0dbm_txt = (TextView)infoView4_4.FindViewById(Resource.Id.infoview2_1_txt);
             info4_fon0dbm_txt.Text = StringNames.fon0dbm;
@@ -671,7 +652,8 @@ namespace IXBENEX.Droid
             info4_fon0dbm_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
             info4_fon0dbm_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_fon0dbm_txt_ext.SetBackgroundResource(Resource.Drawable.shape_border1);
-            info4_fon0dbm_txt_ext.Click += (o, e) => SendRequest(Dialog_request.IPDOTA_FON);
+            info4_fon0dbm_txt_ext.Click -= Info4_fon0dbm_txt_ext_Click;
+            info4_fon0dbm_txt_ext.Click += Info4_fon0dbm_txt_ext_Click;
             Menu_service_fr.ElementsEnable(infoView4_4, isFullHardware);
 
             //divider
@@ -684,7 +666,8 @@ namespace IXBENEX.Droid
             info4_time_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_time_iv.Visibility = ViewStates.Invisible;               //скроем до появления изменений struct_desk
             info4_time_iv.Clickable = false;
-            info4_time_iv.Click += (e, a) => { parent.SaveEEPROM(); };
+            info4_time_iv.Click -= SaveEEPROM_Click;
+            info4_time_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams layoutParams6 = (RelativeLayout.LayoutParams)infoView4_5.FindViewById(Resource.Id.infoview2_1_txt).LayoutParameters;
             layoutParams6.AddRule(LayoutRules.CenterVertical);
@@ -701,7 +684,8 @@ namespace IXBENEX.Droid
             info4_time_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
             info4_time_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_time_txt_ext.SetBackgroundResource(Resource.Drawable.shape_border1);
-            info4_time_txt_ext.Click += (o, e) => SendRequest(Dialog_request.IPDOTA_IMP_TIME);
+            info4_time_txt_ext.Click -= Info4_time_txt_ext_Click;
+            info4_time_txt_ext.Click += Info4_time_txt_ext_Click;
             Menu_service_fr.ElementsEnable(infoView4_5, isFullHardware);
 
             //divider
@@ -714,7 +698,8 @@ namespace IXBENEX.Droid
             info4_doublescan_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_doublescan_iv.Visibility = ViewStates.Invisible;               //скроем до появления изменений struct_desk
             info4_doublescan_iv.Clickable = false;
-            info4_doublescan_iv.Click += (e, a) => { parent.SaveEEPROM(); };
+            info4_doublescan_iv.Click -= SaveEEPROM_Click;
+            info4_doublescan_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams layoutParams3a = (RelativeLayout.LayoutParams)infoView4_6.FindViewById(Resource.Id.infoview2_1_txt).LayoutParameters;
             layoutParams3a.AddRule(LayoutRules.CenterVertical);
@@ -755,9 +740,53 @@ namespace IXBENEX.Droid
             time = -1;
         }
 
+        private void SaveIcon_Click(object sender, EventArgs e) { if (((View)sender).Clickable == true) parent.SaveEEPROM(); }
+        private void SaveEEPROM_Click(object sender, EventArgs e) { parent.SaveEEPROM(); }
+        private void Info4_alarm_txt_ext_Click(object sender, EventArgs e) { SendRequest(Dialog_request.IPDOTA_ALARM); }
+        private void Info4_atten1_txt_ext_Click(object sender, EventArgs e) { SendRequest(Dialog_request.IPDOTA_ATTEN); }
+        private void Info4_fon0dbm_txt_ext_Click(object sender, EventArgs e) { SendRequest(Dialog_request.IPDOTA_FON); }
+        private void Info4_time_txt_ext_Click(object sender, EventArgs e) { SendRequest(Dialog_request.IPDOTA_IMP_TIME); }
+        private void Info3_ipdota_switch_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
+        {
+            if(info3_ipdota_switch.Checked == true)
+            {
+                info3_iptma_switch.Checked = false;
+                info3_ipra_nc_switch.Checked = false;
+                info3_ipra_no_switch.Checked = false;
+            }
+        }
+        private void Info3_iptma_switch_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
+        {
+            if (info3_iptma_switch.Checked == true)
+            {
+                info3_ipdota_switch.Checked = false;
+                info3_ipra_nc_switch.Checked = false;
+                info3_ipra_no_switch.Checked = false;
+            }
+        }
+        private void Info3_ipra_nc_switch_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
+        {
+            if (info3_ipra_nc_switch.Checked == true)
+            {
+                info3_ipdota_switch.Checked = false;
+                info3_iptma_switch.Checked = false;
+                info3_ipra_no_switch.Checked = false;
+            }
+        }
+        private void Info3_ipra_no_switch_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
+        {
+            if (info3_ipra_no_switch.Checked == true)
+            {
+                info3_ipdota_switch.Checked = false;
+                info3_iptma_switch.Checked = false;
+                info3_ipra_nc_switch.Checked = false;
+            }
+        }
+
         // ***************************************** SendRequest ************************************************
         private void SendRequest(Dialog_request request)
         {
+            if (EEPROM == null) return;
             dialog_req = request;
             switch (dialog_req)
             {
@@ -845,52 +874,53 @@ namespace IXBENEX.Droid
         internal byte[] GetNewEEPROM()
         {
             if (EEPROM == null) return null;
+            byte[] new_eeprom = (byte[])EEPROM.Clone();
             byte[] _eeprom = EEPROM;
 
             int par = StID[0] & 0x0F;
             if (par < 3)
             {
-                EEPROM[1] = (byte)((fon0dbm != -1) ? fon0dbm : _eeprom[1]);
+                new_eeprom[1] = (byte)((fon0dbm != -1) ? fon0dbm : _eeprom[1]);
             }
             else
             {
-                EEPROM[1] = (byte)((atten1 != -1) ? atten1 : _eeprom[1]);
+                new_eeprom[1] = (byte)((atten1 != -1) ? atten1 : _eeprom[1]);
             }
-            EEPROM[2] = (byte)((alarm != -1) ? alarm : _eeprom[2]);
+            new_eeprom[2] = (byte)((alarm != -1) ? alarm : _eeprom[2]);
             if (par >= 3)
             {
-                EEPROM[5] = (byte)((fon0dbm != -1) ? fon0dbm : _eeprom[5]);
+                new_eeprom[5] = (byte)((fon0dbm != -1) ? fon0dbm : _eeprom[5]);
             }
 
             if (info3_ipra_nc_switch.Checked == true)
             {
-                Bit_Operations.SetBit(ref EEPROM[3], 5, true);
-                Bit_Operations.SetBit(ref EEPROM[3], 6, true);
-                Bit_Operations.SetBit(ref EEPROM[3], 7, false);
+                Bit_Operations.SetBit(ref new_eeprom[3], 5, true);
+                Bit_Operations.SetBit(ref new_eeprom[3], 6, true);
+                Bit_Operations.SetBit(ref new_eeprom[3], 7, false);
             }
             else if (info3_ipra_no_switch.Checked == true)
             {
-                Bit_Operations.SetBit(ref EEPROM[3], 5, false);
-                Bit_Operations.SetBit(ref EEPROM[3], 6, true);
-                Bit_Operations.SetBit(ref EEPROM[3], 7, false);
+                Bit_Operations.SetBit(ref new_eeprom[3], 5, false);
+                Bit_Operations.SetBit(ref new_eeprom[3], 6, true);
+                Bit_Operations.SetBit(ref new_eeprom[3], 7, false);
             }
             else if (info3_iptma_switch.Checked == true)
             {
-                Bit_Operations.SetBit(ref EEPROM[3], 0, true);
-                Bit_Operations.SetBit(ref EEPROM[3], 1, true);
-                Bit_Operations.SetBit(ref EEPROM[3], 2, true);
-                Bit_Operations.SetBit(ref EEPROM[3], 3, true);
-                Bit_Operations.SetBit(ref EEPROM[3], 4, false);
-                Bit_Operations.SetBit(ref EEPROM[3], 5, false);
-                Bit_Operations.SetBit(ref EEPROM[3], 6, false);
-                Bit_Operations.SetBit(ref EEPROM[3], 7, info4_doublescan_switch.Checked);
+                Bit_Operations.SetBit(ref new_eeprom[3], 0, true);
+                Bit_Operations.SetBit(ref new_eeprom[3], 1, true);
+                Bit_Operations.SetBit(ref new_eeprom[3], 2, true);
+                Bit_Operations.SetBit(ref new_eeprom[3], 3, true);
+                Bit_Operations.SetBit(ref new_eeprom[3], 4, false);
+                Bit_Operations.SetBit(ref new_eeprom[3], 5, false);
+                Bit_Operations.SetBit(ref new_eeprom[3], 6, false);
+                Bit_Operations.SetBit(ref new_eeprom[3], 7, info4_doublescan_switch.Checked);
             }
             else
             {
-                Bit_Operations.SetBitVal_OR(ref EEPROM[3], (byte)((time != -1) ? time : EEPROM[3] & 0x0F), 4, 0);
-                Bit_Operations.SetBit(ref EEPROM[3], 7, info4_doublescan_switch.Checked);
+                Bit_Operations.SetBitVal_OR(ref new_eeprom[3], (byte)((time != -1) ? time : new_eeprom[3] & 0x0F), 4, 0);
+                Bit_Operations.SetBit(ref new_eeprom[3], 7, info4_doublescan_switch.Checked);
             }
-            return EEPROM;
+            return new_eeprom;
         }
 
         /// <summary>
