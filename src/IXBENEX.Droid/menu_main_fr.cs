@@ -42,10 +42,7 @@ namespace IXBENEX.Droid
                                           Bundle savedInstanceState)
         {
             rootView = inflater.Inflate(Resource.Layout.fragment_menu_main, container, false);
-            if (LayOut == null)
-            {
-                parentView = new LinearLayout(Activity);
-            }
+            parentView = new LinearLayout(Activity);
             parentView.AddView(rootView);
 
             return parentView;
@@ -71,11 +68,8 @@ namespace IXBENEX.Droid
 
         public void SetMainMenu()
         {
-            if (LayOut == null)
-            {
-                LayOut = (LinearLayout)Activity.FindViewById(Resource.Id.LayoutFragmentMenuMain);
-                if (LayOut == null) return;
-            }
+            LayOut = (LinearLayout)Activity.FindViewById(Resource.Id.LayoutFragmentMenuMain);
+            if (LayOut == null) return;
             LayOut.RemoveAllViews();
             while (LayOut.ChildCount > 0) { }
             LayOut.SetGravity(GravityFlags.CenterVertical);
