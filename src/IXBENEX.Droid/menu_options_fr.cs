@@ -46,6 +46,7 @@ namespace IXBENEX.Droid
             {
                 parentView = new LinearLayout(Activity);
             }
+            parentView.RemoveAllViews();
             parentView.AddView(rootView);
             return parentView;
         }
@@ -448,7 +449,7 @@ namespace IXBENEX.Droid
                         int fdgd = 0;
                         try
                         {
-                            fdgd = Convert.ToInt16(Math.Round(Convert.ToDouble(dfg) / 0.1960784, 1));
+                            fdgd = Convert.ToInt16(Math.Round(Convert.ToDouble(dfg.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture) / 0.1960784, 1));
                         }
                         catch (Exception)
                         {
