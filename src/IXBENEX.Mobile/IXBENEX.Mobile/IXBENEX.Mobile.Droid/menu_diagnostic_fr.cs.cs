@@ -43,8 +43,7 @@ namespace IXBENEX.Droid
         {
             rootView = inflater.Inflate(Resource.Layout.fr_diagnostic_s, container, false);
 
-            if (LayOut == null)
-                parentView = new LinearLayout(Activity);
+            parentView = new LinearLayout(Activity);
 
             parentView.AddView(rootView);
             return parentView;
@@ -178,6 +177,7 @@ namespace IXBENEX.Droid
 
                 byte adr = this[position];
 
+                bool isNew = view == null;
                 if (view == null)
                 {
                     view = context.LayoutInflater.Inflate(Resource.Layout.layout_items, viewGroup, false);
@@ -334,6 +334,7 @@ namespace IXBENEX.Droid
 
                 linearLayoutBase.Clickable = true;
                 linearLayoutBase.LongClickable = true;
+                if (isNew)
                 linearLayoutBase.LongClick += delegate
                 {
                     if (activity.GestureShown()) { return; }
@@ -499,7 +500,7 @@ namespace IXBENEX.Droid
                         };
 
                         progressView2.SetValues(service.GetSecondValueRanges(adr),
-                               service.GetMainColors(adr), service.GetMainColumns(adr),
+                               service.GetSecondColors(adr), service.GetSecondColumns(adr),
                                service.GetSecondValueRangesString(adr, false),
                                service.GetSecondValueRangesString(adr, true),
                                service.GetSecondNamesString(adr),
@@ -659,6 +660,7 @@ namespace IXBENEX.Droid
                 warning_linearLayout.LongClickable = true;
 
 
+                if (isNew)
                 progress_linearLayout.Click += delegate
                 {
                     if (activity.GestureShown()) { return; }
@@ -675,6 +677,7 @@ namespace IXBENEX.Droid
                 };
 
 
+                if (isNew)
                 progress_linearLayout.LongClick += delegate
                 {
                     if (activity.GestureShown()) { return; }
@@ -687,6 +690,7 @@ namespace IXBENEX.Droid
                     dual_click = System.DateTime.UtcNow;
                 };
 
+                if (isNew)
                 warning_linearLayout.Click += delegate
                 {
                     if (activity.GestureShown()) { return; }
@@ -703,6 +707,7 @@ namespace IXBENEX.Droid
                 };
 
 
+                if (isNew)
                 warning_linearLayout.LongClick += delegate
                 {
                     if (activity.GestureShown()) { return; }
