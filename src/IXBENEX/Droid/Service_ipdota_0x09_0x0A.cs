@@ -726,13 +726,8 @@ namespace IXBENEX.Droid
             info3_comp_temp_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_comp_temp_iv.Visibility = ViewStates.Invisible;
             info3_comp_temp_iv.Clickable = false;
-            info3_comp_temp_iv.Click += delegate
-            {
-                if (info3_comp_temp_iv.Clickable)
-                {
-                    parent.SaveEEPROM();
-                }
-            };
+            info3_comp_temp_iv.Click -= SaveIcon_Click;
+            info3_comp_temp_iv.Click += SaveIcon_Click;
 
             RelativeLayout.LayoutParams _ipdota_tParams2 =
                     (RelativeLayout.LayoutParams)infoView3_1.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -776,13 +771,8 @@ namespace IXBENEX.Droid
             info3_comp_infect_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_comp_infect_iv.Visibility = ViewStates.Invisible;
             info3_comp_infect_iv.Clickable = false;
-            info3_comp_infect_iv.Click += delegate
-            {
-                if (info3_comp_infect_iv.Clickable)
-                {
-                    parent.SaveEEPROM();
-                }
-            };
+            info3_comp_infect_iv.Click -= SaveIcon_Click;
+            info3_comp_infect_iv.Click += SaveIcon_Click;
 
 
             info3_comp_infect_txt = (TextView)infoView3_2.FindViewById(Resource.Id.info_text);
@@ -821,10 +811,8 @@ namespace IXBENEX.Droid
             info3_flash_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_flash_iv.Visibility = ViewStates.Invisible;
             info3_flash_iv.Clickable = false;
-            info3_flash_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info3_flash_iv.Click -= SaveEEPROM_Click;
+            info3_flash_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams _ipdota_tParams6 =
                     (RelativeLayout.LayoutParams)infoView3_3.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -862,10 +850,8 @@ namespace IXBENEX.Droid
             info3_iso_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_iso_iv.Visibility = ViewStates.Invisible;
             info3_iso_iv.Clickable = false;
-            info3_iso_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info3_iso_iv.Click -= SaveEEPROM_Click;
+            info3_iso_iv.Click += SaveEEPROM_Click;
 
 
             RelativeLayout.LayoutParams _ipdota_tParams8 =
@@ -904,10 +890,8 @@ namespace IXBENEX.Droid
             info3_timeout_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_timeout_iv.Visibility = ViewStates.Invisible;
             info3_timeout_iv.Clickable = false;
-            info3_timeout_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info3_timeout_iv.Click -= SaveEEPROM_Click;
+            info3_timeout_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams _ipdota_tParams10 =
                     (RelativeLayout.LayoutParams)infoView3_5.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -945,10 +929,8 @@ namespace IXBENEX.Droid
             info3_rg_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_rg_iv.Visibility = ViewStates.Invisible;
             info3_rg_iv.Clickable = false;
-            info3_rg_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info3_rg_iv.Click -= SaveEEPROM_Click;
+            info3_rg_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams _ipdota_tParams12 =
                     (RelativeLayout.LayoutParams)infoView3_6.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -1039,11 +1021,8 @@ namespace IXBENEX.Droid
             info4_fon0dbm_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_fon0dbm_iv.Visibility = ViewStates.Invisible;
             info4_fon0dbm_iv.Clickable = false;
-            info4_fon0dbm_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-
-            };
+            info4_fon0dbm_iv.Click -= SaveEEPROM_Click;
+            info4_fon0dbm_iv.Click += SaveEEPROM_Click;
 
             info4_fon0dbm_txt = (TextView)infoView4_1.FindViewById(Resource.Id.info_text);
             info4_fon0dbm_txt.Text = global::Enums.StringNames.fon0dbm;
@@ -1063,10 +1042,8 @@ namespace IXBENEX.Droid
             info4_fon0dbm_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             info4_fon0dbm_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_fon0dbm_txt_ext.SetBackgroundResource(Resource.Drawable.TextButtonV2Border);
-            info4_fon0dbm_txt_ext.Click += delegate
-            {
-                SendRequest(global::Enums.Dialog_request.IPDOTA_FON);
-            };
+            info4_fon0dbm_txt_ext.Click -= Fon0dbmExt_Click;
+            info4_fon0dbm_txt_ext.Click += Fon0dbmExt_Click;
 
             Menu_service_fr.ElementsEnable(infoView4_1, isFullHardware);
 
@@ -1090,11 +1067,8 @@ namespace IXBENEX.Droid
             info4_i_led_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_i_led_iv.Visibility = ViewStates.Invisible;
             info4_i_led_iv.Clickable = false;
-            info4_i_led_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-
-            };
+            info4_i_led_iv.Click -= SaveEEPROM_Click;
+            info4_i_led_iv.Click += SaveEEPROM_Click;
 
             info4_i_led_txt = (TextView)infoView4_2.FindViewById(Resource.Id.info_text);
             info4_i_led_txt.Text = global::Enums.StringNames.I_led;
@@ -1114,10 +1088,8 @@ namespace IXBENEX.Droid
             info4_i_led_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             info4_i_led_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_i_led_txt_ext.SetBackgroundResource(Resource.Drawable.TextButtonV2Border);
-            info4_i_led_txt_ext.Click += delegate
-            {
-                SendRequest(global::Enums.Dialog_request.IPDOTA_ILED);
-            };
+            info4_i_led_txt_ext.Click -= ILedExt_Click;
+            info4_i_led_txt_ext.Click += ILedExt_Click;
 
             Menu_service_fr.ElementsEnable(infoView4_2, isFullHardware);
 
@@ -1135,10 +1107,8 @@ namespace IXBENEX.Droid
             info4_imp_time_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_imp_time_iv.Visibility = ViewStates.Invisible;
             info4_imp_time_iv.Clickable = false;
-            info4_imp_time_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_imp_time_iv.Click -= SaveEEPROM_Click;
+            info4_imp_time_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams tParams5 =
                     (RelativeLayout.LayoutParams)infoView4_3.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -1159,10 +1129,8 @@ namespace IXBENEX.Droid
             info4_imp_time_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             info4_imp_time_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_imp_time_txt_ext.SetBackgroundResource(Resource.Drawable.TextButtonV2Border);
-            info4_imp_time_txt_ext.Click += delegate
-            {
-                SendRequest(global::Enums.Dialog_request.IPDOTA_IMP_TIME);
-            };
+            info4_imp_time_txt_ext.Click -= ImpTimeExt_Click;
+            info4_imp_time_txt_ext.Click += ImpTimeExt_Click;
 
             Menu_service_fr.ElementsEnable(infoView4_3, isFullHardware);
 
@@ -1181,10 +1149,8 @@ namespace IXBENEX.Droid
             info4_imp_pwr_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_imp_pwr_iv.Visibility = ViewStates.Invisible;
             info4_imp_pwr_iv.Clickable = false;
-            info4_imp_pwr_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_imp_pwr_iv.Click -= SaveEEPROM_Click;
+            info4_imp_pwr_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams tParams7 =
                     (RelativeLayout.LayoutParams)infoView4_4.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -1205,10 +1171,8 @@ namespace IXBENEX.Droid
             info4_imp_pwr_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             info4_imp_pwr_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_imp_pwr_txt_ext.SetBackgroundResource(Resource.Drawable.TextButtonV2Border);
-            info4_imp_pwr_txt_ext.Click += delegate
-            {
-                SendRequest(global::Enums.Dialog_request.IPDOTA_IMP_PWR);
-            };
+            info4_imp_pwr_txt_ext.Click -= ImpPwrExt_Click;
+            info4_imp_pwr_txt_ext.Click += ImpPwrExt_Click;
 
             Menu_service_fr.ElementsEnable(infoView4_4, isFullHardware);
 
@@ -1227,11 +1191,8 @@ namespace IXBENEX.Droid
             info4_lvl_alarm_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_lvl_alarm_iv.Visibility = ViewStates.Invisible;
             info4_lvl_alarm_iv.Clickable = false;
-            info4_lvl_alarm_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-
-            };
+            info4_lvl_alarm_iv.Click -= SaveEEPROM_Click;
+            info4_lvl_alarm_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams tParams9 =
                    (RelativeLayout.LayoutParams)infoView4_5.FindViewById(Resource.Id.info_text).LayoutParameters;
@@ -1252,10 +1213,8 @@ namespace IXBENEX.Droid
             info4_lvl_alarm_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Dip, MainActivity.TextSize);
             info4_lvl_alarm_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_lvl_alarm_txt_ext.SetBackgroundResource(Resource.Drawable.TextButtonV2Border);
-            info4_lvl_alarm_txt_ext.Click += delegate
-            {
-                SendRequest(global::Enums.Dialog_request.IPDOTA_ALARM);
-            };
+            info4_lvl_alarm_txt_ext.Click -= LvlAlarmExt_Click;
+            info4_lvl_alarm_txt_ext.Click += LvlAlarmExt_Click;
 
             Menu_service_fr.ElementsEnable(infoView4_5, isFullHardware);
 
@@ -1290,11 +1249,54 @@ namespace IXBENEX.Droid
             lvl_alarm = -1;
         }
 
+        private void Fon0dbmExt_Click(object sender, EventArgs e)
+        {
+            SendRequest(global::Enums.Dialog_request.IPDOTA_FON);
+        }
+
+        private void ILedExt_Click(object sender, EventArgs e)
+        {
+            SendRequest(global::Enums.Dialog_request.IPDOTA_ILED);
+        }
+
+        private void ImpTimeExt_Click(object sender, EventArgs e)
+        {
+            SendRequest(global::Enums.Dialog_request.IPDOTA_IMP_TIME);
+        }
+
+        private void ImpPwrExt_Click(object sender, EventArgs e)
+        {
+            SendRequest(global::Enums.Dialog_request.IPDOTA_IMP_PWR);
+        }
+
+        private void LvlAlarmExt_Click(object sender, EventArgs e)
+        {
+            SendRequest(global::Enums.Dialog_request.IPDOTA_ALARM);
+        }
+
+        private void SaveEEPROM_Click(object sender, EventArgs e)
+        {
+            parent.SaveEEPROM();
+        }
+
+        private void SaveIcon_Click(object sender, EventArgs e)
+        {
+            if (((View)sender).Clickable)
+            {
+                parent.SaveEEPROM();
+            }
+        }
+
         /// <summary>
         /// Запуск диалога изменения параметра
         /// </summary>
         private void SendRequest(Enums.Dialog_request request)
         {
+            if (EEPROM == null)
+            {
+                return;
+            }
+
             dialog_req = request;
 
             switch (dialog_req)
@@ -1382,41 +1384,42 @@ namespace IXBENEX.Droid
             {
                 return null;
             }
-            byte _safe0 = EEPROM[5];
+            byte[] new_eeprom = (byte[])EEPROM.Clone();
+            byte _safe0 = new_eeprom[5];
 
             if (EEPROM != null)
             {
 
                 if (fon0dbm != -1)
                 {
-                    EEPROM[1] = (byte)fon0dbm;
+                    new_eeprom[1] = (byte)fon0dbm;
                 }
                 if (lvl_alarm != -1)
                 {
-                    EEPROM[2] = (byte)lvl_alarm;
+                    new_eeprom[2] = (byte)lvl_alarm;
                 }
 
                 if (i_led != -1)
                 {
-                    EEPROM[3] = (byte)i_led;
+                    new_eeprom[3] = (byte)i_led;
                 }
 
-                EEPROM[4] &= 224;
-                EEPROM[4] |= (byte)(info3_comp_temp_switch.Checked ? 1 : 0);
-                EEPROM[4] |= (byte)((info3_comp_infect_switch.Checked ? 1 : 0) << 1);
-                EEPROM[4] |= (byte)((info3_flash_switch.Checked ? 1 : 0) << 2);
-                EEPROM[4] |= (byte)((info3_iso_switch.Checked ? 1 : 0) << 3);
-                EEPROM[4] |= (byte)((info3_rg_switch.Checked ? 1 : 0) << 4);
+                new_eeprom[4] &= 224;
+                new_eeprom[4] |= (byte)(info3_comp_temp_switch.Checked ? 1 : 0);
+                new_eeprom[4] |= (byte)((info3_comp_infect_switch.Checked ? 1 : 0) << 1);
+                new_eeprom[4] |= (byte)((info3_flash_switch.Checked ? 1 : 0) << 2);
+                new_eeprom[4] |= (byte)((info3_iso_switch.Checked ? 1 : 0) << 3);
+                new_eeprom[4] |= (byte)((info3_rg_switch.Checked ? 1 : 0) << 4);
 
-                EEPROM[5] &= 0;
-                EEPROM[5] |= (byte)((info3_timeout_switch.Checked ? 1 : 0) << 7);
-                EEPROM[5] |= (byte)((imp_time != -1) ? imp_time << 3 : _safe0 & 0x78);
-                EEPROM[5] |= (byte)((imp_pwr != -1) ? imp_pwr : _safe0 & 0x07);
+                new_eeprom[5] &= 0;
+                new_eeprom[5] |= (byte)((info3_timeout_switch.Checked ? 1 : 0) << 7);
+                new_eeprom[5] |= (byte)((imp_time != -1) ? imp_time << 3 : _safe0 & 0x78);
+                new_eeprom[5] |= (byte)((imp_pwr != -1) ? imp_pwr : _safe0 & 0x07);
 
             }
 
 
-            return EEPROM;
+            return new_eeprom;
 
         }
 
