@@ -448,13 +448,8 @@ namespace IXBENEX.Droid
             info3_ipdota_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_ipdota_iv.Visibility = ViewStates.Invisible;
             info3_ipdota_iv.Clickable = false;
-            info3_ipdota_iv.Click += delegate
-            {
-                if (info3_ipdota_iv.Clickable)
-                {
-                    parent.SaveEEPROM();
-                }
-            };
+            info3_ipdota_iv.Click -= SaveIcon_Click;
+            info3_ipdota_iv.Click += SaveIcon_Click;
 
             RelativeLayout.LayoutParams rl_info3_ipdota_txt = (RelativeLayout.LayoutParams)infoView3_1.FindViewById(Resource.Id.info_item_txt).LayoutParameters;
             rl_info3_ipdota_txt.AddRule(LayoutRules.CenterVertical);
@@ -486,13 +481,8 @@ namespace IXBENEX.Droid
             info3_iptma_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_iptma_iv.Visibility = ViewStates.Invisible;
             info3_iptma_iv.Clickable = false;
-            info3_iptma_iv.Click += delegate
-            {
-                if (info3_iptma_iv.Clickable)
-                {
-                    parent.SaveEEPROM();
-                }
-            };
+            info3_iptma_iv.Click -= SaveIcon_Click;
+            info3_iptma_iv.Click += SaveIcon_Click;
 
             RelativeLayout.LayoutParams rl_info3_iptma_txt = (RelativeLayout.LayoutParams)infoView3_2.FindViewById(Resource.Id.info_item_txt).LayoutParameters;
             rl_info3_iptma_txt.AddRule(LayoutRules.CenterVertical);
@@ -522,10 +512,8 @@ namespace IXBENEX.Droid
             info3_ipra_nc_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_ipra_nc_iv.Visibility = ViewStates.Invisible;
             info3_ipra_nc_iv.Clickable = false;
-            info3_ipra_nc_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info3_ipra_nc_iv.Click -= SaveEEPROM_Click;
+            info3_ipra_nc_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams rl_info3_ipra_nc_txt = (RelativeLayout.LayoutParams)infoView3_3.FindViewById(Resource.Id.info_item_txt).LayoutParameters;
             rl_info3_ipra_nc_txt.AddRule(LayoutRules.CenterVertical);
@@ -554,10 +542,8 @@ namespace IXBENEX.Droid
             info3_ipra_no_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_ipra_no_iv.Visibility = ViewStates.Invisible;
             info3_ipra_no_iv.Clickable = false;
-            info3_ipra_no_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info3_ipra_no_iv.Click -= SaveEEPROM_Click;
+            info3_ipra_no_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams rl_info3_ipra_no_txt = (RelativeLayout.LayoutParams)infoView3_4.FindViewById(Resource.Id.info_item_txt).LayoutParameters;
             rl_info3_ipra_no_txt.AddRule(LayoutRules.CenterVertical);
@@ -617,10 +603,8 @@ namespace IXBENEX.Droid
             info4_alarm_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_alarm_iv.Visibility = ViewStates.Invisible;
             info4_alarm_iv.Clickable = false;
-            info4_alarm_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_alarm_iv.Click -= SaveEEPROM_Click;
+            info4_alarm_iv.Click += SaveEEPROM_Click;
             RelativeLayout.LayoutParams rl__txt = (RelativeLayout.LayoutParams)infoView4_1.FindViewById(Resource.Id.info_item_txt).LayoutParameters;
             rl__txt.AddRule(LayoutRules.CenterVertical);
 
@@ -636,10 +620,8 @@ namespace IXBENEX.Droid
             info4_alarm_txt_ext.SetTextSize(ComplexUnitType.Px, MainActivity.TextSize);
             info4_alarm_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_alarm_txt_ext.SetBackgroundResource(Resource.Drawable.custom_outline_down);
-            info4_alarm_txt_ext.Click += delegate
-            {
-                SendRequest(Dialog_request.IPDOTA_ALARM);
-            };
+            info4_alarm_txt_ext.Click -= Info4_alarm_txt_ext_Click;
+            info4_alarm_txt_ext.Click += Info4_alarm_txt_ext_Click;
             Menu_service_fr.ElementsEnable(infoView4_1, isFullHardware);
 
             TextView tv1 = new TextView(activity)
@@ -654,10 +636,8 @@ namespace IXBENEX.Droid
             info4_fon0dbm_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_fon0dbm_iv.Visibility = ViewStates.Invisible;
             info4_fon0dbm_iv.Clickable = false;
-            info4_fon0dbm_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_fon0dbm_iv.Click -= SaveEEPROM_Click;
+            info4_fon0dbm_iv.Click += SaveEEPROM_Click;
 
             info4_fon0dbm_txt = (TextView)infoView4_4.FindViewById(Resource.Id.info_item_txt);
             info4_fon0dbm_txt.Text = StringNames.fon0dbm;
@@ -673,10 +653,8 @@ namespace IXBENEX.Droid
             info4_fon0dbm_txt_ext.SetTextSize(ComplexUnitType.Px, MainActivity.TextSize);
             info4_fon0dbm_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_fon0dbm_txt_ext.SetBackgroundResource(Resource.Drawable.custom_outline_down);
-            info4_fon0dbm_txt_ext.Click += delegate
-            {
-                SendRequest(Dialog_request.IPDOTA_FON);
-            };
+            info4_fon0dbm_txt_ext.Click -= Info4_fon0dbm_txt_ext_Click;
+            info4_fon0dbm_txt_ext.Click += Info4_fon0dbm_txt_ext_Click;
             Menu_service_fr.ElementsEnable(infoView4_4, isFullHardware);
 
             TextView tv2 = new TextView(activity)
@@ -691,10 +669,8 @@ namespace IXBENEX.Droid
             info4_time_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_time_iv.Visibility = ViewStates.Invisible;
             info4_time_iv.Clickable = false;
-            info4_time_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_time_iv.Click -= SaveEEPROM_Click;
+            info4_time_iv.Click += SaveEEPROM_Click;
 
             info4_time_txt = (TextView)infoView4_5.FindViewById(Resource.Id.info_item_txt);
             info4_time_txt.Text = StringNames.Duration_full;
@@ -710,10 +686,8 @@ namespace IXBENEX.Droid
             info4_time_txt_ext.SetTextSize(ComplexUnitType.Px, MainActivity.TextSize);
             info4_time_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_time_txt_ext.SetBackgroundResource(Resource.Drawable.custom_outline_down);
-            info4_time_txt_ext.Click += delegate
-            {
-                SendRequest(Dialog_request.IPDOTA_IMP_TIME);
-            };
+            info4_time_txt_ext.Click -= Info4_time_txt_ext_Click;
+            info4_time_txt_ext.Click += Info4_time_txt_ext_Click;
             Menu_service_fr.ElementsEnable(infoView4_5, isFullHardware);
 
             TextView tv3 = new TextView(activity)
@@ -728,10 +702,8 @@ namespace IXBENEX.Droid
             info4_doublescan_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_doublescan_iv.Visibility = ViewStates.Invisible;
             info4_doublescan_iv.Clickable = false;
-            info4_doublescan_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_doublescan_iv.Click -= SaveEEPROM_Click;
+            info4_doublescan_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams rl_info4_doublescan_txt = (RelativeLayout.LayoutParams)infoView4_6.FindViewById(Resource.Id.info_item_txt).LayoutParameters;
             rl_info4_doublescan_txt.AddRule(LayoutRules.CenterVertical);
@@ -758,6 +730,29 @@ namespace IXBENEX.Droid
             Lay4info_ll.AddView(tv3);
             Lay4info_ll.AddView(infoView4_6);
         }
+        private void Info4_alarm_txt_ext_Click(object sender, EventArgs e)
+        {
+            SendRequest(Dialog_request.IPDOTA_ALARM);
+        }
+        private void Info4_fon0dbm_txt_ext_Click(object sender, EventArgs e)
+        {
+            SendRequest(Dialog_request.IPDOTA_FON);
+        }
+        private void Info4_time_txt_ext_Click(object sender, EventArgs e)
+        {
+            SendRequest(Dialog_request.IPDOTA_IMP_TIME);
+        }
+        private void SaveEEPROM_Click(object sender, EventArgs e)
+        {
+            parent.SaveEEPROM();
+        }
+        private void SaveIcon_Click(object sender, EventArgs e)
+        {
+            if (((View)sender).Clickable)
+            {
+                parent.SaveEEPROM();
+            }
+        }
         //data
         private static int alarm, atten1, i_led, fon0dbm, time;
         void ResetSaveData()
@@ -770,6 +765,10 @@ namespace IXBENEX.Droid
         }
         void SendRequest(Dialog_request request)
         {
+            if (StID == null || EEPROM == null)
+            {
+                return;
+            }
             dialog_req = request;
             switch (dialog_req)
             {
@@ -846,11 +845,12 @@ namespace IXBENEX.Droid
             {
                 return null;
             }
-            EEPROM[1] = (byte)(fon0dbm != -1 ? fon0dbm : EEPROM[1]);
-            EEPROM[2] = (byte)(alarm != -1 ? alarm : EEPROM[2]);
-            Bit_Operations.SetBitVal_OR(ref EEPROM[3], (byte)(time != -1 ? time : EEPROM[3] & 15), 4, 0);
-            Bit_Operations.SetBit(ref EEPROM[3], 7, info4_doublescan_switch.Checked);
-            return EEPROM;
+            byte[] new_eeprom = (byte[])EEPROM.Clone();
+            new_eeprom[1] = (byte)(fon0dbm != -1 ? fon0dbm : new_eeprom[1]);
+            new_eeprom[2] = (byte)(alarm != -1 ? alarm : new_eeprom[2]);
+            Bit_Operations.SetBitVal_OR(ref new_eeprom[3], (byte)(time != -1 ? time : new_eeprom[3] & 15), 4, 0);
+            Bit_Operations.SetBit(ref new_eeprom[3], 7, info4_doublescan_switch.Checked);
+            return new_eeprom;
         }
         //update methods
         public void UpdateStID(byte[] _id)
