@@ -43,10 +43,7 @@ namespace IXBENEX.Droid
         {
             rootView = inflater.Inflate(Resource.Layout.menu_test, container, false);
 
-            if (LayOut == null)
-            {
-                parentView = new LinearLayout(Activity);
-            }
+            parentView = new LinearLayout(Activity);
 
             parentView.AddView(rootView);
 
@@ -79,13 +76,10 @@ namespace IXBENEX.Droid
 
         private void CreateTest()
         {
+            LayOut = Activity.FindViewById<LinearLayout>(Resource.Id.mLayOut);
             if (LayOut == null)
             {
-                LayOut = Activity.FindViewById<LinearLayout>(Resource.Id.mLayOut);
-                if (LayOut == null)
-                {
-                    return;
-                }
+                return;
             }
 
             LayOut.RemoveAllViews();
