@@ -325,7 +325,8 @@ namespace IXBENEX.Droid
 			iconParamPer.Height = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, (int)(MainActivity.TextSize * 2.5), Resources.DisplayMetrics);
 			info3_flash_iv.LayoutParameters = iconParamPer;
 			info3_flash_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-			info3_flash_iv.Click += (a, b) => parent.SaveEEPROM();
+			info3_flash_iv.Click -= OnSaveClick;
+			info3_flash_iv.Click += OnSaveClick;
 			info3_flash_iv.Visibility = ViewStates.Invisible;
 
 			RelativeLayout.LayoutParams param_pos = (RelativeLayout.LayoutParams)infoView3_1.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -353,7 +354,8 @@ namespace IXBENEX.Droid
 			info3_iso_iv = (ImageView)infoView3_2.FindViewById(Resource.Id.service_info_image);
 			info3_iso_iv.LayoutParameters = iconParamPer;
 			info3_iso_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-			info3_iso_iv.Click += (a, b) => parent.SaveEEPROM();
+			info3_iso_iv.Click -= OnSaveClick;
+			info3_iso_iv.Click += OnSaveClick;
 			info3_iso_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView3_2.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -379,7 +381,8 @@ namespace IXBENEX.Droid
 			info3_rg_iv = (ImageView)infoView3_3.FindViewById(Resource.Id.service_info_image);
 			info3_rg_iv.LayoutParameters = iconParamPer;
 			info3_rg_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-			info3_rg_iv.Click += (a, b) => parent.SaveEEPROM();
+			info3_rg_iv.Click -= OnSaveClick;
+			info3_rg_iv.Click += OnSaveClick;
 			info3_rg_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView3_3.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -405,7 +408,8 @@ namespace IXBENEX.Droid
 			info3_adr_exp_iv = (ImageView)infoView3_4.FindViewById(Resource.Id.service_info_image);
 			info3_adr_exp_iv.LayoutParameters = iconParamPer;
 			info3_adr_exp_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-			info3_adr_exp_iv.Click += (a, b) => parent.SaveEEPROM();
+			info3_adr_exp_iv.Click -= OnSaveClick;
+			info3_adr_exp_iv.Click += OnSaveClick;
 			info3_adr_exp_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView3_4.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -431,7 +435,8 @@ namespace IXBENEX.Droid
 			info3_man_ctrl_iv = (ImageView)infoView3_5.FindViewById(Resource.Id.service_info_image);
 			info3_man_ctrl_iv.LayoutParameters = iconParamPer;
 			info3_man_ctrl_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-			info3_man_ctrl_iv.Click += (a, b) => parent.SaveEEPROM();
+			info3_man_ctrl_iv.Click -= OnSaveClick;
+			info3_man_ctrl_iv.Click += OnSaveClick;
 			info3_man_ctrl_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView3_5.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -492,7 +497,8 @@ namespace IXBENEX.Droid
 			iconParamPer.Height = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, (int)(MainActivity.TextSize * 2.5), Resources.DisplayMetrics);
 			info4_out1_iv.LayoutParameters = iconParamPer;
 			info4_out1_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-			info4_out1_iv.Click += (a, b) => parent.SaveEEPROM();
+			info4_out1_iv.Click -= OnSaveClick;
+			info4_out1_iv.Click += OnSaveClick;
 			info4_out1_iv.Visibility = ViewStates.Invisible;
 
 			RelativeLayout.LayoutParams param_pos = (RelativeLayout.LayoutParams)infoView4_1.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -524,7 +530,8 @@ namespace IXBENEX.Droid
 			info4_out2_iv = (ImageView)infoView4_2.FindViewById(Resource.Id.service_info_image);
 			info4_out2_iv.LayoutParameters = iconParamPer;
 			info4_out2_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-			info4_out2_iv.Click += (a, b) => parent.SaveEEPROM();
+			info4_out2_iv.Click -= OnSaveClick;
+			info4_out2_iv.Click += OnSaveClick;
 			info4_out2_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_2.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -554,7 +561,8 @@ namespace IXBENEX.Droid
 			info4_control_iv = (ImageView)infoView4_3.FindViewById(Resource.Id.service_info_image);
 			info4_control_iv.LayoutParameters = iconParamPer;
 			info4_control_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-			info4_control_iv.Click += (a, b) => parent.SaveEEPROM();
+			info4_control_iv.Click -= OnSaveClick;
+			info4_control_iv.Click += OnSaveClick;
 			info4_control_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_3.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -584,7 +592,8 @@ namespace IXBENEX.Droid
 			info4_rele_iv = (ImageView)infoView4_4.FindViewById(Resource.Id.service_info_image);
 			info4_rele_iv.LayoutParameters = iconParamPer;
 			info4_rele_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-			info4_rele_iv.Click += (a, b) => parent.SaveEEPROM();
+			info4_rele_iv.Click -= OnSaveClick;
+			info4_rele_iv.Click += OnSaveClick;
 			info4_rele_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_4.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -614,7 +623,8 @@ namespace IXBENEX.Droid
 			info4_cc_iv = (ImageView)infoView4_5.FindViewById(Resource.Id.service_info_image);
 			info4_cc_iv.LayoutParameters = iconParamPer;
 			info4_cc_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-			info4_cc_iv.Click += (a, b) => parent.SaveEEPROM();
+			info4_cc_iv.Click -= OnSaveClick;
+			info4_cc_iv.Click += OnSaveClick;
 			info4_cc_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_5.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -635,10 +645,8 @@ namespace IXBENEX.Droid
 			info4_cc_txt_ext.Enabled = isFullHardware;
 			info4_cc_txt_ext.Clickable = isFullHardware;
 
-			info4_cc_txt_ext.Click += (a, b) =>
-			{
-				SendRequest(Enums.Dialog_request.BKA_CC);
-			};
+			info4_cc_txt_ext.Click -= OnCcClick;
+			info4_cc_txt_ext.Click += OnCcClick;
 
 			Menu_service_fr.ElementsEnable(infoView4_5, isFullHardware);
 
@@ -648,7 +656,8 @@ namespace IXBENEX.Droid
 			info4_oc_iv = (ImageView)infoView4_6.FindViewById(Resource.Id.service_info_image);
 			info4_oc_iv.LayoutParameters = iconParamPer;
 			info4_oc_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-			info4_oc_iv.Click += (a, b) => parent.SaveEEPROM();
+			info4_oc_iv.Click -= OnSaveClick;
+			info4_oc_iv.Click += OnSaveClick;
 			info4_oc_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_6.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -669,10 +678,8 @@ namespace IXBENEX.Droid
 			info4_oc_txt_ext.Enabled = isFullHardware;
 			info4_oc_txt_ext.Clickable = isFullHardware;
 
-			info4_oc_txt_ext.Click += (a, b) =>
-			{
-				SendRequest(Enums.Dialog_request.BKA_OC);
-			};
+			info4_oc_txt_ext.Click -= OnOcClick;
+			info4_oc_txt_ext.Click += OnOcClick;
 
 			Menu_service_fr.ElementsEnable(infoView4_6, isFullHardware);
 
@@ -682,7 +689,8 @@ namespace IXBENEX.Droid
 			info4_kz_iv = (ImageView)infoView4_7.FindViewById(Resource.Id.service_info_image);
 			info4_kz_iv.LayoutParameters = iconParamPer;
 			info4_kz_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-			info4_kz_iv.Click += (a, b) => parent.SaveEEPROM();
+			info4_kz_iv.Click -= OnSaveClick;
+			info4_kz_iv.Click += OnSaveClick;
 			info4_kz_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_7.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -711,7 +719,8 @@ namespace IXBENEX.Droid
 			info4_start_iv = (ImageView)infoView4_8.FindViewById(Resource.Id.service_info_image);
 			info4_start_iv.LayoutParameters = iconParamPer;
 			info4_start_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-			info4_start_iv.Click += (a, b) => parent.SaveEEPROM();
+			info4_start_iv.Click -= OnSaveClick;
+			info4_start_iv.Click += OnSaveClick;
 			info4_start_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_8.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -732,10 +741,8 @@ namespace IXBENEX.Droid
 			info4_start_txt_ext.Enabled = isFullHardware;
 			info4_start_txt_ext.Clickable = isFullHardware;
 
-			info4_start_txt_ext.Click += (a, b) =>
-			{
-				SendRequest(Enums.Dialog_request.BKA_START);
-			};
+			info4_start_txt_ext.Click -= OnStartClick;
+			info4_start_txt_ext.Click += OnStartClick;
 
 			Menu_service_fr.ElementsEnable(infoView4_8, isFullHardware);
 
@@ -745,7 +752,8 @@ namespace IXBENEX.Droid
 			info4_imp_iv = (ImageView)infoView4_9.FindViewById(Resource.Id.service_info_image);
 			info4_imp_iv.LayoutParameters = iconParamPer;
 			info4_imp_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
-			info4_imp_iv.Click += (a, b) => parent.SaveEEPROM();
+			info4_imp_iv.Click -= OnSaveClick;
+			info4_imp_iv.Click += OnSaveClick;
 			info4_imp_iv.Visibility = ViewStates.Invisible;
 
 			param_pos = (RelativeLayout.LayoutParams)infoView4_9.FindViewById(Resource.Id.service_info_txt).LayoutParameters;
@@ -766,10 +774,8 @@ namespace IXBENEX.Droid
 			info4_imp_txt_ext.Enabled = isFullHardware;
 			info4_imp_txt_ext.Clickable = isFullHardware;
 
-			info4_imp_txt_ext.Click += (a, b) =>
-			{
-				SendRequest(Enums.Dialog_request.BKA_IMP);
-			};
+			info4_imp_txt_ext.Click -= OnImpClick;
+			info4_imp_txt_ext.Click += OnImpClick;
 
 			Menu_service_fr.ElementsEnable(infoView4_9, isFullHardware);
 
@@ -795,6 +801,8 @@ namespace IXBENEX.Droid
 
 		private void SendRequest(Enums.Dialog_request request)
 		{
+			if (EEPROM == null)
+				return;
 			dialog_req = request;
 			switch (dialog_req)
 			{
@@ -814,6 +822,12 @@ namespace IXBENEX.Droid
 					break;
 			}
 		}
+
+		private void OnSaveClick(object a, EventArgs b) { parent.SaveEEPROM(); }
+		private void OnCcClick(object a, EventArgs b) { SendRequest(Enums.Dialog_request.BKA_CC); }
+		private void OnOcClick(object a, EventArgs b) { SendRequest(Enums.Dialog_request.BKA_OC); }
+		private void OnStartClick(object a, EventArgs b) { SendRequest(Enums.Dialog_request.BKA_START); }
+		private void OnImpClick(object a, EventArgs b) { SendRequest(Enums.Dialog_request.BKA_IMP); }
 
 		private void ResetSaveData()
 		{
@@ -854,37 +868,38 @@ namespace IXBENEX.Droid
 
 		internal byte[] GetNewEEPROM()
 		{
+			byte[] new_eeprom = (byte[])EEPROM?.Clone();
 			if (EEPROM != null)
 			{
-				EEPROM[1] = 0;
-				Enums.Bit_Operations.SetBit_State(ref EEPROM[1], 2, info3_flash_switch.Checked);
-				Enums.Bit_Operations.SetBit_State(ref EEPROM[1], 3, info3_iso_switch.Checked);
-				Enums.Bit_Operations.SetBit_State(ref EEPROM[1], 4, info3_rg_switch.Checked);
+				new_eeprom[1] = 0;
+				Enums.Bit_Operations.SetBit_State(ref new_eeprom[1], 2, info3_flash_switch.Checked);
+				Enums.Bit_Operations.SetBit_State(ref new_eeprom[1], 3, info3_iso_switch.Checked);
+				Enums.Bit_Operations.SetBit_State(ref new_eeprom[1], 4, info3_rg_switch.Checked);
 
 				if (oc != -1)
-					EEPROM[2] = (byte)oc;
+					new_eeprom[2] = (byte)oc;
 
-				Enums.Bit_Operations.SetBit_State(ref EEPROM[3], 0, !info4_control_sw1.Checked);
-				Enums.Bit_Operations.SetBit_State(ref EEPROM[3], 1, !info4_rele_sw1.Checked);
-				Enums.Bit_Operations.SetBit_State(ref EEPROM[3], 2, !info4_out1_sw1.Checked);
-				Enums.Bit_Operations.SetBit_State(ref EEPROM[3], 3, !info4_out2_sw1.Checked);
-				Enums.Bit_Operations.SetBit_State(ref EEPROM[3], 4, info4_control_sw2.Checked);
-				Enums.Bit_Operations.SetBit_State(ref EEPROM[3], 5, info4_rele_sw2.Checked);
-				Enums.Bit_Operations.SetBit_State(ref EEPROM[3], 6, info4_out1_sw2.Checked);
-				Enums.Bit_Operations.SetBit_State(ref EEPROM[3], 7, info4_out2_sw2.Checked);
+				Enums.Bit_Operations.SetBit_State(ref new_eeprom[3], 0, !info4_control_sw1.Checked);
+				Enums.Bit_Operations.SetBit_State(ref new_eeprom[3], 1, !info4_rele_sw1.Checked);
+				Enums.Bit_Operations.SetBit_State(ref new_eeprom[3], 2, !info4_out1_sw1.Checked);
+				Enums.Bit_Operations.SetBit_State(ref new_eeprom[3], 3, !info4_out2_sw1.Checked);
+				Enums.Bit_Operations.SetBit_State(ref new_eeprom[3], 4, info4_control_sw2.Checked);
+				Enums.Bit_Operations.SetBit_State(ref new_eeprom[3], 5, info4_rele_sw2.Checked);
+				Enums.Bit_Operations.SetBit_State(ref new_eeprom[3], 6, info4_out1_sw2.Checked);
+				Enums.Bit_Operations.SetBit_State(ref new_eeprom[3], 7, info4_out2_sw2.Checked);
 
 				if (cc != -1)
-					EEPROM[4] = (byte)cc;
+					new_eeprom[4] = (byte)cc;
 
-				Enums.Bit_Operations.SetBit_State(ref EEPROM[5], 0, info3_adr_exp_switch.Checked);
+				Enums.Bit_Operations.SetBit_State(ref new_eeprom[5], 0, info3_adr_exp_switch.Checked);
 				if (imp != -1)
-					Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[5], (byte)imp, 3, 1);
+					Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[5], (byte)imp, 3, 1);
 				if (start != -1)
-					Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[5], (byte)start, 3, 4);
-				Enums.Bit_Operations.SetBit_State(ref EEPROM[5], 7, info3_man_ctrl_switch.Checked);
+					Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[5], (byte)start, 3, 4);
+				Enums.Bit_Operations.SetBit_State(ref new_eeprom[5], 7, info3_man_ctrl_switch.Checked);
 
 			}
-			return (EEPROM);
+			return (new_eeprom);
 		}
 
 		public void UpdateStID(byte[] _id)
