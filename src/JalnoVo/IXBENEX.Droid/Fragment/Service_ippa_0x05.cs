@@ -549,10 +549,8 @@ namespace IXBENEX.Droid
             info4_mode_work_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_mode_work_iv.Visibility = ViewStates.Invisible;
             info4_mode_work_iv.Clickable = false;
-            info4_mode_work_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_mode_work_iv.Click -= SaveEEPROM_Click;
+            info4_mode_work_iv.Click += SaveEEPROM_Click;
 
             RelativeLayout.LayoutParams layoutParams = (RelativeLayout.LayoutParams)infoView4_1.FindViewById(Resource.Id.info_txt).LayoutParameters;
             layoutParams.AddRule(LayoutRules.CenterVertical);
@@ -569,10 +567,8 @@ namespace IXBENEX.Droid
             info4_mode_work_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
             info4_mode_work_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_mode_work_txt_ext.SetBackgroundResource(Resource.Drawable.Text_view_border);
-            info4_mode_work_txt_ext.Click += delegate
-            {
-                SendRequest(Enums.Dialog_request.IPPA_BACK);
-            };
+            info4_mode_work_txt_ext.Click -= Info4_mode_work_txt_ext_Click;
+            info4_mode_work_txt_ext.Click += Info4_mode_work_txt_ext_Click;
             Menu_service_fr.ElementsEnable(infoView4_1, isFullHardware);
 
 
@@ -585,10 +581,8 @@ namespace IXBENEX.Droid
             info4_sensivity_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_sensivity_iv.Visibility = ViewStates.Invisible;
             info4_sensivity_iv.Clickable = false;
-            info4_sensivity_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_sensivity_iv.Click -= SaveEEPROM_Click;
+            info4_sensivity_iv.Click += SaveEEPROM_Click;
 
             layoutParams = (RelativeLayout.LayoutParams)infoView4_2.FindViewById(Resource.Id.info_txt).LayoutParameters;
             layoutParams.AddRule(LayoutRules.CenterVertical);
@@ -605,10 +599,8 @@ namespace IXBENEX.Droid
             info4_sensivity_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
             info4_sensivity_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_sensivity_txt_ext.SetBackgroundResource(Resource.Drawable.Text_view_border);
-            info4_sensivity_txt_ext.Click += delegate
-            {
-                SendRequest(Enums.Dialog_request.IPPA_SENS);
-            };
+            info4_sensivity_txt_ext.Click -= Info4_sensivity_txt_ext_Click;
+            info4_sensivity_txt_ext.Click += Info4_sensivity_txt_ext_Click;
             Menu_service_fr.ElementsEnable(infoView4_2, isFullHardware);
 
             // Линия разделения
@@ -620,10 +612,8 @@ namespace IXBENEX.Droid
             info4_sensivity_2_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_sensivity_2_iv.Visibility = ViewStates.Invisible;
             info4_sensivity_2_iv.Clickable = false;
-            info4_sensivity_2_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_sensivity_2_iv.Click -= SaveEEPROM_Click;
+            info4_sensivity_2_iv.Click += SaveEEPROM_Click;
 
             layoutParams = (RelativeLayout.LayoutParams)infoView4_3.FindViewById(Resource.Id.info_txt).LayoutParameters;
             layoutParams.AddRule(LayoutRules.CenterVertical);
@@ -640,10 +630,8 @@ namespace IXBENEX.Droid
             info4_sensivity_2_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
             info4_sensivity_2_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_sensivity_2_txt_ext.SetBackgroundResource(Resource.Drawable.Text_view_border);
-            info4_sensivity_2_txt_ext.Click += delegate
-            {
-                SendRequest(Enums.Dialog_request.IPPA_SENS2);
-            };
+            info4_sensivity_2_txt_ext.Click -= Info4_sensivity_2_txt_ext_Click;
+            info4_sensivity_2_txt_ext.Click += Info4_sensivity_2_txt_ext_Click;
             Menu_service_fr.ElementsEnable(infoView4_3, isFullHardware);
 
             TextView separate5 = new TextView(activity) { LayoutParameters = layoutParams2 };
@@ -654,10 +642,8 @@ namespace IXBENEX.Droid
             info4_rezerv_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_rezerv_iv.Visibility = ViewStates.Invisible;
             info4_rezerv_iv.Clickable = false;
-            info4_rezerv_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_rezerv_iv.Click -= SaveEEPROM_Click;
+            info4_rezerv_iv.Click += SaveEEPROM_Click;
 
             layoutParams = (RelativeLayout.LayoutParams)infoView4_4.FindViewById(Resource.Id.info_txt).LayoutParameters;
             layoutParams.AddRule(LayoutRules.CenterVertical);
@@ -674,10 +660,8 @@ namespace IXBENEX.Droid
             info4_rezerv_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
             info4_rezerv_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_rezerv_txt_ext.SetBackgroundResource(Resource.Drawable.Text_view_border);
-            info4_rezerv_txt_ext.Click += delegate
-            {
-                SendRequest(Enums.Dialog_request.IPPA_REZ);
-            };
+            info4_rezerv_txt_ext.Click -= Info4_rezerv_txt_ext_Click;
+            info4_rezerv_txt_ext.Click += Info4_rezerv_txt_ext_Click;
             Menu_service_fr.ElementsEnable(infoView4_4, isFullHardware);
 
             TextView separate6 = new TextView(activity) { LayoutParameters = layoutParams2 };
@@ -688,10 +672,8 @@ namespace IXBENEX.Droid
             info4_rezerv_2_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_rezerv_2_iv.Visibility = ViewStates.Invisible;
             info4_rezerv_2_iv.Clickable = false;
-            info4_rezerv_2_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_rezerv_2_iv.Click -= SaveEEPROM_Click;
+            info4_rezerv_2_iv.Click += SaveEEPROM_Click;
 
             layoutParams = (RelativeLayout.LayoutParams)infoView4_5.FindViewById(Resource.Id.info_txt).LayoutParameters;
             layoutParams.AddRule(LayoutRules.CenterVertical);
@@ -708,10 +690,8 @@ namespace IXBENEX.Droid
             info4_rezerv_2_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
             info4_rezerv_2_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_rezerv_2_txt_ext.SetBackgroundResource(Resource.Drawable.Text_view_border);
-            info4_rezerv_2_txt_ext.Click += delegate
-            {
-                SendRequest(Enums.Dialog_request.IPPA_REZ2);
-            };
+            info4_rezerv_2_txt_ext.Click -= Info4_rezerv_2_txt_ext_Click;
+            info4_rezerv_2_txt_ext.Click += Info4_rezerv_2_txt_ext_Click;
             Menu_service_fr.ElementsEnable(infoView4_5, isFullHardware);
 
             Lay4info_ll.AddView(separate);
@@ -735,8 +715,36 @@ namespace IXBENEX.Droid
             rez = -1;
             rez2 = -1;
         }
+        private void SaveEEPROM_Click(object sender, EventArgs e)
+        {
+            parent.SaveEEPROM();
+        }
+        private void Info4_mode_work_txt_ext_Click(object sender, EventArgs e)
+        {
+            SendRequest(Enums.Dialog_request.IPPA_BACK);
+        }
+        private void Info4_sensivity_txt_ext_Click(object sender, EventArgs e)
+        {
+            SendRequest(Enums.Dialog_request.IPPA_SENS);
+        }
+        private void Info4_sensivity_2_txt_ext_Click(object sender, EventArgs e)
+        {
+            SendRequest(Enums.Dialog_request.IPPA_SENS2);
+        }
+        private void Info4_rezerv_txt_ext_Click(object sender, EventArgs e)
+        {
+            SendRequest(Enums.Dialog_request.IPPA_REZ);
+        }
+        private void Info4_rezerv_2_txt_ext_Click(object sender, EventArgs e)
+        {
+            SendRequest(Enums.Dialog_request.IPPA_REZ2);
+        }
         private void SendRequest(Enums.Dialog_request request)
         {
+            if (EEPROM == null)
+            {
+                return;
+            }
             dialog_req = request;
             switch (dialog_req)
             {
@@ -809,16 +817,17 @@ namespace IXBENEX.Droid
             {
                 return null;
             }
+            byte[] new_eeprom = (byte[])EEPROM.Clone();
             byte[] old_parms = EEPROM;
             if (EEPROM != null)
             {
-                EEPROM[1] = mode != -1 ? (byte)mode : old_parms[1];
-                EEPROM[2] = sens != -1 ? (byte)sens : old_parms[2];
-                EEPROM[3] = sens2 != -1 ? (byte)sens2 : old_parms[3];
-                EEPROM[4] = rez != -1 ? (byte)rez : old_parms[4];
-                EEPROM[5] = rez2 != -1 ? (byte)rez2 : old_parms[5];
+                new_eeprom[1] = mode != -1 ? (byte)mode : old_parms[1];
+                new_eeprom[2] = sens != -1 ? (byte)sens : old_parms[2];
+                new_eeprom[3] = sens2 != -1 ? (byte)sens2 : old_parms[3];
+                new_eeprom[4] = rez != -1 ? (byte)rez : old_parms[4];
+                new_eeprom[5] = rez2 != -1 ? (byte)rez2 : old_parms[5];
             }
-            return EEPROM;
+            return new_eeprom;
         }
 
         public void UpdateStID(byte[] _id)
