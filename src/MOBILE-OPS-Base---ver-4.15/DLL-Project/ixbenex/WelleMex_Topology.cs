@@ -88,6 +88,8 @@ namespace WelleMex
             SendMessageUp(16, 0, 0, "Старт создания топологии ...");
             SendMessageUp(80, 0, 0, "Старт создания топологии ...");
 
+            try
+            {
             do
             {
                 switch (step)
@@ -504,6 +506,7 @@ namespace WelleMex
                                         start = i;
                                         break;
                                     }
+                                    cycl = i;
                                     continue;
                                 }
                                 cycl = i;
@@ -659,6 +662,7 @@ namespace WelleMex
                                     else
                                     {
                                         DebugInfo("Ошибка Перечитали ID для перепроверки");
+                                        cnt_++;
                                     }
 
 
@@ -1291,7 +1295,7 @@ namespace WelleMex
 
                                                 DebugInfo("A Ищем все извещатели после текущего, разбираем на реальные и виртуальные");
 
-                                                x_pos_after_next_judge_cnt_a = new int[2];
+                                                x_pos_after_next_judge_cnt_a = new int[topology_info.Length];
                                                 x_pos_after_next_judge_a = new int[60];
                                                 x_pos_after_next_judge_cnt_a_counter = 0;
                                                 x_pos_after_next_judge_cnt_a_counter_fake = 0;
@@ -1658,7 +1662,7 @@ namespace WelleMex
 
                                                     topology_info[_chain_another].x = topology_info[_chain_another].lvl_line - 1 + 1;
 
-                                                    topology_info[_chain_another].y = topology_info[first_z_1_a].y + (y_iso[topology_info[first_z_1_a].y] ? y_one[first_z_1_a] + 1 : 1);
+                                                    topology_info[_chain_another].y = topology_info[first_z_1_a].y + (y_iso[topology_info[first_z_1_a].y] ? y_one[topology_info[first_z_1_a].y] + 1 : 1);
                                                     y_one[topology_info[first_z_1_a].y]++;
 
 
@@ -1737,7 +1741,7 @@ namespace WelleMex
                                                                     sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, d] |= 4096 * 3;
                                                                 }
                                                                 sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, 0] |= (4096 * 2 + 256 + 128);
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].y] |= (int)(4);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x] |= (int)(4);
                                                             }
 
                                                             if (_x_prev >= max_x - 2)
@@ -2301,7 +2305,7 @@ namespace WelleMex
                                                     }
                                                     topology_info[_chain_another].x = topology_info[_chain_another].lvl_line - 1 + 1;
 
-                                                    topology_info[_chain_another].y = topology_info[first_z_1_b].y - (y_iso[topology_info[first_z_1_b].y] ? y_one[first_z_1_b] + 1 : 1);
+                                                    topology_info[_chain_another].y = topology_info[first_z_1_b].y - (y_iso[topology_info[first_z_1_b].y] ? y_one[topology_info[first_z_1_b].y] + 1 : 1);
                                                     y_one[topology_info[first_z_1_b].y]++;
 
 
@@ -2356,7 +2360,7 @@ namespace WelleMex
                                                             else
                                                             {
                                                                 _x_prev = 1;
-                                                                _y_prev = _y_prev + y_one[_y_prev];
+                                                                _y_prev = _y_prev - y_one[_y_prev];
                                                                 topology_info[x_pos_after_next_judge_b[i]].x = _x_prev++;
                                                                 topology_info[x_pos_after_next_judge_b[i]].y = _y_prev;
 
@@ -2379,7 +2383,7 @@ namespace WelleMex
                                                                     sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, d] |= 1024 * 3;
                                                                 }
                                                                 sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, 0] |= (2048 + 512 + 128);
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].y] |= (int)(4);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x] |= (int)(4);
                                                             }
 
                                                             if (_x_prev >= max_x - 2)
@@ -2643,12 +2647,16 @@ namespace WelleMex
                     #endregion
                 }
             } while (finished != true && notSt==false && in_work==true);
-            #endregion
+            }
+            finally
+            {
             DebugInfo("Отпускаем ворк мьютерс");
             try {
                 Work_Mutex.ReleaseMutex();
             } catch (Exception e) {
             }
+            }
+            #endregion
             DateTime DT_9 = DateTime.UtcNow;
             DebugInfo("!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!! Total : " + (DT_9 - DT_0).ToString());
             string st_total = "";
