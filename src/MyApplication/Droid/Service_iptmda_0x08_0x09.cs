@@ -567,11 +567,8 @@ namespace IXBENEX.Droid
 			info3_r_ch_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_r_ch_iv.Visibility=ViewStates.Invisible;
 			info3_r_ch_iv.Clickable=false;
-			info3_r_ch_iv.Click+= (object a, EventArgs b) =>
-			{
-				if (info3_r_ch_iv.Clickable==true)
-					parent.SaveEEPROM();
-			};
+			info3_r_ch_iv.Click-=SaveIconClickable_Click;
+			info3_r_ch_iv.Click+=SaveIconClickable_Click;
 
 			RelativeLayout.LayoutParams info3_r_ch_txt_lp=(RelativeLayout.LayoutParams)infoView3_1.FindViewById(Resource.Id.info_txt_id).LayoutParameters;
 			info3_r_ch_txt_lp.AddRule(LayoutRules.CenterVertical);
@@ -607,11 +604,8 @@ namespace IXBENEX.Droid
 			info3_correct_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_correct_iv.Visibility=ViewStates.Invisible;
 			info3_correct_iv.Clickable=false;
-			info3_correct_iv.Click+= (object a, EventArgs b) =>
-			{
-				if (info3_correct_iv.Clickable==true)
-					parent.SaveEEPROM();
-			};
+			info3_correct_iv.Click-=SaveIconClickable_Click;
+			info3_correct_iv.Click+=SaveIconClickable_Click;
 
 
 			info3_correct_txt=(TextView) infoView3_2.FindViewById(Resource.Id.info_txt_id);
@@ -647,10 +641,8 @@ namespace IXBENEX.Droid
 			info3_flash_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_flash_iv.Visibility=ViewStates.Invisible;
 			info3_flash_iv.Clickable=false;
-			info3_flash_iv.Click+= (object a, EventArgs b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info3_flash_iv.Click-=SaveIcon_Click;
+			info3_flash_iv.Click+=SaveIcon_Click;
 
 
 			info3_flash_txt=(TextView) infoView3_3.FindViewById(Resource.Id.info_txt_id);
@@ -686,10 +678,8 @@ namespace IXBENEX.Droid
 			info3_iso_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_iso_iv.Visibility=ViewStates.Invisible;
 			info3_iso_iv.Clickable=false;
-			info3_iso_iv.Click+= (object a, EventArgs b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info3_iso_iv.Click-=SaveIcon_Click;
+			info3_iso_iv.Click+=SaveIcon_Click;
 
 
 			info3_iso_txt=(TextView) infoView3_4.FindViewById(Resource.Id.info_txt_id);
@@ -726,10 +716,8 @@ namespace IXBENEX.Droid
 			info3_timeout_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_timeout_iv.Visibility=ViewStates.Invisible;
 			info3_timeout_iv.Clickable=false;
-			info3_timeout_iv.Click+= (object a, EventArgs b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info3_timeout_iv.Click-=SaveIcon_Click;
+			info3_timeout_iv.Click+=SaveIcon_Click;
 
 
 			info3_timeout_txt=(TextView) infoView3_5.FindViewById(Resource.Id.info_txt_id);
@@ -767,10 +755,8 @@ namespace IXBENEX.Droid
 			info3_rg_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_rg_iv.Visibility=ViewStates.Invisible;
 			info3_rg_iv.Clickable=false;
-			info3_rg_iv.Click+= (object a, EventArgs b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info3_rg_iv.Click-=SaveIcon_Click;
+			info3_rg_iv.Click+=SaveIcon_Click;
 
 
 			info3_rg_txt=(TextView) infoView3_6.FindViewById(Resource.Id.info_txt_id);
@@ -806,10 +792,8 @@ namespace IXBENEX.Droid
 			info3_01_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_01_iv.Visibility=ViewStates.Invisible;
 			info3_01_iv.Clickable=false;
-			info3_01_iv.Click+= (object a, EventArgs b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info3_01_iv.Click-=SaveIcon_Click;
+			info3_01_iv.Click+=SaveIcon_Click;
 
 
 			info3_01_txt=(TextView) infoView3_7.FindViewById(Resource.Id.info_txt_id);
@@ -894,10 +878,8 @@ namespace IXBENEX.Droid
 			info4_temp_s_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_temp_s_iv.Visibility=ViewStates.Invisible;
 			info4_temp_s_iv.Clickable=false;
-			info4_temp_s_iv.Click+= (object a, EventArgs b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info4_temp_s_iv.Click-=SaveIcon_Click;
+			info4_temp_s_iv.Click+=SaveIcon_Click;
 
 
 			info4_temp_s_txt=(TextView) infoView4_1.FindViewById(Resource.Id.info_txt_id);
@@ -917,10 +899,8 @@ namespace IXBENEX.Droid
 			info4_temp_s_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);	
 			info4_temp_s_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_temp_s_txt_ext.SetBackgroundResource(Resource.Drawable.border_red_rectangle);
-			info4_temp_s_txt_ext.Click+= (object a, EventArgs b) =>
-			{
-				SendRequest(Enums.Dialog_request.IPTMDA_S);
-			};
+			info4_temp_s_txt_ext.Click-=TempS_Click;
+			info4_temp_s_txt_ext.Click+=TempS_Click;
 
 
 			Menu_service_fr.ElementsEnable(infoView4_1,isFullHardware);
@@ -941,10 +921,8 @@ namespace IXBENEX.Droid
 			info4_temp_r_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_temp_r_iv.Visibility=ViewStates.Invisible;
 			info4_temp_r_iv.Clickable=false;
-			info4_temp_r_iv.Click+= (object a, EventArgs b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info4_temp_r_iv.Click-=SaveIcon_Click;
+			info4_temp_r_iv.Click+=SaveIcon_Click;
 
 
 
@@ -966,10 +944,8 @@ namespace IXBENEX.Droid
 			info4_temp_r_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);	
 			info4_temp_r_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_temp_r_txt_ext.SetBackgroundResource(Resource.Drawable.border_red_rectangle);
-			info4_temp_r_txt_ext.Click+= (object a, EventArgs b) =>
-			{
-				SendRequest(Enums.Dialog_request.IPTMDA_R);
-			};
+			info4_temp_r_txt_ext.Click-=TempR_Click;
+			info4_temp_r_txt_ext.Click+=TempR_Click;
 
 			Menu_service_fr.ElementsEnable(infoView4_2,isFullHardware);
 
@@ -988,10 +964,8 @@ namespace IXBENEX.Droid
 			info4_time_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_time_iv.Visibility=ViewStates.Invisible;
 			info4_time_iv.Clickable=false;
-			info4_time_iv.Click+= (object a, EventArgs b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info4_time_iv.Click-=SaveIcon_Click;
+			info4_time_iv.Click+=SaveIcon_Click;
 
 
 
@@ -1012,10 +986,8 @@ namespace IXBENEX.Droid
 			info4_time_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);	
 			info4_time_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_time_txt_ext.SetBackgroundResource(Resource.Drawable.border_red_rectangle);
-			info4_time_txt_ext.Click+= (object a, EventArgs b) =>
-			{
-				SendRequest(Enums.Dialog_request.IPTMDA_T_TIME);
-			};
+			info4_time_txt_ext.Click-=Time_Click;
+			info4_time_txt_ext.Click+=Time_Click;
 
 			Menu_service_fr.ElementsEnable(infoView4_3,isFullHardware);
 
@@ -1034,10 +1006,8 @@ namespace IXBENEX.Droid
 			info4_type_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_type_iv.Visibility=ViewStates.Invisible;
 			info4_type_iv.Clickable=false;
-			info4_type_iv.Click+= (object a, EventArgs b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info4_type_iv.Click-=SaveIcon_Click;
+			info4_type_iv.Click+=SaveIcon_Click;
 
 
 
@@ -1058,10 +1028,8 @@ namespace IXBENEX.Droid
 			info4_type_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);	
 			info4_type_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_type_txt_ext.SetBackgroundResource(Resource.Drawable.border_red_rectangle);
-			info4_type_txt_ext.Click+= (object a, EventArgs b) =>
-			{
-				SendRequest(Enums.Dialog_request.IPTMDA_T);
-			};
+			info4_type_txt_ext.Click-=Type_Click;
+			info4_type_txt_ext.Click+=Type_Click;
 
 			Menu_service_fr.ElementsEnable(infoView4_4,isFullHardware);
 
@@ -1081,10 +1049,8 @@ namespace IXBENEX.Droid
 			info4_type_body_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_type_body_iv.Visibility=ViewStates.Invisible;
 			info4_type_body_iv.Clickable=false;
-			info4_type_body_iv.Click+= (object a, EventArgs b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info4_type_body_iv.Click-=SaveIcon_Click;
+			info4_type_body_iv.Click+=SaveIcon_Click;
 
 
 
@@ -1105,10 +1071,8 @@ namespace IXBENEX.Droid
 			info4_type_body_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);	
 			info4_type_body_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
 			info4_type_body_txt_ext.SetBackgroundResource(Resource.Drawable.border_red_rectangle);
-			info4_type_body_txt_ext.Click+= (object a, EventArgs b) =>
-			{
-				SendRequest(Enums.Dialog_request.IPTMDA_T);
-			};
+			info4_type_body_txt_ext.Click-=Type_Click;
+			info4_type_body_txt_ext.Click+=Type_Click;
 
 			Menu_service_fr.ElementsEnable(infoView4_5,isFullHardware);
 
@@ -1142,8 +1106,42 @@ namespace IXBENEX.Droid
 		}
 
 		//
+		private void SaveIcon_Click(object a, EventArgs b)
+		{
+			parent.SaveEEPROM();
+		}
+
+		private void SaveIconClickable_Click(object a, EventArgs b)
+		{
+			if (((View)a).Clickable==true)
+				parent.SaveEEPROM();
+		}
+
+		private void TempS_Click(object a, EventArgs b)
+		{
+			SendRequest(Enums.Dialog_request.IPTMDA_S);
+		}
+
+		private void TempR_Click(object a, EventArgs b)
+		{
+			SendRequest(Enums.Dialog_request.IPTMDA_R);
+		}
+
+		private void Time_Click(object a, EventArgs b)
+		{
+			SendRequest(Enums.Dialog_request.IPTMDA_T_TIME);
+		}
+
+		private void Type_Click(object a, EventArgs b)
+		{
+			SendRequest(Enums.Dialog_request.IPTMDA_T);
+		}
+
+		//
 		private void SendRequest(Enums.Dialog_request request)
 		{
+			if (EEPROM==null && request!=Enums.Dialog_request.IPTMDA_T) return;
+
 			dialog_req =request;
 
 			switch(dialog_req)
@@ -1294,20 +1292,20 @@ namespace IXBENEX.Droid
 		{
 			if (EEPROM==null) return null;
 
-			byte[] new_eeprom=EEPROM;
+			byte[] new_eeprom=(byte[])EEPROM.Clone();
 
 			if (EEPROM!=null)
 			{
-				EEPROM[1]=(byte)(temp_s!=-1?temp_s+55:new_eeprom[1]);
-				EEPROM[2]=(byte)(temp_r!=-1?temp_r+55:new_eeprom[2]);
-				EEPROM[3]=(byte)(time!=-1?time:new_eeprom[3]);
-				EEPROM[4]=(byte)((info3_r_ch_switch.Checked? 0x01:0x00)|
+				new_eeprom[1]=(byte)(temp_s!=-1?temp_s+55:new_eeprom[1]);
+				new_eeprom[2]=(byte)(temp_r!=-1?temp_r+55:new_eeprom[2]);
+				new_eeprom[3]=(byte)(time!=-1?time:new_eeprom[3]);
+				new_eeprom[4]=(byte)((info3_r_ch_switch.Checked? 0x01:0x00)|
 					(info3_correct_switch.Checked? 0x02:0x00)|
 					(info3_flash_switch.Checked? 0x04:0x00)|
 					(info3_iso_switch.Checked? 0x08:0x00)|
 					(info3_rg_switch.Checked? 0x10:0x00)|
 					(info3_01_switch.Checked? 0x20:0x00));
-				EEPROM[5]=(byte)(info3_timeout_switch.Checked? 0x80:0x00);
+				new_eeprom[5]=(byte)(info3_timeout_switch.Checked? 0x80:0x00);
 			}
 			return new_eeprom;
 		}
