@@ -424,11 +424,8 @@ namespace IXBENEX.Droid
       info3_imp_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
       info3_imp_iv.Visibility = ViewStates.Invisible;
       info3_imp_iv.Clickable = false;
-      info3_imp_iv.Click += (object a, EventArgs b) =>
-      {
-        if (info3_imp_iv.Clickable)
-          parent.SaveEEPROM();
-      };
+      info3_imp_iv.Click -= SaveEEPROM_Click;
+      info3_imp_iv.Click += SaveEEPROM_Click;
 
       RelativeLayout.LayoutParams layoutParams = (RelativeLayout.LayoutParams)infoView3_1.FindViewById<TextView>(Resource.Id.info_txt).LayoutParameters;
       layoutParams.AddRule(LayoutRules.CenterVertical);
@@ -463,11 +460,8 @@ namespace IXBENEX.Droid
       info3_adr_exp_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
       info3_adr_exp_iv.Visibility = ViewStates.Invisible;
       info3_adr_exp_iv.Clickable = false;
-      info3_adr_exp_iv.Click += (object a, EventArgs b) =>
-      {
-        if (info3_adr_exp_iv.Clickable)
-          parent.SaveEEPROM();
-      };
+      info3_adr_exp_iv.Click -= SaveEEPROM_Click;
+      info3_adr_exp_iv.Click += SaveEEPROM_Click;
 
       RelativeLayout.LayoutParams layoutParams1 = (RelativeLayout.LayoutParams)infoView3_2.FindViewById<TextView>(Resource.Id.info_txt).LayoutParameters;
       layoutParams1.AddRule(LayoutRules.CenterVertical);
@@ -525,11 +519,8 @@ namespace IXBENEX.Droid
       info4_out1_iv.LayoutParameters = Lay_img;
       info4_out1_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(0));
       info4_out1_iv.Clickable = false;
-      info4_out1_iv.Click += (object a, EventArgs b) =>
-      {
-        if (info4_out1_iv.Clickable)
-          parent.SaveEEPROM();
-      };
+      info4_out1_iv.Click -= SaveEEPROM_Click;
+      info4_out1_iv.Click += SaveEEPROM_Click;
 
       RelativeLayout.LayoutParams layoutParams = (RelativeLayout.LayoutParams)infoView4_1.FindViewById<TextView>(Resource.Id.info_txt).LayoutParameters;
       layoutParams.AddRule(LayoutRules.CenterVertical);
@@ -566,11 +557,8 @@ namespace IXBENEX.Droid
       info4_out2_iv.LayoutParameters = Lay_img;
       info4_out2_iv.SetImageDrawable(MainActivity.my_drawable.GetIconInfo(0));
       info4_out2_iv.Clickable = false;
-      info4_out2_iv.Click += (object a, EventArgs b) =>
-      {
-        if (info4_out2_iv.Clickable)
-          parent.SaveEEPROM();
-      };
+      info4_out2_iv.Click -= SaveEEPROM_Click;
+      info4_out2_iv.Click += SaveEEPROM_Click;
 
       RelativeLayout.LayoutParams layoutParams1 = (RelativeLayout.LayoutParams)infoView4_2.FindViewById<TextView>(Resource.Id.info_txt).LayoutParameters;
       layoutParams1.AddRule(LayoutRules.CenterVertical);
@@ -604,11 +592,8 @@ namespace IXBENEX.Droid
       info4_control_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
       info4_control_iv.Visibility = ViewStates.Invisible;
       info4_control_iv.Clickable = false;
-      info4_control_iv.Click += (object a, EventArgs b) =>
-      {
-        if (info4_control_iv.Clickable)
-          parent.SaveEEPROM();
-      };
+      info4_control_iv.Click -= SaveEEPROM_Click;
+      info4_control_iv.Click += SaveEEPROM_Click;
 
       RelativeLayout.LayoutParams layoutParams2 = (RelativeLayout.LayoutParams)infoView4_3.FindViewById<TextView>(Resource.Id.info_txt).LayoutParameters;
       layoutParams2.AddRule(LayoutRules.CenterVertical);
@@ -643,11 +628,8 @@ namespace IXBENEX.Droid
       info4_rele_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
       info4_rele_iv.Visibility = ViewStates.Invisible;
       info4_rele_iv.Clickable = false;
-      info4_rele_iv.Click += (object a, EventArgs b) =>
-      {
-        if (info4_rele_iv.Clickable)
-          parent.SaveEEPROM();
-      };
+      info4_rele_iv.Click -= SaveEEPROM_Click;
+      info4_rele_iv.Click += SaveEEPROM_Click;
 
       RelativeLayout.LayoutParams layoutParams3 = (RelativeLayout.LayoutParams)infoView4_4.FindViewById<TextView>(Resource.Id.info_txt).LayoutParameters;
       layoutParams3.AddRule(LayoutRules.CenterVertical);
@@ -682,11 +664,8 @@ namespace IXBENEX.Droid
       info4_cc_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
       info4_cc_iv.Visibility = ViewStates.Invisible;
       info4_cc_iv.Clickable = false;
-      info4_cc_iv.Click += (object a, EventArgs b) =>
-      {
-        if (info4_cc_iv.Clickable)
-          parent.SaveEEPROM();
-      };
+      info4_cc_iv.Click -= SaveEEPROM_Click;
+      info4_cc_iv.Click += SaveEEPROM_Click;
 
       RelativeLayout.LayoutParams layoutParams4 = (RelativeLayout.LayoutParams)infoView4_5.FindViewById<TextView>(Resource.Id.info_txt).LayoutParameters;
       layoutParams4.AddRule(LayoutRules.CenterVertical);
@@ -705,10 +684,8 @@ namespace IXBENEX.Droid
       info4_cc_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
       info4_cc_txt_ext.SetBackgroundResource(Resource.Drawable.alert);
 
-      info4_cc_txt_ext.Click += (object a, EventArgs b) =>
-      {
-        SendRequest(Dialog_request.BKA_CC);
-      };
+      info4_cc_txt_ext.Click -= Cc_Click;
+      info4_cc_txt_ext.Click += Cc_Click;
 
       Menu_service_fr.ElementsEnable(infoView4_5, isFullHardware);
 
@@ -723,11 +700,8 @@ namespace IXBENEX.Droid
       info4_oc_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
       info4_oc_iv.Visibility = ViewStates.Invisible;
       info4_oc_iv.Clickable = false;
-      info4_oc_iv.Click += (object a, EventArgs b) =>
-      {
-        if (info4_oc_iv.Clickable)
-          parent.SaveEEPROM();
-      };
+      info4_oc_iv.Click -= SaveEEPROM_Click;
+      info4_oc_iv.Click += SaveEEPROM_Click;
 
       RelativeLayout.LayoutParams layoutParams5 = (RelativeLayout.LayoutParams)infoView4_6.FindViewById<TextView>(Resource.Id.info_txt).LayoutParameters;
       layoutParams5.AddRule(LayoutRules.CenterVertical);
@@ -746,10 +720,8 @@ namespace IXBENEX.Droid
       info4_oc_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
       info4_oc_txt_ext.SetBackgroundResource(Resource.Drawable.alert);
 
-      info4_oc_txt_ext.Click += (object a, EventArgs b) =>
-      {
-        SendRequest(Dialog_request.BKA_OC);
-      };
+      info4_oc_txt_ext.Click -= Oc_Click;
+      info4_oc_txt_ext.Click += Oc_Click;
 
       Menu_service_fr.ElementsEnable(infoView4_6, isFullHardware);
 
@@ -765,11 +737,8 @@ namespace IXBENEX.Droid
       info4_kz_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
       info4_kz_iv.Visibility = ViewStates.Invisible;
       info4_kz_iv.Clickable = false;
-      info4_kz_iv.Click += (object a, EventArgs b) =>
-      {
-        if (info4_kz_iv.Clickable)
-          parent.SaveEEPROM();
-      };
+      info4_kz_iv.Click -= SaveEEPROM_Click;
+      info4_kz_iv.Click += SaveEEPROM_Click;
 
       RelativeLayout.LayoutParams layoutParams6 = (RelativeLayout.LayoutParams)infoView4_7.FindViewById<TextView>(Resource.Id.info_txt).LayoutParameters;
       layoutParams6.AddRule(LayoutRules.CenterVertical);
@@ -788,10 +757,8 @@ namespace IXBENEX.Droid
       info4_kz_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
       info4_kz_txt_ext.SetBackgroundResource(Resource.Drawable.alert);
 
-      info4_kz_txt_ext.Click += (object a, EventArgs b) =>
-      {
-        SendRequest(Dialog_request.BKA_KZ);
-      };
+      info4_kz_txt_ext.Click -= Kz_Click;
+      info4_kz_txt_ext.Click += Kz_Click;
 
       Menu_service_fr.ElementsEnable(infoView4_7, isFullHardware);
 
@@ -806,11 +773,8 @@ namespace IXBENEX.Droid
       info4_ch1_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
       info4_ch1_iv.Visibility = ViewStates.Invisible;
       info4_ch1_iv.Clickable = false;
-      info4_ch1_iv.Click += (object a, EventArgs b) =>
-      {
-        if (info4_ch1_iv.Clickable)
-          parent.SaveEEPROM();
-      };
+      info4_ch1_iv.Click -= SaveEEPROM_Click;
+      info4_ch1_iv.Click += SaveEEPROM_Click;
 
       RelativeLayout.LayoutParams layoutParams7 = (RelativeLayout.LayoutParams)infoView4_8.FindViewById<TextView>(Resource.Id.info_txt).LayoutParameters;
       layoutParams7.AddRule(LayoutRules.CenterVertical);
@@ -829,10 +793,8 @@ namespace IXBENEX.Droid
       info4_ch1_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
       info4_ch1_txt_ext.SetBackgroundResource(Resource.Drawable.alert);
 
-      info4_ch1_txt_ext.Click += (object a, EventArgs b) =>
-      {
-        SendRequest(Dialog_request.BKA_CH1);
-      };
+      info4_ch1_txt_ext.Click -= Ch1_Click;
+      info4_ch1_txt_ext.Click += Ch1_Click;
 
       Menu_service_fr.ElementsEnable(infoView4_8, isFullHardware);
 
@@ -847,11 +809,8 @@ namespace IXBENEX.Droid
       info4_ch2_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
       info4_ch2_iv.Visibility = ViewStates.Invisible;
       info4_ch2_iv.Clickable = false;
-      info4_ch2_iv.Click += (object a, EventArgs b) =>
-      {
-        if (info4_ch2_iv.Clickable)
-          parent.SaveEEPROM();
-      };
+      info4_ch2_iv.Click -= SaveEEPROM_Click;
+      info4_ch2_iv.Click += SaveEEPROM_Click;
 
       RelativeLayout.LayoutParams layoutParams8 = (RelativeLayout.LayoutParams)infoView4_9.FindViewById<TextView>(Resource.Id.info_txt).LayoutParameters;
       layoutParams8.AddRule(LayoutRules.CenterVertical);
@@ -870,10 +829,8 @@ namespace IXBENEX.Droid
       info4_ch2_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
       info4_ch2_txt_ext.SetBackgroundResource(Resource.Drawable.alert);
 
-      info4_ch2_txt_ext.Click += (object a, EventArgs b) =>
-      {
-        SendRequest(Dialog_request.BKA_CH2);
-      };
+      info4_ch2_txt_ext.Click -= Ch2_Click;
+      info4_ch2_txt_ext.Click += Ch2_Click;
 
       Menu_service_fr.ElementsEnable(infoView4_9, isFullHardware);
 
@@ -897,9 +854,25 @@ namespace IXBENEX.Droid
       Lay4info_ll.AddView(infoView4_9);
     }
 
+    void SaveEEPROM_Click(object sender, EventArgs e)
+    {
+      if (((View)sender).Clickable)
+        parent.SaveEEPROM();
+    }
+
+    void Cc_Click(object sender, EventArgs e) { SendRequest(Dialog_request.BKA_CC); }
+
+    void Oc_Click(object sender, EventArgs e) { SendRequest(Dialog_request.BKA_OC); }
+
+    void Kz_Click(object sender, EventArgs e) { SendRequest(Dialog_request.BKA_KZ); }
+
+    void Ch1_Click(object sender, EventArgs e) { SendRequest(Dialog_request.BKA_CH1); }
+
+    void Ch2_Click(object sender, EventArgs e) { SendRequest(Dialog_request.BKA_CH2); }
+
     void SendRequest(Dialog_request request)
     {
-      if (!isFullHardware) return;
+      if (!isFullHardware || EEPROM == null) return;
 
       dialog_req = request;
 
@@ -966,26 +939,28 @@ namespace IXBENEX.Droid
     {
       if (EEPROM == null || ch1 == 0xffffff || ch2 == 0xffffff) return null;
 
-      if (cc != -1) EEPROM[4] = (byte)cc;
-      if (oc != -1) EEPROM[2] = (byte)oc;
-      if (kz != -1) EEPROM[1] = (byte)kz;
+      byte[] new_eeprom = (byte[])EEPROM.Clone();
 
-      Bit_Operations.SetBit_State(ref EEPROM[3], 0, !info4_control_switch.Checked);
-      Bit_Operations.SetBit_State(ref EEPROM[3], 1, !info4_rele_switch.Checked);
-      Bit_Operations.SetBit_State(ref EEPROM[3], 2, !info4_out1_switch.Checked);
-      Bit_Operations.SetBit_State(ref EEPROM[3], 3, !info4_out2_switch.Checked);
-      Bit_Operations.SetBit_State(ref EEPROM[3], 4, info4_control_enable.Checked);
-      Bit_Operations.SetBit_State(ref EEPROM[3], 5, info4_rele_enable.Checked);
-      Bit_Operations.SetBit_State(ref EEPROM[3], 6, info4_out1_enable.Checked);
-      Bit_Operations.SetBit_State(ref EEPROM[3], 7, info4_out2_enable.Checked);
+      if (cc != -1) new_eeprom[4] = (byte)cc;
+      if (oc != -1) new_eeprom[2] = (byte)oc;
+      if (kz != -1) new_eeprom[1] = (byte)kz;
 
-      Bit_Operations.SetBit_State(ref EEPROM[5], 0, info3_adr_exp_switch.Checked);
-      Bit_Operations.SetBit_State(ref EEPROM[5], 7, info3_imp_switch.Checked);
+      Bit_Operations.SetBit_State(ref new_eeprom[3], 0, !info4_control_switch.Checked);
+      Bit_Operations.SetBit_State(ref new_eeprom[3], 1, !info4_rele_switch.Checked);
+      Bit_Operations.SetBit_State(ref new_eeprom[3], 2, !info4_out1_switch.Checked);
+      Bit_Operations.SetBit_State(ref new_eeprom[3], 3, !info4_out2_switch.Checked);
+      Bit_Operations.SetBit_State(ref new_eeprom[3], 4, info4_control_enable.Checked);
+      Bit_Operations.SetBit_State(ref new_eeprom[3], 5, info4_rele_enable.Checked);
+      Bit_Operations.SetBit_State(ref new_eeprom[3], 6, info4_out1_enable.Checked);
+      Bit_Operations.SetBit_State(ref new_eeprom[3], 7, info4_out2_enable.Checked);
 
-      if (ch1 != -1) Bit_Operations.SetBitVal_OR(ref EEPROM[5], Convert.ToByte(ch1), 3, 1);
-      if (ch2 != -1) Bit_Operations.SetBitVal_OR(ref EEPROM[5], Convert.ToByte(ch2), 3, 4);
+      Bit_Operations.SetBit_State(ref new_eeprom[5], 0, info3_adr_exp_switch.Checked);
+      Bit_Operations.SetBit_State(ref new_eeprom[5], 7, info3_imp_switch.Checked);
 
-      return EEPROM;
+      if (ch1 != -1) Bit_Operations.SetBitVal_OR(ref new_eeprom[5], Convert.ToByte(ch1), 3, 1);
+      if (ch2 != -1) Bit_Operations.SetBitVal_OR(ref new_eeprom[5], Convert.ToByte(ch2), 3, 4);
+
+      return new_eeprom;
     }
 
     public void UpdateStID(byte[] _id)
