@@ -532,6 +532,8 @@ namespace WelleMex
 					{
 						if (Data.Status == 0x00)
 							return Enums.Err_port.Err_No;
+						else
+							return Enums.Err_port.Err_Status;
 					}
 					else
 						err = Enums.Err_port.Err_CRC;
@@ -685,13 +687,7 @@ namespace WelleMex
 					else
 						err = Enums.Err_port.Err_CRC;
 				}
-				else
-				{
-					if (err != Enums.Err_port.Err_Gen)
-					{
-						i++;
-					}
-				}
+				i++;
 			} while (i < 3);
 			return err;
 		}
