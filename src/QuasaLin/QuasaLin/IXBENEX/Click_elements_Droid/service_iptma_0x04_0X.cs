@@ -288,10 +288,8 @@ namespace IXBENEX.Droid
             info3_ipdota_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_ipdota_iv.Visibility = ViewStates.Invisible;
             info3_ipdota_iv.Clickable = false;
-            info3_ipdota_iv.Click += delegate
-            {
-                if (info3_ipdota_iv.Clickable) parent.SaveEEPROM();
-            };
+            info3_ipdota_iv.Click -= SaveIconClickable_Click;
+            info3_ipdota_iv.Click += SaveIconClickable_Click;
 
             info3_ipdota_txt = infoView3_1.FindViewById<TextView>(Resource.Id.ev_name);
             info3_ipdota_txt.Text = Enums.StringNames.ipdota;
@@ -320,10 +318,8 @@ namespace IXBENEX.Droid
             info3_iptma_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_iptma_iv.Visibility = ViewStates.Invisible;
             info3_iptma_iv.Clickable = false;
-            info3_iptma_iv.Click += delegate
-            {
-                if (info3_iptma_iv.Clickable) parent.SaveEEPROM();
-            };
+            info3_iptma_iv.Click -= SaveIconClickable_Click;
+            info3_iptma_iv.Click += SaveIconClickable_Click;
 
             info3_iptma_txt = infoView3_2.FindViewById<TextView>(Resource.Id.ev_name);
             info3_iptma_txt.Text = Enums.StringNames.iptma;
@@ -350,8 +346,8 @@ namespace IXBENEX.Droid
             info3_ipra_nc_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_ipra_nc_iv.Visibility = ViewStates.Invisible;
             info3_ipra_nc_iv.Clickable = false;
-            info3_ipra_nc_iv.Click += delegate
-            { parent.SaveEEPROM(); };
+            info3_ipra_nc_iv.Click -= SaveEEPROM_Click;
+            info3_ipra_nc_iv.Click += SaveEEPROM_Click;
 
             info3_ipra_nc_txt = infoView3_3.FindViewById<TextView>(Resource.Id.ev_name);
             info3_ipra_nc_txt.Text = Enums.StringNames.ipra_nc;
@@ -378,8 +374,8 @@ namespace IXBENEX.Droid
             info3_ipra_no_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_ipra_no_iv.Visibility = ViewStates.Invisible;
             info3_ipra_no_iv.Clickable = false;
-            info3_ipra_no_iv.Click += delegate
-            { parent.SaveEEPROM(); }; 
+            info3_ipra_no_iv.Click -= SaveEEPROM_Click;
+            info3_ipra_no_iv.Click += SaveEEPROM_Click;
 
             info3_ipra_no_txt = infoView3_4.FindViewById<TextView>(Resource.Id.ev_name);
             info3_ipra_no_txt.Text = Enums.StringNames.ipra_no;
@@ -397,45 +393,17 @@ namespace IXBENEX.Droid
             info3_ipra_no_switch.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
             Menu_service_fr.ElementsEnable(infoView3_4, isFullHardware);
 
-            info3_ipdota_switch.CheckedChange += delegate (object sender, CompoundButton.CheckedChangeEventArgs e)
-            {
-                if (info3_ipdota_switch.Checked)
-                {
-                    info3_iptma_switch.Checked = false;
-                    info3_ipra_nc_switch.Checked = false;
-                    info3_ipra_no_switch.Checked = false;
-                }
-            };
+            info3_ipdota_switch.CheckedChange -= Info3_ipdota_switch_CheckedChange;
+            info3_ipdota_switch.CheckedChange += Info3_ipdota_switch_CheckedChange;
 
-            info3_iptma_switch.CheckedChange += delegate (object sender, CompoundButton.CheckedChangeEventArgs e)
-            {
-                if (info3_iptma_switch.Checked)
-                {
-                    info3_ipdota_switch.Checked = false;
-                    info3_ipra_nc_switch.Checked = false;
-                    info3_ipra_no_switch.Checked = false;
-                }
-            };
+            info3_iptma_switch.CheckedChange -= Info3_iptma_switch_CheckedChange;
+            info3_iptma_switch.CheckedChange += Info3_iptma_switch_CheckedChange;
 
-            info3_ipra_nc_switch.CheckedChange += delegate (object sender, CompoundButton.CheckedChangeEventArgs e)
-            {
-                if (info3_ipra_nc_switch.Checked)
-                {
-                    info3_ipdota_switch.Checked = false;
-                    info3_iptma_switch.Checked = false;
-                    info3_ipra_no_switch.Checked = false;
-                }
-            };
+            info3_ipra_nc_switch.CheckedChange -= Info3_ipra_nc_switch_CheckedChange;
+            info3_ipra_nc_switch.CheckedChange += Info3_ipra_nc_switch_CheckedChange;
 
-            info3_ipra_no_switch.CheckedChange += delegate (object sender, CompoundButton.CheckedChangeEventArgs e)
-            {
-                if (info3_ipra_no_switch.Checked)
-                {
-                    info3_ipdota_switch.Checked = false;
-                    info3_iptma_switch.Checked = false;
-                    info3_ipra_nc_switch.Checked = false;
-                }
-            };
+            info3_ipra_no_switch.CheckedChange -= Info3_ipra_no_switch_CheckedChange;
+            info3_ipra_no_switch.CheckedChange += Info3_ipra_no_switch_CheckedChange;
 
             Lay3info_ll.AddView(header3);
             Lay3info_ll.AddView(infoView3_1);
@@ -476,8 +444,8 @@ namespace IXBENEX.Droid
             info4_alarm_ntc_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_alarm_ntc_iv.Visibility = ViewStates.Invisible;
             info4_alarm_ntc_iv.Clickable = false;
-            info4_alarm_ntc_iv.Click += delegate
-            { parent.SaveEEPROM(); };
+            info4_alarm_ntc_iv.Click -= SaveEEPROM_Click;
+            info4_alarm_ntc_iv.Click += SaveEEPROM_Click;
 
             info4_alarm_ntc_txt = infoView4_1.FindViewById<TextView>(Resource.Id.ev_name);
             info4_alarm_ntc_txt.Text = Enums.StringNames.Lvl_alarm_x_tmp + ", °C";
@@ -494,10 +462,8 @@ namespace IXBENEX.Droid
             info4_alarm_ntc_txt_ext.SetTextSize(ComplexUnitType.Dip, MainActivity.TextSize);
             info4_alarm_ntc_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
             info4_alarm_ntc_txt_ext.SetBackgroundResource(Resource.Drawable.pointer_select);
-            info4_alarm_ntc_txt_ext.Click += delegate
-            {
-                SendRequest(Dialog_request.IPTMA_NTC_TMP);
-            };
+            info4_alarm_ntc_txt_ext.Click -= Info4_alarm_ntc_txt_ext_Click;
+            info4_alarm_ntc_txt_ext.Click += Info4_alarm_ntc_txt_ext_Click;
             Menu_service_fr.ElementsEnable(infoView4_1, isFullHardware);
 
             TextView header3_4 = new TextView(activity);
@@ -509,8 +475,8 @@ namespace IXBENEX.Droid
             info4_doublescan_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_doublescan_iv.Visibility = ViewStates.Invisible;
             info4_doublescan_iv.Clickable = false;
-            info4_doublescan_iv.Click += delegate
-            { parent.SaveEEPROM(); };
+            info4_doublescan_iv.Click -= SaveEEPROM_Click;
+            info4_doublescan_iv.Click += SaveEEPROM_Click;
 
             info4_doublescan_txt = infoView4_6.FindViewById<TextView>(Resource.Id.ev_name);
             info4_doublescan_txt.Text = Enums.StringNames.double_ask;
@@ -538,8 +504,64 @@ namespace IXBENEX.Droid
             alarm_ntc = -1;
         }
 
+        private void SaveIconClickable_Click(object sender, System.EventArgs e)
+        {
+            if (((View)sender).Clickable) parent.SaveEEPROM();
+        }
+
+        private void SaveEEPROM_Click(object sender, System.EventArgs e)
+        {
+            parent.SaveEEPROM();
+        }
+
+        private void Info4_alarm_ntc_txt_ext_Click(object sender, System.EventArgs e)
+        {
+            SendRequest(Dialog_request.IPTMA_NTC_TMP);
+        }
+
+        private void Info3_ipdota_switch_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
+        {
+            if (info3_ipdota_switch.Checked)
+            {
+                info3_iptma_switch.Checked = false;
+                info3_ipra_nc_switch.Checked = false;
+                info3_ipra_no_switch.Checked = false;
+            }
+        }
+
+        private void Info3_iptma_switch_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
+        {
+            if (info3_iptma_switch.Checked)
+            {
+                info3_ipdota_switch.Checked = false;
+                info3_ipra_nc_switch.Checked = false;
+                info3_ipra_no_switch.Checked = false;
+            }
+        }
+
+        private void Info3_ipra_nc_switch_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
+        {
+            if (info3_ipra_nc_switch.Checked)
+            {
+                info3_ipdota_switch.Checked = false;
+                info3_iptma_switch.Checked = false;
+                info3_ipra_no_switch.Checked = false;
+            }
+        }
+
+        private void Info3_ipra_no_switch_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
+        {
+            if (info3_ipra_no_switch.Checked)
+            {
+                info3_ipdota_switch.Checked = false;
+                info3_iptma_switch.Checked = false;
+                info3_ipra_nc_switch.Checked = false;
+            }
+        }
+
         private void SendRequest(Enums.Dialog_request request)
         {
+            if (EEPROM == null) return;
             dialog_req = request;
             if (dialog_req == Dialog_request.IPTMA_NTC_TMP)
                 parent.StartDialog(Enums.StringNames.Lvl_alarm_x_tmp + ", °C", 0, 27, null, EEPROM[2], alarm_ntc, Enums.Convert_Type.IPTMA_NTC_MAP);
@@ -563,55 +585,55 @@ namespace IXBENEX.Droid
         internal byte[] GetNewEEPROM()
         {
             if (EEPROM == null) return null;
-            byte[] EEPROM0 = EEPROM;
-            if (EEPROM != null)
+            byte[] EEPROM0 = (byte[])EEPROM.Clone();
+            if (EEPROM0 != null)
             {
-                EEPROM[2] = (byte)(alarm_ntc != -1 ? alarm_ntc : EEPROM0[2]);
+                EEPROM0[2] = (byte)(alarm_ntc != -1 ? alarm_ntc : EEPROM0[2]);
                 if (info3_ipdota_switch.Checked) // при ipdota 
                 {
-                    Bit_Operations.SetBitVal_OR(ref EEPROM[3], 2, 4, 0);
+                    Bit_Operations.SetBitVal_OR(ref EEPROM0[3], 2, 4, 0);
 
-                    Bit_Operations.SetBit(ref EEPROM[3], 4, false); //si
-                    Bit_Operations.SetBit(ref EEPROM[3], 5, false); //tma double
-                    Bit_Operations.SetBit(ref EEPROM[3], 6, false); //nc
-                    Bit_Operations.SetBit(ref EEPROM[3], 7, info4_doublescan_switch.Checked); //ntc double
+                    Bit_Operations.SetBit(ref EEPROM0[3], 4, false); //si
+                    Bit_Operations.SetBit(ref EEPROM0[3], 5, false); //tma double
+                    Bit_Operations.SetBit(ref EEPROM0[3], 6, false); //nc
+                    Bit_Operations.SetBit(ref EEPROM0[3], 7, info4_doublescan_switch.Checked); //ntc double
                 }
                 else if (info3_ipra_nc_switch.Checked) // при ipra_nc
                 {
-                    Bit_Operations.SetBit(ref EEPROM[3], 5, true);
-                    Bit_Operations.SetBit(ref EEPROM[3], 6, true);
-                    Bit_Operations.SetBit(ref EEPROM[3], 7, false);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 5, true);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 6, true);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 7, false);
                 }
                 else if (info3_ipra_no_switch.Checked) // при ipra_no
                 {
-                    Bit_Operations.SetBit(ref EEPROM[3], 5, false);
-                    Bit_Operations.SetBit(ref EEPROM[3], 6, true);
-                    Bit_Operations.SetBit(ref EEPROM[3], 7, false);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 5, false);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 6, true);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 7, false);
                 }
                 else if (info3_iptma_switch.Checked) //при iptma
                 {
-                    Bit_Operations.SetBit(ref EEPROM[3], 0, true);
-                    Bit_Operations.SetBit(ref EEPROM[3], 1, true);
-                    Bit_Operations.SetBit(ref EEPROM[3], 2, true);
-                    Bit_Operations.SetBit(ref EEPROM[3], 3, true);
-                    Bit_Operations.SetBit(ref EEPROM[3], 4, false);//si
-                    Bit_Operations.SetBit(ref EEPROM[3], 5, false);
-                    Bit_Operations.SetBit(ref EEPROM[3], 6, false);
-                    Bit_Operations.SetBit(ref EEPROM[3], 7, info4_doublescan_switch.Checked);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 0, true);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 1, true);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 2, true);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 3, true);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 4, false);//si
+                    Bit_Operations.SetBit(ref EEPROM0[3], 5, false);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 6, false);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 7, info4_doublescan_switch.Checked);
                 }
                 else
                 {
-                    Bit_Operations.SetBit(ref EEPROM[3], 0, true);
-                    Bit_Operations.SetBit(ref EEPROM[3], 1, true);
-                    Bit_Operations.SetBit(ref EEPROM[3], 2, true);
-                    Bit_Operations.SetBit(ref EEPROM[3], 3, true);
-                    Bit_Operations.SetBit(ref EEPROM[3], 4, false);
-                    Bit_Operations.SetBit(ref EEPROM[3], 5, false);
-                    Bit_Operations.SetBit(ref EEPROM[3], 6, false);
-                    Bit_Operations.SetBit(ref EEPROM[3], 7, info4_doublescan_switch.Checked);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 0, true);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 1, true);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 2, true);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 3, true);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 4, false);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 5, false);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 6, false);
+                    Bit_Operations.SetBit(ref EEPROM0[3], 7, info4_doublescan_switch.Checked);
                 }
 
-                return EEPROM;
+                return EEPROM0;
             }
             else return null;
         }
