@@ -526,11 +526,8 @@ namespace IXBENEX.Droid
 			info2_step_iv.LayoutParameters = paramsIv;
 			info2_step_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info2_step_iv.Clickable = false;
-			info2_step_iv.Click += delegate	{
-
-				parent.SaveEEPROM();
-
-			};
+			info2_step_iv.Click -= SaveEEPROM_Click;
+			info2_step_iv.Click += SaveEEPROM_Click;
 
 
 			RelativeLayout.LayoutParams paramsView14 = (RelativeLayout.LayoutParams)infoView2_4.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
@@ -560,11 +557,8 @@ namespace IXBENEX.Droid
 			info2_min_freq_iv.LayoutParameters = paramsIv;
 			info2_min_freq_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info2_min_freq_iv.Clickable = false;
-			info2_min_freq_iv.Click += delegate	{
-
-				parent.SaveEEPROM();
-
-			};
+			info2_min_freq_iv.Click -= SaveEEPROM_Click;
+			info2_min_freq_iv.Click += SaveEEPROM_Click;
 
 
 			RelativeLayout.LayoutParams paramsView23 = (RelativeLayout.LayoutParams)infoView2_5.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
@@ -594,11 +588,8 @@ namespace IXBENEX.Droid
 			info2_max_freq_iv.LayoutParameters = paramsIv;
 			info2_max_freq_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info2_max_freq_iv.Clickable = false;
-			info2_max_freq_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info2_max_freq_iv.Click -= SaveEEPROM_Click;
+			info2_max_freq_iv.Click += SaveEEPROM_Click;
 
 
 			RelativeLayout.LayoutParams paramsView27 = (RelativeLayout.LayoutParams)infoView2_6.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
@@ -628,11 +619,8 @@ namespace IXBENEX.Droid
 			info2_offset_iv.LayoutParameters = paramsIv;
 			info2_offset_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info2_offset_iv.Clickable = false;
-			info2_offset_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info2_offset_iv.Click -= SaveEEPROM_Click;
+			info2_offset_iv.Click += SaveEEPROM_Click;
 
 
 			RelativeLayout.LayoutParams paramsView32 = (RelativeLayout.LayoutParams)infoView2_7.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
@@ -662,11 +650,8 @@ namespace IXBENEX.Droid
 			info2_meandr_copy_iv.LayoutParameters = paramsIv;
 			info2_meandr_copy_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info2_meandr_copy_iv.Clickable = false;
-			info2_meandr_copy_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info2_meandr_copy_iv.Click -= SaveEEPROM_Click;
+			info2_meandr_copy_iv.Click += SaveEEPROM_Click;
 
 
 			RelativeLayout.LayoutParams paramsView36 = (RelativeLayout.LayoutParams)infoView2_8.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
@@ -694,11 +679,8 @@ namespace IXBENEX.Droid
 			info2_deviation_iv.LayoutParameters = paramsIv;
 			info2_deviation_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info2_deviation_iv.Clickable = false;
-			info2_deviation_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info2_deviation_iv.Click -= SaveEEPROM_Click;
+			info2_deviation_iv.Click += SaveEEPROM_Click;
 
 
 			RelativeLayout.LayoutParams paramsView41 = (RelativeLayout.LayoutParams)infoView2_9.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
@@ -730,11 +712,8 @@ namespace IXBENEX.Droid
 			info2_modulation_iv.LayoutParameters = paramsIv;
 			info2_modulation_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info2_modulation_iv.Clickable = false;
-			info2_modulation_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info2_modulation_iv.Click -= SaveEEPROM_Click;
+			info2_modulation_iv.Click += SaveEEPROM_Click;
 
 
 			RelativeLayout.LayoutParams paramsView45 = (RelativeLayout.LayoutParams)infoView2_10.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
@@ -764,11 +743,8 @@ namespace IXBENEX.Droid
 			info2_mean_dev_iv.LayoutParameters = paramsIv;
 			info2_mean_dev_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info2_mean_dev_iv.Clickable = false;
-			info2_mean_dev_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info2_mean_dev_iv.Click -= SaveEEPROM_Click;
+			info2_mean_dev_iv.Click += SaveEEPROM_Click;
 
 
 			RelativeLayout.LayoutParams paramsView50 = (RelativeLayout.LayoutParams)infoView2_11.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
@@ -798,11 +774,8 @@ namespace IXBENEX.Droid
 			info2_error_iv.LayoutParameters = paramsIv;
 			info2_error_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info2_error_iv.Clickable = false;
-			info2_error_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info2_error_iv.Click -= SaveEEPROM_Click;
+			info2_error_iv.Click += SaveEEPROM_Click;
 
 
 			RelativeLayout.LayoutParams paramsView57 = (RelativeLayout.LayoutParams)infoView2_12.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
@@ -891,11 +864,8 @@ namespace IXBENEX.Droid
 			info3_flash_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_flash_iv.Visibility = ViewStates.Invisible;
 			info3_flash_iv.Clickable = false;
-			info3_flash_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info3_flash_iv.Click -= SaveEEPROM_Click;
+			info3_flash_iv.Click += SaveEEPROM_Click;
 
 			RelativeLayout.LayoutParams paramsView2 = (RelativeLayout.LayoutParams)infoView3_1.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
 			paramsView2.AddRule(LayoutRules.CenterVertical);
@@ -926,11 +896,8 @@ namespace IXBENEX.Droid
 			info3_iso_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_iso_iv.Visibility = ViewStates.Invisible;
 			info3_iso_iv.Clickable = false;
-			info3_iso_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info3_iso_iv.Click -= SaveEEPROM_Click;
+			info3_iso_iv.Click += SaveEEPROM_Click;
 
 			RelativeLayout.LayoutParams paramsView7 = (RelativeLayout.LayoutParams)infoView3_2.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
 			paramsView7.AddRule(LayoutRules.CenterVertical);
@@ -964,11 +931,8 @@ namespace IXBENEX.Droid
 			info3_rg_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_rg_iv.Visibility = ViewStates.Invisible;
 			info3_rg_iv.Clickable = false;
-			info3_rg_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info3_rg_iv.Click -= SaveEEPROM_Click;
+			info3_rg_iv.Click += SaveEEPROM_Click;
 
 			RelativeLayout.LayoutParams paramsView10 = (RelativeLayout.LayoutParams)infoView3_3.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
 			paramsView10.AddRule(LayoutRules.CenterVertical);
@@ -1002,12 +966,8 @@ namespace IXBENEX.Droid
 			info3_comp_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_comp_iv.Visibility = ViewStates.Invisible;
 			info3_comp_iv.Clickable = false;
-			info3_comp_iv.Click += delegate {
-
-				if (info3_comp_iv.Clickable)
-					parent.SaveEEPROM();
-
-			};
+			info3_comp_iv.Click -= SaveIconClickable_Click;
+			info3_comp_iv.Click += SaveIconClickable_Click;
 
 			info3_comp_txt = (TextView)infoView3_4.FindViewById(Resource.Id.info_txt_lay);
 			info3_comp_txt.Text = Enums.StringNames.comp_infect;
@@ -1079,11 +1039,8 @@ namespace IXBENEX.Droid
 			info4_pre_alarm_step_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_pre_alarm_step_iv.Visibility = ViewStates.Invisible;
 			info4_pre_alarm_step_iv.Clickable = false;
-			info4_pre_alarm_step_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info4_pre_alarm_step_iv.Click -= SaveEEPROM_Click;
+			info4_pre_alarm_step_iv.Click += SaveEEPROM_Click;
 
 			RelativeLayout.LayoutParams paramsView2 = (RelativeLayout.LayoutParams)infoView4_1.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
 			paramsView2.AddRule(LayoutRules.CenterVertical);
@@ -1100,9 +1057,8 @@ namespace IXBENEX.Droid
 			info4_pre_alarm_step_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_pre_alarm_step_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
 			info4_pre_alarm_step_txt_ext.SetBackgroundResource(Resource.Drawable.edit_text);
-			info4_pre_alarm_step_txt_ext.Click += delegate {
-				SendRequest(Enums.Dialog_request.IPPA_PREALARM);
-			};
+			info4_pre_alarm_step_txt_ext.Click -= PreAlarm_Click;
+			info4_pre_alarm_step_txt_ext.Click += PreAlarm_Click;
 
 			Menu_service_fr.ElementsEnable(infoView4_1, isFullHardware);
 
@@ -1121,11 +1077,8 @@ namespace IXBENEX.Droid
 			info4_pre_alarm_indicator_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_pre_alarm_indicator_iv.Visibility = ViewStates.Invisible;
 			info4_pre_alarm_indicator_iv.Clickable = false;
-			info4_pre_alarm_indicator_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info4_pre_alarm_indicator_iv.Click -= SaveEEPROM_Click;
+			info4_pre_alarm_indicator_iv.Click += SaveEEPROM_Click;
 
 			RelativeLayout.LayoutParams paramsView7 = (RelativeLayout.LayoutParams)infoView4_2.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
 			paramsView7.AddRule(LayoutRules.CenterVertical);
@@ -1159,11 +1112,8 @@ namespace IXBENEX.Droid
 			info4_time_alarm_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_time_alarm_iv.Visibility = ViewStates.Invisible;
 			info4_time_alarm_iv.Clickable = false;
-			info4_time_alarm_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info4_time_alarm_iv.Click -= SaveEEPROM_Click;
+			info4_time_alarm_iv.Click += SaveEEPROM_Click;
 
 			RelativeLayout.LayoutParams paramsView10 = (RelativeLayout.LayoutParams)infoView4_3.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
 			paramsView10.AddRule(LayoutRules.CenterVertical);
@@ -1180,9 +1130,8 @@ namespace IXBENEX.Droid
 			info4_time_alarm_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_time_alarm_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
 			info4_time_alarm_txt_ext.SetBackgroundResource(Resource.Drawable.edit_text);
-			info4_time_alarm_txt_ext.Click += delegate {
-				SendRequest(Enums.Dialog_request.IPPA_TIME);
-			};
+			info4_time_alarm_txt_ext.Click -= TimeAlarm_Click;
+			info4_time_alarm_txt_ext.Click += TimeAlarm_Click;
 
 			Menu_service_fr.ElementsEnable(infoView4_3, isFullHardware);
 
@@ -1199,11 +1148,8 @@ namespace IXBENEX.Droid
 			info4_step_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_step_iv.Visibility = ViewStates.Invisible;
 			info4_step_iv.Clickable = false;
-			info4_step_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info4_step_iv.Click -= SaveEEPROM_Click;
+			info4_step_iv.Click += SaveEEPROM_Click;
 
 			RelativeLayout.LayoutParams paramsView11 = (RelativeLayout.LayoutParams)infoView4_4.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
 			paramsView11.AddRule(LayoutRules.CenterVertical);
@@ -1220,9 +1166,8 @@ namespace IXBENEX.Droid
 			info4_step_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_step_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
 			info4_step_txt_ext.SetBackgroundResource(Resource.Drawable.edit_text);
-			info4_step_txt_ext.Click += delegate {
-				SendRequest(Enums.Dialog_request.IPPA_STEP);
-			};
+			info4_step_txt_ext.Click -= Step_Click;
+			info4_step_txt_ext.Click += Step_Click;
 
 			Menu_service_fr.ElementsEnable(infoView4_4, isFullHardware);
 
@@ -1241,11 +1186,8 @@ namespace IXBENEX.Droid
 			info4_max_freq_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_max_freq_iv.Visibility = ViewStates.Invisible;
 			info4_max_freq_iv.Clickable = false;
-			info4_max_freq_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info4_max_freq_iv.Click -= SaveEEPROM_Click;
+			info4_max_freq_iv.Click += SaveEEPROM_Click;
 
 			RelativeLayout.LayoutParams paramsView21 = (RelativeLayout.LayoutParams)infoView4_6.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
 			paramsView21.AddRule(LayoutRules.CenterVertical);
@@ -1262,9 +1204,8 @@ namespace IXBENEX.Droid
 			info4_max_freq_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_max_freq_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
 			info4_max_freq_txt_ext.SetBackgroundResource(Resource.Drawable.edit_text);
-			info4_max_freq_txt_ext.Click += delegate {
-				SendRequest(Enums.Dialog_request.IPPA_FREQ);
-			};
+			info4_max_freq_txt_ext.Click -= MaxFreq_Click;
+			info4_max_freq_txt_ext.Click += MaxFreq_Click;
 
 			Menu_service_fr.ElementsEnable(infoView4_6, isFullHardware);
 
@@ -1283,11 +1224,8 @@ namespace IXBENEX.Droid
 			info4_error_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_error_iv.Visibility = ViewStates.Invisible;
 			info4_error_iv.Clickable = false;
-			info4_error_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info4_error_iv.Click -= SaveEEPROM_Click;
+			info4_error_iv.Click += SaveEEPROM_Click;
 
 			RelativeLayout.LayoutParams paramsView29 = (RelativeLayout.LayoutParams)infoView4_12.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
 			paramsView29.AddRule(LayoutRules.CenterVertical);
@@ -1304,9 +1242,8 @@ namespace IXBENEX.Droid
 			info4_error_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_error_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
 			info4_error_txt_ext.SetBackgroundResource(Resource.Drawable.edit_text);
-			info4_error_txt_ext.Click += delegate {
-				SendRequest(Enums.Dialog_request.IPPA_ERROR);
-			};
+			info4_error_txt_ext.Click -= Error_Click;
+			info4_error_txt_ext.Click += Error_Click;
 
 			Menu_service_fr.ElementsEnable(infoView4_12, isFullHardware);
 
@@ -1326,11 +1263,8 @@ namespace IXBENEX.Droid
 			info4_max_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_max_iv.Visibility = ViewStates.Invisible;
 			info4_max_iv.Clickable = false;
-			info4_max_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info4_max_iv.Click -= SaveEEPROM_Click;
+			info4_max_iv.Click += SaveEEPROM_Click;
 
 			RelativeLayout.LayoutParams paramsView34 = (RelativeLayout.LayoutParams)infoView4_13.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
 			paramsView34.AddRule(LayoutRules.CenterVertical);
@@ -1347,9 +1281,8 @@ namespace IXBENEX.Droid
 			info4_max_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_max_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
 			info4_max_txt_ext.SetBackgroundResource(Resource.Drawable.edit_text);
-			info4_max_txt_ext.Click += delegate {
-				SendRequest(Enums.Dialog_request.IPPA_MAX);
-			};
+			info4_max_txt_ext.Click -= Max_Click;
+			info4_max_txt_ext.Click += Max_Click;
 
 			Menu_service_fr.ElementsEnable(infoView4_13, isFullHardware);
 
@@ -1368,11 +1301,8 @@ namespace IXBENEX.Droid
 			info4_min_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_min_iv.Visibility = ViewStates.Invisible;
 			info4_min_iv.Clickable = false;
-			info4_min_iv.Click += delegate {
-
-				parent.SaveEEPROM();
-
-			};
+			info4_min_iv.Click -= SaveEEPROM_Click;
+			info4_min_iv.Click += SaveEEPROM_Click;
 
 			RelativeLayout.LayoutParams paramsView36 = (RelativeLayout.LayoutParams)infoView4_14.FindViewById(Resource.Id.info_txt_lay).LayoutParameters;
 			paramsView36.AddRule(LayoutRules.CenterVertical);
@@ -1389,9 +1319,8 @@ namespace IXBENEX.Droid
 			info4_min_txt_ext.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
 			info4_min_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
 			info4_min_txt_ext.SetBackgroundResource(Resource.Drawable.edit_text);
-			info4_min_txt_ext.Click += delegate {
-				SendRequest(Enums.Dialog_request.IPPA_MIN);
-			};
+			info4_min_txt_ext.Click -= Min_Click;
+			info4_min_txt_ext.Click += Min_Click;
 
 			Menu_service_fr.ElementsEnable(infoView4_14, isFullHardware);
 
@@ -1437,6 +1366,31 @@ namespace IXBENEX.Droid
 			min = -1;
 			max = -1;
 		}
+
+		void SaveEEPROM_Click(object sender, EventArgs e)
+		{
+			parent.SaveEEPROM();
+		}
+
+		void SaveIconClickable_Click(object sender, EventArgs e)
+		{
+			if (((View)sender).Clickable)
+				parent.SaveEEPROM();
+		}
+
+		void PreAlarm_Click(object sender, EventArgs e) { SendRequest(Enums.Dialog_request.IPPA_PREALARM); }
+
+		void TimeAlarm_Click(object sender, EventArgs e) { SendRequest(Enums.Dialog_request.IPPA_TIME); }
+
+		void Step_Click(object sender, EventArgs e) { SendRequest(Enums.Dialog_request.IPPA_STEP); }
+
+		void MaxFreq_Click(object sender, EventArgs e) { SendRequest(Enums.Dialog_request.IPPA_FREQ); }
+
+		void Error_Click(object sender, EventArgs e) { SendRequest(Enums.Dialog_request.IPPA_ERROR); }
+
+		void Max_Click(object sender, EventArgs e) { SendRequest(Enums.Dialog_request.IPPA_MAX); }
+
+		void Min_Click(object sender, EventArgs e) { SendRequest(Enums.Dialog_request.IPPA_MIN); }
 
 
 
@@ -1543,21 +1497,22 @@ namespace IXBENEX.Droid
 		{
 			if (EEPROM == null)
 				return null;
+			byte[] new_eeprom = (byte[])EEPROM.Clone();
 
-			Enums.Bit_Operations.SetBit(ref EEPROM[1], 2, info3_flash_switch.Checked);
-			Enums.Bit_Operations.SetBit(ref EEPROM[1], 3, info3_iso_switch.Checked);
-			Enums.Bit_Operations.SetBit(ref EEPROM[1], 4, info3_rg_switch.Checked);
-			Enums.Bit_Operations.SetBit(ref EEPROM[1], 5, info3_comp_switch.Checked);
-			Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[2], (byte)(max != -1 ? max : EEPROM[2] & 15), 4, 0);
-			Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[2], (byte)(min != -1 ? min : (EEPROM[2] >> 4) & 15), 4, 4);
-			Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[3], (byte)(freq != -1 ? freq : EEPROM[3] & 63), 6, 0);
-			Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[3], (byte)(error != -1 ? error : (EEPROM[3] >> 6) & 3), 2, 6);
-			Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[4], (byte)(step_pre != -1 ? step_pre : EEPROM[4] & 127), 7, 0);
-			Enums.Bit_Operations.SetBit(ref EEPROM[4], 7, info4_pre_alarm_indicator_sw.Checked);
-			Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[5], (byte)(time != -1 ? time : EEPROM[5] & 63), 6, 0);
-			Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[5], (byte)(step != -1 ? step : (EEPROM[5] >> 6) & 3), 2, 6);
+			Enums.Bit_Operations.SetBit(ref new_eeprom[1], 2, info3_flash_switch.Checked);
+			Enums.Bit_Operations.SetBit(ref new_eeprom[1], 3, info3_iso_switch.Checked);
+			Enums.Bit_Operations.SetBit(ref new_eeprom[1], 4, info3_rg_switch.Checked);
+			Enums.Bit_Operations.SetBit(ref new_eeprom[1], 5, info3_comp_switch.Checked);
+			Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[2], (byte)(max != -1 ? max : new_eeprom[2] & 15), 4, 0);
+			Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[2], (byte)(min != -1 ? min : (new_eeprom[2] >> 4) & 15), 4, 4);
+			Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[3], (byte)(freq != -1 ? freq : new_eeprom[3] & 63), 6, 0);
+			Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[3], (byte)(error != -1 ? error : (new_eeprom[3] >> 6) & 3), 2, 6);
+			Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[4], (byte)(step_pre != -1 ? step_pre : new_eeprom[4] & 127), 7, 0);
+			Enums.Bit_Operations.SetBit(ref new_eeprom[4], 7, info4_pre_alarm_indicator_sw.Checked);
+			Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[5], (byte)(time != -1 ? time : new_eeprom[5] & 63), 6, 0);
+			Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[5], (byte)(step != -1 ? step : (new_eeprom[5] >> 6) & 3), 2, 6);
 
-			return EEPROM;
+			return new_eeprom;
 		}
 		
 		public void UpdateStID(byte[] _id)
