@@ -503,10 +503,8 @@ namespace IXBENEX.Droid
 			info3_flash_iv.LayoutParameters = iv_params;
 			info3_flash_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_flash_iv.Visibility = ViewStates.Invisible;
-			info3_flash_iv.Click += (a, b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info3_flash_iv.Click -= SaveClick;
+			info3_flash_iv.Click += SaveClick;
 
 			RelativeLayout.LayoutParams name_params = (RelativeLayout.LayoutParams)infoView3_1.FindViewById(Resource.Id.name_tv).LayoutParameters;
 			name_params.AddRule(LayoutRules.CenterVertical);
@@ -538,10 +536,8 @@ namespace IXBENEX.Droid
 			info3_iso_iv.LayoutParameters = iv_params;
 			info3_iso_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_iso_iv.Visibility = ViewStates.Invisible;
-			info3_iso_iv.Click += (a, b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info3_iso_iv.Click -= SaveClick;
+			info3_iso_iv.Click += SaveClick;
 
 			RelativeLayout.LayoutParams name_params2 = (RelativeLayout.LayoutParams)infoView3_2.FindViewById(Resource.Id.name_tv).LayoutParameters;
 			name_params2.AddRule(LayoutRules.CenterVertical);
@@ -569,10 +565,8 @@ namespace IXBENEX.Droid
 			info3_rg_iv.LayoutParameters = iv_params;
 			info3_rg_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_rg_iv.Visibility = ViewStates.Invisible;
-			info3_rg_iv.Click += (a, b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info3_rg_iv.Click -= SaveClick;
+			info3_rg_iv.Click += SaveClick;
 
 			RelativeLayout.LayoutParams name_params3 = (RelativeLayout.LayoutParams)infoView3_3.FindViewById(Resource.Id.name_tv).LayoutParameters;
 			name_params3.AddRule(LayoutRules.CenterVertical);
@@ -600,10 +594,8 @@ namespace IXBENEX.Droid
 			info3_adr_exp_iv.LayoutParameters = iv_params;
 			info3_adr_exp_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_adr_exp_iv.Visibility = ViewStates.Invisible;
-			info3_adr_exp_iv.Click += (a, b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info3_adr_exp_iv.Click -= SaveClick;
+			info3_adr_exp_iv.Click += SaveClick;
 
 			RelativeLayout.LayoutParams name_params4 = (RelativeLayout.LayoutParams)infoView3_4.FindViewById(Resource.Id.name_tv).LayoutParameters;
 			name_params4.AddRule(LayoutRules.CenterVertical);
@@ -666,10 +658,8 @@ namespace IXBENEX.Droid
 			info4_out1_iv.LayoutParameters = iv_params;
 			info4_out1_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_out1_iv.Visibility = ViewStates.Invisible;
-			info4_out1_iv.Click += (a, b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info4_out1_iv.Click -= SaveClick;
+			info4_out1_iv.Click += SaveClick;
 
 			RelativeLayout.LayoutParams name_params = (RelativeLayout.LayoutParams)infoView4_1.FindViewById(Resource.Id.name_tv).LayoutParameters;
 			name_params.AddRule(LayoutRules.CenterVertical);
@@ -705,10 +695,8 @@ namespace IXBENEX.Droid
 			info4_out2_iv.LayoutParameters = iv_params;
 			info4_out2_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_out2_iv.Visibility = ViewStates.Invisible;
-			info4_out2_iv.Click += (a, b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info4_out2_iv.Click -= SaveClick;
+			info4_out2_iv.Click += SaveClick;
 
 			RelativeLayout.LayoutParams name_params2 = (RelativeLayout.LayoutParams)infoView4_2.FindViewById(Resource.Id.name_tv).LayoutParameters;
 			name_params2.AddRule(LayoutRules.CenterVertical);
@@ -744,10 +732,8 @@ namespace IXBENEX.Droid
 			info4_out3_iv.LayoutParameters = iv_params;
 			info4_out3_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_out3_iv.Visibility = ViewStates.Invisible;
-			info4_out3_iv.Click += (a, b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info4_out3_iv.Click -= SaveClick;
+			info4_out3_iv.Click += SaveClick;
 
 			RelativeLayout.LayoutParams name_params3 = (RelativeLayout.LayoutParams)infoView4_3.FindViewById(Resource.Id.name_tv).LayoutParameters;
 			name_params3.AddRule(LayoutRules.CenterVertical);
@@ -783,10 +769,8 @@ namespace IXBENEX.Droid
 			info4_out4_iv.LayoutParameters = iv_params;
 			info4_out4_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_out4_iv.Visibility = ViewStates.Invisible;
-			info4_out4_iv.Click += (a, b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info4_out4_iv.Click -= SaveClick;
+			info4_out4_iv.Click += SaveClick;
 
 			RelativeLayout.LayoutParams name_params4 = (RelativeLayout.LayoutParams)infoView4_4.FindViewById(Resource.Id.name_tv).LayoutParameters;
 			name_params4.AddRule(LayoutRules.CenterVertical);
@@ -821,10 +805,8 @@ namespace IXBENEX.Droid
 			info4_cc_iv.LayoutParameters = iv_params;
 			info4_cc_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_cc_iv.Visibility = ViewStates.Invisible;
-			info4_cc_iv.Click += (a, b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info4_cc_iv.Click -= SaveClick;
+			info4_cc_iv.Click += SaveClick;
 
 			RelativeLayout.LayoutParams name_params5 = (RelativeLayout.LayoutParams)infoView4_5.FindViewById(Resource.Id.name_tv).LayoutParameters;
 			name_params5.AddRule(LayoutRules.CenterVertical);
@@ -843,10 +825,8 @@ namespace IXBENEX.Droid
 			info4_cc_txt_ext.SetBackgroundResource(Resource.Color.even_line);
 			info4_cc_txt_ext.Clickable = isFullHardware;
 
-			info4_cc_txt_ext.Click += (a, b) =>
-			{
-				SendRequest(Dialog_request.BKA_CC);
-			};
+			info4_cc_txt_ext.Click -= CcTextClick;
+			info4_cc_txt_ext.Click += CcTextClick;
 
 			Menu_service_fr.ElementsEnable(infoView4_5, isFullHardware);
 
@@ -863,10 +843,8 @@ namespace IXBENEX.Droid
 			info4_oc_iv.LayoutParameters = iv_params;
 			info4_oc_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_oc_iv.Visibility = ViewStates.Invisible;
-			info4_oc_iv.Click += (a, b) =>
-			{
-				parent.SaveEEPROM();
-			};
+			info4_oc_iv.Click -= SaveClick;
+			info4_oc_iv.Click += SaveClick;
 
 			RelativeLayout.LayoutParams name_params6 = (RelativeLayout.LayoutParams)infoView4_6.FindViewById(Resource.Id.name_tv).LayoutParameters;
 			name_params6.AddRule(LayoutRules.CenterVertical);
@@ -884,10 +862,8 @@ namespace IXBENEX.Droid
 			info4_oc_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
 			info4_oc_txt_ext.SetBackgroundResource(Resource.Color.even_line);
 			info4_oc_txt_ext.Clickable = isFullHardware;
-			info4_oc_txt_ext.Click += (a, b) =>
-			{
-				SendRequest(Dialog_request.BKA_OC);
-			};
+			info4_oc_txt_ext.Click -= OcTextClick;
+			info4_oc_txt_ext.Click += OcTextClick;
 
 			Menu_service_fr.ElementsEnable(infoView4_6, isFullHardware);
 
@@ -949,8 +925,24 @@ namespace IXBENEX.Droid
 			kz = -1;
 		}
 
+		private void SaveClick(object a, EventArgs b)
+		{
+			parent.SaveEEPROM();
+		}
+
+		private void CcTextClick(object a, EventArgs b)
+		{
+			SendRequest(Dialog_request.BKA_CC);
+		}
+
+		private void OcTextClick(object a, EventArgs b)
+		{
+			SendRequest(Dialog_request.BKA_OC);
+		}
+
 		void SendRequest(Dialog_request request)
 		{
+			if (EEPROM == null) return;
 			dialog_req = request;
 
 			switch (dialog_req)
@@ -988,30 +980,30 @@ namespace IXBENEX.Droid
 
 		internal byte[] GetNewEEPROM()
 		{
-			byte[] backup = EEPROM;
+			byte[] backup = (byte[])EEPROM?.Clone();
 
-			if (EEPROM != null)
+			if (backup != null)
 			{
-				Bit_Operations.SetBit_State(ref EEPROM[1], 2, info3_flash_switch.Checked);
-				Bit_Operations.SetBit_State(ref EEPROM[1], 3, info3_iso_switch.Checked);
-				Bit_Operations.SetBit_State(ref EEPROM[1], 4, info3_rg_switch.Checked);
-				EEPROM[2] = (byte)((oc != -1) ? oc : backup[2]);
+				Bit_Operations.SetBit_State(ref backup[1], 2, info3_flash_switch.Checked);
+				Bit_Operations.SetBit_State(ref backup[1], 3, info3_iso_switch.Checked);
+				Bit_Operations.SetBit_State(ref backup[1], 4, info3_rg_switch.Checked);
+				backup[2] = (byte)((oc != -1) ? oc : backup[2]);
 
-			Bit_Operations.SetBit_State(ref EEPROM[3], 0, !info4_out1_sw1.Checked);
-			Bit_Operations.SetBit_State(ref EEPROM[3], 1, !info4_out2_sw1.Checked);
-			Bit_Operations.SetBit_State(ref EEPROM[3], 2, !info4_out3_sw1.Checked);
-			Bit_Operations.SetBit_State(ref EEPROM[3], 3, !info4_out4_sw1.Checked);
+			Bit_Operations.SetBit_State(ref backup[3], 0, !info4_out1_sw1.Checked);
+			Bit_Operations.SetBit_State(ref backup[3], 1, !info4_out2_sw1.Checked);
+			Bit_Operations.SetBit_State(ref backup[3], 2, !info4_out3_sw1.Checked);
+			Bit_Operations.SetBit_State(ref backup[3], 3, !info4_out4_sw1.Checked);
 
-			Bit_Operations.SetBit_State(ref EEPROM[3], 4, info4_out1_sw2.Checked);
-			Bit_Operations.SetBit_State(ref EEPROM[3], 5, info4_out2_sw2.Checked);
-			Bit_Operations.SetBit_State(ref EEPROM[3], 6, info4_out3_sw2.Checked);
-			Bit_Operations.SetBit_State(ref EEPROM[3], 7, info4_out4_sw2.Checked);
-			EEPROM[4] = (byte)((cc != -1) ? cc : backup[4]);
+			Bit_Operations.SetBit_State(ref backup[3], 4, info4_out1_sw2.Checked);
+			Bit_Operations.SetBit_State(ref backup[3], 5, info4_out2_sw2.Checked);
+			Bit_Operations.SetBit_State(ref backup[3], 6, info4_out3_sw2.Checked);
+			Bit_Operations.SetBit_State(ref backup[3], 7, info4_out4_sw2.Checked);
+			backup[4] = (byte)((cc != -1) ? cc : backup[4]);
 
-				Bit_Operations.SetBit_State(ref EEPROM[5], 0, info3_adr_exp_switch.Checked);
+				Bit_Operations.SetBit_State(ref backup[5], 0, info3_adr_exp_switch.Checked);
 			}
 
-			return EEPROM;
+			return backup;
 		}
 
 		public void UpdateStID(byte[] _id)
