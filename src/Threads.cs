@@ -79,6 +79,7 @@ namespace Threads
 
         private static LinkedList<BluetoothGattDescriptor> descriptorWriteQueue = new LinkedList<BluetoothGattDescriptor>();
         private static LinkedList<BluetoothGattCharacteristic> characteristicWriteQueue = new LinkedList<BluetoothGattCharacteristic>();
+        private static LinkedList<byte[]> characteristicValueQueue = new LinkedList<byte[]>();
 
         private static GattCallback callback;
         public static List<BluetoothGattService> gattServices;
@@ -399,6 +400,7 @@ namespace Threads
 
                     // Создаем коннект используя BluetoothSocket - метод блокировки, ключ в том чтобы сделать коннект
                     // т.е. при несколько попыток сделать коннект через bonded
+                    if (socket != null)
                     try
                     {
                         // Это вызов блокировки, результат должен быть или true или exception
@@ -440,6 +442,7 @@ namespace Threads
 
                         // Создаем коннект используя BluetoothSocket - метод блокировки, ключ в том чтобы сделать коннект
                         // т.е. при несколько попыток сделать коннект через bonded
+                        if (socket != null)
                         try
                         {
                             // Это вызов блокировки, результат должен быть или true или exception
@@ -466,14 +469,17 @@ namespace Threads
                     }
 
                     // Ресетим поток т.к. мы сделали коннект
-                    lock (this)
+                    lock (service)
                     {
+                        if (service.connectThread != this)
+                            return;
                         service.connectThread = null;
                     }
                 }
                 else
                 {
                     service.adapter.CancelDiscovery();
+                    ble_services_ready = false;
                     try
                     {
                         // Переходим к сервису
@@ -527,11 +533,15 @@ namespace Threads
                     {
                         connecting_success = true;
                         // Ресетим поток т.к. мы сделали коннект
-                        lock (this)
+                        lock (service)
                         {
+                            if (service.connectThread != this)
+                                return;
                             service.connectThread = null;
                         }
                     }
+                    else if (service.connectThread != this)
+                        return;
                 }
                 if (connecting_success)
                 {
@@ -654,15 +664,20 @@ namespace Threads
                         if (bluetoothGatt == null || characteristic == null || !ble_services_ready)
                             return;
 
-                        characteristic.SetValue(buffer);
+                        characteristicValueQueue.AddLast(buffer);
                         characteristicWriteQueue.AddLast(characteristic);
 
                         //If there is more than one characteristic in the queue, then wait for the Callback to writeCharacteristic for the rest.
                         if (characteristicWriteQueue.Count == 1)
+                        {
+                            characteristic.SetValue(buffer);
                             if (!bluetoothGatt.WriteCharacteristic(characteristic))
                             {
                                 Android.Util.Log.Debug("---- Write BLE", "Ошибка записи характеристики");
+                                characteristicWriteQueue.RemoveFirst();
+                                characteristicValueQueue.RemoveFirst();
                             }
+                        }
                     }
                     catch
                     {
@@ -758,13 +773,14 @@ namespace Threads
                         try
                         {
                             TimeSpan time = DateTime.UtcNow - beg_time;
+                            lock (tx_buffer)
                             if (tx_buffer.Count > 0)
                             {
                                 try
                                 {
-                                    if (tx_buffer[0].Length >= size)
+                                    if (count == 0 && tx_buffer[0].Length >= size)
                                     {
-                                        find_out_data = tx_buffer[0];
+                                        Array.Copy(tx_buffer[0], find_out_data, size);
                                         data_ready = (tx_buffer[0].Length > size);
                                         if (data_ready)
                                         {
@@ -789,13 +805,14 @@ namespace Threads
                                         count += tx_buffer[0].Length;
                                         if (count >= size)
                                         {
-                                            data_ready = (tx_buffer[0].Length > size);
+                                            int used = tx_buffer[0].Length - (count - size);
+                                            data_ready = (count > size);
                                             if (data_ready)
                                             {
-                                                byte[] buf = new byte[tx_buffer[0].Length - size];
-                                                for (int i = size; i < tx_buffer[0].Length; i++)
+                                                byte[] buf = new byte[count - size];
+                                                for (int i = used; i < tx_buffer[0].Length; i++)
                                                 {
-                                                    buf[i - size] = tx_buffer[0][i];
+                                                    buf[i - used] = tx_buffer[0][i];
                                                 }
                                                 tx_buffer[0] = buf;
                                             }
@@ -870,7 +887,14 @@ namespace Threads
                 try
                 {
                     if (!is_ble)
-                        inStream.Flush();
+                    {
+                        byte[] discard = new byte[256];
+                        while (inStream.IsDataAvailable())
+                            inStream.Read(discard, 0, discard.Length);
+                    }
+                    else
+                        lock (tx_buffer)
+                            tx_buffer.Clear();
                 }
                 catch (Java.Lang.Exception e)
                 {
@@ -903,28 +927,37 @@ namespace Threads
                         {
                             descriptorWriteQueue.Clear();
                             characteristicWriteQueue.Clear();
+                            characteristicValueQueue.Clear();
                             // Обязательная задержка - иначе DiscoverServices не проходит !
                             Java.Lang.Thread.Sleep(600);
                             bluetoothGatt.DiscoverServices(); //Discover services after connection is successful
                         }
                         else if (newState == ProfileState.Disconnected)
                         {
-                            bluetoothGatt.Close();
-                            ble_services_ready = false;
-                            bluetoothGatt = null;
-                            if (tx_buffer.Count > 0)
-                                tx_buffer.Clear();
+                            gatt.Close();
+                            if (gatt.Equals(bluetoothGatt))
+                            {
+                                ble_services_ready = false;
+                                bluetoothGatt = null;
+                                lock (tx_buffer)
+                                if (tx_buffer.Count > 0)
+                                    tx_buffer.Clear();
+                            }
                         }
                     }
                     else
                     {
                         if (newState == ProfileState.Disconnected)
                         {
-                            bluetoothGatt.Close();
-                            bluetoothGatt = null;
-                            ble_services_ready = false;
-                            if (tx_buffer.Count > 0)
-                                tx_buffer.Clear();
+                            gatt.Close();
+                            if (gatt.Equals(bluetoothGatt))
+                            {
+                                bluetoothGatt = null;
+                                ble_services_ready = false;
+                                lock (tx_buffer)
+                                if (tx_buffer.Count > 0)
+                                    tx_buffer.Clear();
+                            }
                         }
                     }
                 }
@@ -1046,7 +1079,7 @@ namespace Threads
                     Java.Lang.Thread.Sleep(600);
                 }
                 is_bonding_now = false;
-                if (gatt.Device.BondState == Bond.Bonded)
+                if (gatt.Device.BondState == Bond.Bonded || !discover_services)
                     ble_services_ready = true;
             }
 
@@ -1063,7 +1096,8 @@ namespace Threads
                 byte[] bytes_in = characteristic.GetValue();
                 if (bytes_in != null)
                 {
-                    tx_buffer.Add(bytes_in);
+                    lock (tx_buffer)
+                        tx_buffer.Add(bytes_in);
                     Android.Util.Log.Debug("----- BluetoothGattCallback", "------ Получено : " + bytes_in.Length.ToString() + " байт " + string.Join(", ", bytes_in.Select(b => b.ToString("X2")))); ;
                 }
             }
@@ -1082,10 +1116,15 @@ namespace Threads
                         Android.Util.Log.Debug("----- BluetoothGattCallback", "Error writing GATT characteristic with status: " + status.ToString());
                     }
                     characteristicWriteQueue.Remove(characteristicWriteQueue.First);
+                    if (characteristicValueQueue.Count > 0)
+                        characteristicValueQueue.RemoveFirst();
 
                     //if there is more to write, do it!
                     if (characteristicWriteQueue.Count > 0)
+                    {
+                        characteristicWriteQueue.First.Value.SetValue(characteristicValueQueue.First.Value);
                         bluetoothGatt.WriteCharacteristic(characteristicWriteQueue.First.Value);
+                    }
                 }
                 catch (Java.Lang.Exception e)
                 {
