@@ -56,8 +56,10 @@ namespace IXBENEX.Droid
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             rootView = inflater.Inflate(IXBENEX.Droid.Resource.Layout.topologic_view, container, false);
-            if (LayOut == null)
+            if (parentView == null || parentView.Context != Activity)
                 parentView = new LinearLayout(Activity);
+            else
+                parentView.RemoveAllViews();
             parentView.AddView(rootView);
 
             return parentView;
