@@ -102,6 +102,12 @@ namespace IXBENEX.Droid
             nup3.Value = cur_val / 100 - (cur_val / 1000 * 10);
             nup3.SetGravity(GravityFlags.Center);
             nup3.Visibility = max > 99 ? ViewStates.Visible : ViewStates.Gone;
+            if (nup3.Value == nup3.MaxValue)
+            {
+                nup2.MaxValue = max / 10 - max / 100 * 10;
+                if (nup2.Value == nup2.MaxValue)
+                    nup1.MaxValue = max - max / 10 * 10;
+            }
             nup3.ValueChanged += (a, b) =>
             {
                 if (nup3.Value == nup3.MaxValue)
