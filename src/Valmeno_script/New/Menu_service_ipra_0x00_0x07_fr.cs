@@ -9,6 +9,7 @@ using Android.Text.Style;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
+using System;
 using static Android.Views.ViewGroup;
 
 
@@ -304,10 +305,8 @@ namespace IXBENEX.Droid
 			info3_ipdota_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_ipdota_iv.Visibility = ViewStates.Invisible;
 			info3_ipdota_iv.Clickable = false;
-			info3_ipdota_iv.Click += delegate
-			{
-				if (info3_ipdota_iv.Clickable) parent.SaveEEPROM();
-			};
+			info3_ipdota_iv.Click -= SaveIconClickable_Click;
+			info3_ipdota_iv.Click += SaveIconClickable_Click;
 			RelativeLayout.LayoutParams rl_txt = (RelativeLayout.LayoutParams)infoView3_1.FindViewById(Resource.Id.info_ipra_lay1_txt).LayoutParameters;
 			rl_txt.AddRule(LayoutRules.CenterVertical);
 			info3_ipdota_txt = (TextView)infoView3_1.FindViewById(Resource.Id.info_ipra_lay1_txt);
@@ -335,10 +334,8 @@ namespace IXBENEX.Droid
 			info3_iptma_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_iptma_iv.Visibility = ViewStates.Invisible;
 			info3_iptma_iv.Clickable = false;
-			info3_iptma_iv.Click += delegate
-			{
-				if (info3_iptma_iv.Clickable) parent.SaveEEPROM();
-			};
+			info3_iptma_iv.Click -= SaveIconClickable_Click;
+			info3_iptma_iv.Click += SaveIconClickable_Click;
 			info3_iptma_txt = (TextView)infoView3_2.FindViewById(Resource.Id.info_ipra_lay1_txt);
 			info3_iptma_txt.Text = Enums.StringNames.iptma;
 			info3_iptma_txt.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
@@ -364,10 +361,8 @@ namespace IXBENEX.Droid
 			info3_ipra_nc_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_ipra_nc_iv.Visibility = ViewStates.Invisible;
 			info3_ipra_nc_iv.Clickable = false;
-			info3_ipra_nc_iv.Click += delegate
-			{
-				parent.SaveEEPROM();
-			};
+			info3_ipra_nc_iv.Click -= SaveEEPROM_Click;
+			info3_ipra_nc_iv.Click += SaveEEPROM_Click;
 			rl_txt = (RelativeLayout.LayoutParams)infoView3_3.FindViewById(Resource.Id.info_ipra_lay1_txt).LayoutParameters;
 			rl_txt.AddRule(LayoutRules.CenterVertical);
 			info3_ipra_nc_txt = (TextView)infoView3_3.FindViewById(Resource.Id.info_ipra_lay1_txt);
@@ -393,10 +388,8 @@ namespace IXBENEX.Droid
 			info3_ipra_no_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info3_ipra_no_iv.Visibility = ViewStates.Invisible;
 			info3_ipra_no_iv.Clickable = false;
-			info3_ipra_no_iv.Click += delegate
-			{
-				parent.SaveEEPROM();
-			};
+			info3_ipra_no_iv.Click -= SaveEEPROM_Click;
+			info3_ipra_no_iv.Click += SaveEEPROM_Click;
 			rl_txt = (RelativeLayout.LayoutParams)infoView3_4.FindViewById(Resource.Id.info_ipra_lay1_txt).LayoutParameters;
 			rl_txt.AddRule(LayoutRules.CenterVertical);
 			info3_ipra_no_txt = (TextView)infoView3_4.FindViewById(Resource.Id.info_ipra_lay1_txt);
@@ -412,47 +405,17 @@ namespace IXBENEX.Droid
 			Menu_service_fr.ElementsEnable(infoView3_4, isFullHardware);
 
 			//------
-			info3_ipdota_switch.CheckedChange += delegate (object sender, Android.Widget.CompoundButton.CheckedChangeEventArgs e)
-			{
-				if (info3_ipdota_switch.Checked)
-				{
-					info3_iptma_switch.Checked = false;
-					info3_ipra_nc_switch.Checked = false;
-					info3_ipra_no_switch.Checked = false;
-				}
-			};
+			info3_ipdota_switch.CheckedChange -= Info3_ipdota_switch_CheckedChange;
+			info3_ipdota_switch.CheckedChange += Info3_ipdota_switch_CheckedChange;
 
-			info3_iptma_switch.CheckedChange += delegate (object sender, Android.Widget.CompoundButton.CheckedChangeEventArgs e)
-			{
-				if (info3_iptma_switch.Checked)
-				{
-					info3_ipdota_switch.Checked = false;
-					info3_ipra_nc_switch.Checked = false;
-					info3_ipra_no_switch.Checked = false;
-				}
-			};
+			info3_iptma_switch.CheckedChange -= Info3_iptma_switch_CheckedChange;
+			info3_iptma_switch.CheckedChange += Info3_iptma_switch_CheckedChange;
 
-			info3_ipra_nc_switch.CheckedChange += delegate (object sender, Android.Widget.CompoundButton.CheckedChangeEventArgs e)
-			{
-				if (info3_ipra_nc_switch.Checked)
-				{
-					info3_ipdota_switch.Checked = false;
-					info3_iptma_switch.Checked = false;
-					info3_ipra_no_switch.Checked = false;
-					info4_type_switch.Checked = false;
-				}
-			};
+			info3_ipra_nc_switch.CheckedChange -= Info3_ipra_nc_switch_CheckedChange;
+			info3_ipra_nc_switch.CheckedChange += Info3_ipra_nc_switch_CheckedChange;
 
-			info3_ipra_no_switch.CheckedChange += delegate (object sender, Android.Widget.CompoundButton.CheckedChangeEventArgs e)
-			{
-				if (info3_ipra_no_switch.Checked)
-				{
-					info3_ipdota_switch.Checked = false;
-					info3_iptma_switch.Checked = false;
-					info3_ipra_nc_switch.Checked = false;
-					info4_type_switch.Checked = true;
-				}
-			};
+			info3_ipra_no_switch.CheckedChange -= Info3_ipra_no_switch_CheckedChange;
+			info3_ipra_no_switch.CheckedChange += Info3_ipra_no_switch_CheckedChange;
 
 			Lay3info_ll.AddView(link);
 
@@ -504,10 +467,8 @@ namespace IXBENEX.Droid
 			info4_type_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
 			info4_type_iv.Visibility = ViewStates.Invisible;
 			info4_type_iv.Clickable = false;
-			info4_type_iv.Click += delegate
-			{
-				if (info4_type_iv.Clickable) parent.SaveEEPROM();
-			};
+			info4_type_iv.Click -= SaveIconClickable_Click;
+			info4_type_iv.Click += SaveIconClickable_Click;
 			info4_type_txt = (TextView)infoView4_1.FindViewById(Resource.Id.info_ipra_lay1_txt);
 			info4_type_txt.Text = Enums.StringNames.Type_contact;
 			info4_type_txt.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize);
@@ -534,52 +495,53 @@ namespace IXBENEX.Droid
 		internal byte[] GetNewEEPROM()
 		{
 			if (EEPROM == null) return null;
+			byte[] new_eeprom = (byte[])EEPROM.Clone();
 
-			if (EEPROM != null)
+			if (new_eeprom != null)
 			{
 				if (info3_ipdota_switch.Checked)
 				{
-					Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[3], 2, 4, 0);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 4, false);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 5, false);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 6, false);
+					Enums.Bit_Operations.SetBitVal_OR(ref new_eeprom[3], 2, 4, 0);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 4, false);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 5, false);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 6, false);
 				}
 				else if(info3_ipra_nc_switch.Checked)
 				{
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 5, true);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 6, true);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 7, false);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 5, true);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 6, true);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 7, false);
 				}
 				else if (info3_ipra_no_switch.Checked)
 				{
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 5, false);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 6, true);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 7, false);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 5, false);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 6, true);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 7, false);
 				}
 				else if (info3_iptma_switch.Checked)
 				{
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 0, true);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 1, true);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 2, true);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 3, true);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 4, false);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 5, false);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 6, false);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 0, true);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 1, true);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 2, true);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 3, true);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 4, false);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 5, false);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 6, false);
 				}
 				else if(info4_type_switch.Checked)
 				{
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 5, false);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 6, true);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 7, false);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 5, false);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 6, true);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 7, false);
 				}
 				else
 				{
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 5, true);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 6, true);
-					Enums.Bit_Operations.SetBit(ref EEPROM[3], 7, false);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 5, true);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 6, true);
+					Enums.Bit_Operations.SetBit(ref new_eeprom[3], 7, false);
 				}
 			}//-----
-			return EEPROM;
+			return new_eeprom;
 		}
 		//-------------------------------------------------------
 		public void UpdateStID(byte[] _id)
@@ -679,6 +641,58 @@ namespace IXBENEX.Droid
 				info3_ipra_nc_iv.Visibility = info3_ipra_nc_switch.Checked && ((EEPROM[3] >> 5 & 0x0003) != 0x0003) ? ViewStates.Visible : ViewStates.Invisible;
 				info3_ipra_no_iv.Visibility = info3_ipra_no_switch.Checked && ((EEPROM[3] >> 5 & 0x0003) == 0x0003) ? ViewStates.Visible : ViewStates.Invisible;
 				info3_iptma_iv.Visibility = info3_iptma_switch.Checked ? ViewStates.Visible : ViewStates.Invisible;
+			}
+		}
+
+		private void SaveIconClickable_Click(object sender, EventArgs e)
+		{
+			if (((View)sender).Clickable) parent.SaveEEPROM();
+		}
+
+		private void SaveEEPROM_Click(object sender, EventArgs e)
+		{
+			parent.SaveEEPROM();
+		}
+
+		private void Info3_ipdota_switch_CheckedChange(object sender, Android.Widget.CompoundButton.CheckedChangeEventArgs e)
+		{
+			if (info3_ipdota_switch.Checked)
+			{
+				info3_iptma_switch.Checked = false;
+				info3_ipra_nc_switch.Checked = false;
+				info3_ipra_no_switch.Checked = false;
+			}
+		}
+
+		private void Info3_iptma_switch_CheckedChange(object sender, Android.Widget.CompoundButton.CheckedChangeEventArgs e)
+		{
+			if (info3_iptma_switch.Checked)
+			{
+				info3_ipdota_switch.Checked = false;
+				info3_ipra_nc_switch.Checked = false;
+				info3_ipra_no_switch.Checked = false;
+			}
+		}
+
+		private void Info3_ipra_nc_switch_CheckedChange(object sender, Android.Widget.CompoundButton.CheckedChangeEventArgs e)
+		{
+			if (info3_ipra_nc_switch.Checked)
+			{
+				info3_ipdota_switch.Checked = false;
+				info3_iptma_switch.Checked = false;
+				info3_ipra_no_switch.Checked = false;
+				info4_type_switch.Checked = false;
+			}
+		}
+
+		private void Info3_ipra_no_switch_CheckedChange(object sender, Android.Widget.CompoundButton.CheckedChangeEventArgs e)
+		{
+			if (info3_ipra_no_switch.Checked)
+			{
+				info3_ipdota_switch.Checked = false;
+				info3_iptma_switch.Checked = false;
+				info3_ipra_nc_switch.Checked = false;
+				info4_type_switch.Checked = true;
 			}
 		}
 	}
