@@ -356,10 +356,8 @@ namespace IXBENEX.Droid
             info4_alarm_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_alarm_iv.Visibility = ViewStates.Invisible;
             info4_alarm_iv.Clickable = false;
-            info4_alarm_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_alarm_iv.Click -= SaveEEPROM_Click;
+            info4_alarm_iv.Click += SaveEEPROM_Click;
             RelativeLayout.LayoutParams Ilp = (RelativeLayout.LayoutParams)infoView4_1.FindViewById<TextView>(Resource.Id.tv_infoservice_text).LayoutParameters;
             Ilp.AddRule(LayoutRules.CenterVertical);
             info4_alarm_txt = infoView4_1.FindViewById<TextView>(Resource.Id.tv_infoservice_text);
@@ -374,10 +372,8 @@ namespace IXBENEX.Droid
             info4_alarm_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
             info4_alarm_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_alarm_txt_ext.SetBackgroundResource(Resource.Drawable.button_light_shape_setting);
-            info4_alarm_txt_ext.Click += delegate
-            {
-                SendRequest(Enums.Dialog_request.IPDOTA_ALARM);
-            };
+            info4_alarm_txt_ext.Click -= Alarm_Click;
+            info4_alarm_txt_ext.Click += Alarm_Click;
             Menu_service_fr.ElementsEnable(infoView4_1, isFullHardware);
             TextView infoMask2 = new TextView(activity) { LayoutParameters = lp1 };
             infoMask2.SetBackgroundColor(Android.Graphics.Color.ParseColor(GetString(Resource.Color.systemColor)));
@@ -387,7 +383,8 @@ namespace IXBENEX.Droid
             info4_i_led_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_i_led_iv.Visibility = ViewStates.Invisible;
             info4_i_led_iv.Clickable = false;
-            info4_i_led_iv.Click += delegate { parent.SaveEEPROM(); };
+            info4_i_led_iv.Click -= SaveEEPROM_Click;
+            info4_i_led_iv.Click += SaveEEPROM_Click;
             RelativeLayout.LayoutParams Ilp3 = (RelativeLayout.LayoutParams)infoView4_3.FindViewById<TextView>(Resource.Id.tv_infoservice_text).LayoutParameters;
             Ilp3.AddRule(LayoutRules.CenterVertical);
             info4_i_led_txt = infoView4_3.FindViewById<TextView>(Resource.Id.tv_infoservice_text);
@@ -402,7 +399,8 @@ namespace IXBENEX.Droid
             info4_i_led_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
             info4_i_led_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_i_led_txt_ext.SetBackgroundResource(Resource.Drawable.button_light_shape_setting);
-            info4_i_led_txt_ext.Click += delegate { SendRequest(Enums.Dialog_request.IPDOTA_ILED); };
+            info4_i_led_txt_ext.Click -= ILed_Click;
+            info4_i_led_txt_ext.Click += ILed_Click;
             Menu_service_fr.ElementsEnable(infoView4_3, isFullHardware);
 
             TextView infoMask4 = new TextView(activity) { LayoutParameters = lp1 };
@@ -413,10 +411,8 @@ namespace IXBENEX.Droid
             info4_fon0dbm_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_fon0dbm_iv.Visibility = ViewStates.Invisible;
             info4_fon0dbm_iv.Clickable = false;
-            info4_fon0dbm_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_fon0dbm_iv.Click -= SaveEEPROM_Click;
+            info4_fon0dbm_iv.Click += SaveEEPROM_Click;
             info4_fon0dbm_txt = infoView4_4.FindViewById<TextView>(Resource.Id.tv_infoservice_text);
             info4_fon0dbm_txt.Text = Enums.StringNames.fon0dbm;
             info4_fon0dbm_txt.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
@@ -431,10 +427,8 @@ namespace IXBENEX.Droid
             info4_fon0dbm_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
             info4_fon0dbm_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_fon0dbm_txt_ext.SetBackgroundResource(Resource.Drawable.button_light_shape_setting);
-            info4_fon0dbm_txt_ext.Click += delegate
-            {
-                SendRequest(Enums.Dialog_request.IPDOTA_FON);
-            };
+            info4_fon0dbm_txt_ext.Click -= Fon_Click;
+            info4_fon0dbm_txt_ext.Click += Fon_Click;
             Menu_service_fr.ElementsEnable(infoView4_4, isFullHardware);
 
             TextView infoMask5 = new TextView(activity) { LayoutParameters = lp1 };
@@ -445,7 +439,8 @@ namespace IXBENEX.Droid
             info4_time_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_time_iv.Visibility = ViewStates.Invisible;
             info4_time_iv.Clickable = false;
-            info4_time_iv.Click += delegate { parent.SaveEEPROM(); };
+            info4_time_iv.Click -= SaveEEPROM_Click;
+            info4_time_iv.Click += SaveEEPROM_Click;
             RelativeLayout.LayoutParams Ilp6 = (RelativeLayout.LayoutParams)infoView4_5.FindViewById<TextView>(Resource.Id.tv_infoservice_text).LayoutParameters;
             Ilp6.AddRule(LayoutRules.CenterVertical);
             info4_time_txt = infoView4_5.FindViewById<TextView>(Resource.Id.tv_infoservice_text);
@@ -460,7 +455,8 @@ namespace IXBENEX.Droid
             info4_time_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
             info4_time_txt_ext.SetTypeface(null, TypefaceStyle.Bold);
             info4_time_txt_ext.SetBackgroundResource(Resource.Drawable.button_light_shape_setting);
-            info4_time_txt_ext.Click += delegate { SendRequest(Enums.Dialog_request.IPDOTA_IMP_TIME); };
+            info4_time_txt_ext.Click -= ImpTime_Click;
+            info4_time_txt_ext.Click += ImpTime_Click;
             Menu_service_fr.ElementsEnable(infoView4_5, isFullHardware);
 
             TextView infoMask7 = new TextView(activity) { LayoutParameters = lp1 };
@@ -470,10 +466,8 @@ namespace IXBENEX.Droid
             info4_doublescan_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_doublescan_iv.Visibility = ViewStates.Invisible;
             info4_doublescan_iv.Clickable = false;
-            info4_doublescan_iv.Click += delegate
-            {
-                parent.SaveEEPROM();
-            };
+            info4_doublescan_iv.Click -= SaveEEPROM_Click;
+            info4_doublescan_iv.Click += SaveEEPROM_Click;
             RelativeLayout.LayoutParams Ilp8 = (RelativeLayout.LayoutParams)infoView4_6.FindViewById<TextView>(Resource.Id.tv_infoservice_text).LayoutParameters;
             Ilp8.AddRule(LayoutRules.CenterVertical);
             info4_doublescan_txt = infoView4_6.FindViewById<TextView>(Resource.Id.tv_infoservice_text);
@@ -503,10 +497,16 @@ namespace IXBENEX.Droid
         {
             alarm = atten1 = i_led = fon0dbm = time = -1;
         }
+        void SaveEEPROM_Click(object sender, EventArgs e) { parent.SaveEEPROM(); }
+        void Alarm_Click(object sender, EventArgs e) { SendRequest(Enums.Dialog_request.IPDOTA_ALARM); }
+        void ILed_Click(object sender, EventArgs e) { SendRequest(Enums.Dialog_request.IPDOTA_ILED); }
+        void Fon_Click(object sender, EventArgs e) { SendRequest(Enums.Dialog_request.IPDOTA_FON); }
+        void ImpTime_Click(object sender, EventArgs e) { SendRequest(Enums.Dialog_request.IPDOTA_IMP_TIME); }
 
         #region Dialog
         void SendRequest(Dialog_request request)
         {
+            if (EEPROM == null || (request == Dialog_request.IPDOTA_FON && StID == null)) return;
             dialog_req = request;
 
             switch (dialog_req)
@@ -568,19 +568,19 @@ namespace IXBENEX.Droid
         internal byte[] GetNewEEPROM()
         {
             if (EEPROM == null) return null;
-            byte[] _eeprom = EEPROM;
+            byte[] _eeprom = (byte[])EEPROM.Clone();
 
-            if (EEPROM != null)
+            if (_eeprom != null)
             {
-                EEPROM[1] = (byte)((atten1 != -1) ? atten1 : _eeprom[1]);
-                EEPROM[2] = (byte)((alarm != -1) ? alarm : _eeprom[2]);
+                _eeprom[1] = (byte)((atten1 != -1) ? atten1 : _eeprom[1]);
+                _eeprom[2] = (byte)((alarm != -1) ? alarm : _eeprom[2]);
 
-                Enums.Bit_Operations.SetBit(ref EEPROM[3], 7, info4_doublescan_switch.Checked);
-                Enums.Bit_Operations.SetBitVal_OR(ref EEPROM[3], (byte)((time != -1) ? time : EEPROM[3] & 0x0F), 4, 0);
-                EEPROM[4] = (byte)((i_led != -1) ? i_led : _eeprom[4]);
-                EEPROM[5] = (byte)((fon0dbm != -1) ? fon0dbm : _eeprom[5]);
+                Enums.Bit_Operations.SetBit(ref _eeprom[3], 7, info4_doublescan_switch.Checked);
+                Enums.Bit_Operations.SetBitVal_OR(ref _eeprom[3], (byte)((time != -1) ? time : _eeprom[3] & 0x0F), 4, 0);
+                _eeprom[4] = (byte)((i_led != -1) ? i_led : _eeprom[4]);
+                _eeprom[5] = (byte)((fon0dbm != -1) ? fon0dbm : _eeprom[5]);
             }
-            return EEPROM;
+            return _eeprom;
         }
         #region Update
         public void UpdateStID(byte[] _id)
