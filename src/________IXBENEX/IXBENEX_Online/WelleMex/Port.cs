@@ -217,8 +217,7 @@ namespace WelleMex
                         eRes = Enums.Err_port.Err_CRC;
                     }
                 }
-                else if (eRes != Enums.Err_port.Err_Gen)
-                    counter++;
+                counter++;
             }
             while (counter < 3);
 
@@ -572,6 +571,7 @@ namespace WelleMex
         {
             int retval_code = 0;    //ответ загрузчика на последний блок данных
             int Alllines = 0;
+            int PassCounter = 0;    //число проходов обновления
             int cyc_i = 0;          //для обработки последнего строкового блока
             int ResetErrCounter = 0;//вызов BSL reset, если ошибка   
             if (_live)
@@ -668,7 +668,7 @@ namespace WelleMex
                 }
                 Scripter.closeReadFile();
             }
-            while ((eRes != Enums.Err_port.Err_No) && (ResetErrCounter <= 3));
+            while ((eRes != Enums.Err_port.Err_No) && (++PassCounter <= 3));
 
             BSL_reboot_reset();     //переход в нормальный режим
             Port.GARLATOR_Info.BSL_mode = false;
@@ -923,13 +923,23 @@ namespace WelleMex
                                         req_ok = true;
                                     }
                                     while (out_len < _total_size)
-                                        Read_IXBENEXPort_Reg_NonStop(_total_size, ref out_len, ref _out_data, ref req_ok);
+                                        if (!Read_IXBENEXPort_Reg_NonStop(_total_size, ref out_len, ref _out_data, ref req_ok))
+                                        {
+                                            req_ok = false;
+                                            err_counter++;
+                                            break;
+                                        }
                                 }
                                 else
                                 {
                                     req_ok = false;
                                     err_counter++;
                                 }
+                            }
+                            else
+                            {
+                                req_ok = false;
+                                err_counter++;
                             }
                         }
                         else
@@ -971,6 +981,7 @@ namespace WelleMex
             {
                 int crc_len, data_len;
                 int idx = 0;
+                frame_len = 6;
                 do
                 {
                     try
@@ -982,15 +993,15 @@ namespace WelleMex
                     {
                         return false;
                     }
-                    if (idx == 2)
-                        frame_len += buf[idx] & 0x3F;
+                    if (idx == 3)
+                        frame_len += buf[2] & 0x3F;
                 }
                 while (idx < frame_len);
                 idx--;
 
                 ushort crc = buf[idx - 1];
                 crc |= (ushort)(buf[idx] << 8);
-                if (!CRC.CRC16.Check_CRC16(buf, 0, 6 + buf[idx] & 61, crc))
+                if (CRC.CRC16.Check_CRC16(buf, 0, 6 + (buf[2] & 0x3F) - 2, crc))
                 {
                     if (buf[frame_len - 3] == 0)
                     {
@@ -1023,8 +1034,13 @@ namespace WelleMex
                         err_counter++;
                     }
                 }
+                else
+                {
+                    _req_ok = false;
+                    err_counter++;
+                }
             }
-            while (err_counter <= 2 && _req_ok);
+            while (err_counter <= 2 && _buf_offset < _total_size);
 
             if (_buf_offset >= _total_size)
                 _req_ok = true;
