@@ -268,9 +268,9 @@ namespace Devices
             this.diag_list_txt[index, (int)Enums.Diagnostic_index.VALUE_SOURCE] = stID[3].ToString();
             this.diag_list_txt[index, (int)Enums.Diagnostic_index.VALUE_MEAS] = "";
             this.diag_list_txt[index, (int)Enums.Diagnostic_index.NECESSARY] = "";
-            this.diag_list_txt[index++, (int)Enums.Diagnostic_index.ERROR] = (stID[3] != EEPROM[5]) ? "1" : "";
+            this.diag_list_txt[index++, (int)Enums.Diagnostic_index.ERROR] = (stID[3] != user_level_zero) ? "1" : "";
               
-            if(stID[3] != EEPROM[5])
+            if(stID[3] != user_level_zero)
             {
                 this.diag_list_txt[index, (int)Enums.Diagnostic_index.TYPE] = Enums.StringNames.Background_zero; 
                 this.diag_list_txt[index, (int)Enums.Diagnostic_index.VALUE] = Math.Round(((user_level_zero - user_level_zero) * koef), 3, MidpointRounding.AwayFromZero).ToString();
