@@ -270,11 +270,8 @@ namespace IXBENEX.Droid
             info3_ipdota_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_ipdota_iv.Visibility = ViewStates.Invisible;
             info3_ipdota_iv.Clickable = false;
-            info3_ipdota_iv.Click += delegate {
-                if (info3_ipdota_iv.Clickable){
-                    parent.SaveEEPROM();
-                }
-            };
+            info3_ipdota_iv.Click -= SaveIconClickable_Click;
+            info3_ipdota_iv.Click += SaveIconClickable_Click;
             RelativeLayout.LayoutParams rlparams111 = (RelativeLayout.LayoutParams)infoView3_1.FindViewById(Resource.Id.f_info_txt).LayoutParameters;
             rlparams111.AddRule(LayoutRules.CenterVertical);
             info3_ipdota_txt = (TextView)infoView3_1.FindViewById(Resource.Id.f_info_txt);
@@ -300,11 +297,8 @@ namespace IXBENEX.Droid
             info3_iptma_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_iptma_iv.Visibility = ViewStates.Invisible;
             info3_iptma_iv.Clickable = false;
-            info3_iptma_iv.Click += delegate {
-                if (info3_iptma_iv.Clickable){
-                    parent.SaveEEPROM();
-                }
-            };
+            info3_iptma_iv.Click -= SaveIconClickable_Click;
+            info3_iptma_iv.Click += SaveIconClickable_Click;
             info3_iptma_txt = (TextView)infoView3_2.FindViewById(Resource.Id.f_info_txt);
             info3_iptma_txt.Text = StringNames.iptma;
             info3_iptma_txt.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
@@ -328,9 +322,8 @@ namespace IXBENEX.Droid
             info3_ipra_nc_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_ipra_nc_iv.Visibility = ViewStates.Invisible;
             info3_ipra_nc_iv.Clickable = false;
-            info3_ipra_nc_iv.Click += delegate {
-                parent.SaveEEPROM();
-            };
+            info3_ipra_nc_iv.Click -= SaveEEPROM_Click;
+            info3_ipra_nc_iv.Click += SaveEEPROM_Click;
             RelativeLayout.LayoutParams rlparams111_ = (RelativeLayout.LayoutParams)infoView3_3.FindViewById(Resource.Id.f_info_txt).LayoutParameters;
             rlparams111_.AddRule(LayoutRules.CenterVertical);
             info3_ipra_nc_txt = (TextView)infoView3_3.FindViewById(Resource.Id.f_info_txt);
@@ -354,9 +347,8 @@ namespace IXBENEX.Droid
             info3_ipra_no_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info3_ipra_no_iv.Visibility = ViewStates.Invisible;
             info3_ipra_no_iv.Clickable = false;
-            info3_ipra_no_iv.Click += delegate {
-                parent.SaveEEPROM();
-            };
+            info3_ipra_no_iv.Click -= SaveEEPROM_Click;
+            info3_ipra_no_iv.Click += SaveEEPROM_Click;
             RelativeLayout.LayoutParams rlparams112 = (RelativeLayout.LayoutParams)infoView3_4.FindViewById(Resource.Id.f_info_txt).LayoutParameters;
             rlparams112.AddRule(LayoutRules.CenterVertical);
             info3_ipra_no_txt = (TextView)infoView3_4.FindViewById(Resource.Id.f_info_txt);
@@ -371,34 +363,14 @@ namespace IXBENEX.Droid
             info3_ipra_no_switch.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
             Menu_service_fr.ElementsEnable(infoView3_4, isFullHardware);
             
-            info3_ipdota_switch.CheckedChange += delegate {
-                if (info3_ipdota_switch.Checked) {
-                    info3_iptma_switch.Checked = false;
-                    info3_ipra_nc_switch.Checked = false;
-                    info3_ipra_no_switch.Checked = false;
-                }
-            };
-            info3_iptma_switch.CheckedChange += delegate {
-                if (info3_iptma_switch.Checked) {
-                    info3_ipdota_switch.Checked = false;
-                    info3_ipra_nc_switch.Checked = false;
-                    info3_ipra_no_switch.Checked = false;
-                }
-            };
-            info3_ipra_nc_switch.CheckedChange += delegate {
-                if (info3_ipra_nc_switch.Checked) {
-                    info3_ipdota_switch.Checked = false;
-                    info3_iptma_switch.Checked = false;
-                    info3_ipra_no_switch.Checked = false;
-                }
-            };
-            info3_ipra_no_switch.CheckedChange += delegate {
-                if (info3_ipra_no_switch.Checked) {
-                    info3_ipdota_switch.Checked = false;
-                    info3_iptma_switch.Checked = false;
-                    info3_ipra_nc_switch.Checked = false;
-                }
-            };
+            info3_ipdota_switch.CheckedChange -= Info3IpdotaSwitch_CheckedChange;
+            info3_ipdota_switch.CheckedChange += Info3IpdotaSwitch_CheckedChange;
+            info3_iptma_switch.CheckedChange -= Info3IptmaSwitch_CheckedChange;
+            info3_iptma_switch.CheckedChange += Info3IptmaSwitch_CheckedChange;
+            info3_ipra_nc_switch.CheckedChange -= Info3IpraNcSwitch_CheckedChange;
+            info3_ipra_nc_switch.CheckedChange += Info3IpraNcSwitch_CheckedChange;
+            info3_ipra_no_switch.CheckedChange -= Info3IpraNoSwitch_CheckedChange;
+            info3_ipra_no_switch.CheckedChange += Info3IpraNoSwitch_CheckedChange;
             
             Lay3info_ll.AddView(infoMode_model);
             Lay3info_ll.AddView(infoView3_1);
@@ -440,9 +412,8 @@ namespace IXBENEX.Droid
             info4_alarm_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_alarm_iv.Visibility = ViewStates.Invisible;
             info4_alarm_iv.Clickable = false;
-            info4_alarm_iv.Click += delegate {
-                parent.SaveEEPROM();
-            };
+            info4_alarm_iv.Click -= SaveEEPROM_Click;
+            info4_alarm_iv.Click += SaveEEPROM_Click;
             RelativeLayout.LayoutParams rlparams111 = (RelativeLayout.LayoutParams)infoView4_1.FindViewById(Resource.Id.f_info_txt).LayoutParameters;
             rlparams111.AddRule(LayoutRules.CenterVertical);
             info4_alarm_txt = (TextView)infoView4_1.FindViewById(Resource.Id.f_info_txt);
@@ -456,9 +427,8 @@ namespace IXBENEX.Droid
             info4_alarm_txt_ext.SetTextSize(Android.Util.ComplexUnitType.Sp, MainActivity.TextSize);
             info4_alarm_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
             info4_alarm_txt_ext.SetBackgroundResource(Resource.Drawable.main_style);
-            info4_alarm_txt_ext.Click += delegate {
-                SendRequest(Dialog_request.IPTMA_MAP);
-            };
+            info4_alarm_txt_ext.Click -= Info4AlarmTxtExt_Click;
+            info4_alarm_txt_ext.Click += Info4AlarmTxtExt_Click;
             Menu_service_fr.ElementsEnable(infoView4_1, isFullHardware);
 
             TextView spacer1 = new TextView(activity);
@@ -470,9 +440,8 @@ namespace IXBENEX.Droid
             info4_doublescan_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_doublescan_iv.Visibility = ViewStates.Invisible;
             info4_doublescan_iv.Clickable = false;
-            info4_doublescan_iv.Click += delegate {
-                parent.SaveEEPROM();
-            };
+            info4_doublescan_iv.Click -= SaveEEPROM_Click;
+            info4_doublescan_iv.Click += SaveEEPROM_Click;
             RelativeLayout.LayoutParams rlparams112 = (RelativeLayout.LayoutParams)infoView4_6.FindViewById(Resource.Id.f_info_txt).LayoutParameters;
             rlparams112.AddRule(LayoutRules.CenterVertical);
             info4_doublescan_txt = (TextView)infoView4_6.FindViewById(Resource.Id.f_info_txt);
@@ -493,6 +462,59 @@ namespace IXBENEX.Droid
             Lay4info_ll.AddView(infoView4_6);
         }
 
+        private void SaveEEPROM_Click(object sender, System.EventArgs e)
+        {
+            parent.SaveEEPROM();
+        }
+
+        private void SaveIconClickable_Click(object sender, System.EventArgs e)
+        {
+            if (((View)sender).Clickable){
+                parent.SaveEEPROM();
+            }
+        }
+
+        private void Info4AlarmTxtExt_Click(object sender, System.EventArgs e)
+        {
+            SendRequest(Dialog_request.IPTMA_MAP);
+        }
+
+        private void Info3IpdotaSwitch_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
+        {
+            if (info3_ipdota_switch.Checked) {
+                info3_iptma_switch.Checked = false;
+                info3_ipra_nc_switch.Checked = false;
+                info3_ipra_no_switch.Checked = false;
+            }
+        }
+
+        private void Info3IptmaSwitch_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
+        {
+            if (info3_iptma_switch.Checked) {
+                info3_ipdota_switch.Checked = false;
+                info3_ipra_nc_switch.Checked = false;
+                info3_ipra_no_switch.Checked = false;
+            }
+        }
+
+        private void Info3IpraNcSwitch_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
+        {
+            if (info3_ipra_nc_switch.Checked) {
+                info3_ipdota_switch.Checked = false;
+                info3_iptma_switch.Checked = false;
+                info3_ipra_no_switch.Checked = false;
+            }
+        }
+
+        private void Info3IpraNoSwitch_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
+        {
+            if (info3_ipra_no_switch.Checked) {
+                info3_ipdota_switch.Checked = false;
+                info3_iptma_switch.Checked = false;
+                info3_ipra_nc_switch.Checked = false;
+            }
+        }
+
         // *************************************************************
         void ResetSaveData()
         {
@@ -504,7 +526,7 @@ namespace IXBENEX.Droid
             dialog_req = request;
             switch (dialog_req)
             {
-                case Dialog_request.IPTMA_MAP: { parent.StartDialog(StringNames.Lvl_alarm, 0, 27, null, EEPROM[2], alarm, Convert_Type.IPTMA_MAP); }; break;
+                case Dialog_request.IPTMA_MAP: { if (EEPROM != null) parent.StartDialog(StringNames.Lvl_alarm, 0, 27, null, EEPROM[2], alarm, Convert_Type.IPTMA_MAP); else dialog_req = Dialog_request.NULL; }; break;
             }
         }
 
@@ -533,44 +555,44 @@ namespace IXBENEX.Droid
             if (EEPROM == null) return null;
 
             byte[] EEPROM_buffer;
-            EEPROM_buffer = EEPROM;
-            if (EEPROM != null)
+            EEPROM_buffer = (byte[])EEPROM.Clone();
+            if (EEPROM_buffer != null)
             {
-                EEPROM[2] = alarm != -1 ? (byte)alarm : EEPROM_buffer[2];
-                SetBit(ref EEPROM[3], 7, info4_doublescan_switch.Checked);
+                EEPROM_buffer[2] = alarm != -1 ? (byte)alarm : EEPROM_buffer[2];
+                SetBit(ref EEPROM_buffer[3], 7, info4_doublescan_switch.Checked);
                 if (info3_ipdota_switch.Checked){
-                    SetBitVal_OR(ref EEPROM[3], 2, 4, 0);
-                    SetBit(ref EEPROM[3], 4, false);
-                    SetBit(ref EEPROM[3], 5, false);
-                    SetBit(ref EEPROM[3], 6, false);
-                    SetBit(ref EEPROM[3], 7, info4_doublescan_switch.Checked);
+                    SetBitVal_OR(ref EEPROM_buffer[3], 2, 4, 0);
+                    SetBit(ref EEPROM_buffer[3], 4, false);
+                    SetBit(ref EEPROM_buffer[3], 5, false);
+                    SetBit(ref EEPROM_buffer[3], 6, false);
+                    SetBit(ref EEPROM_buffer[3], 7, info4_doublescan_switch.Checked);
                 }
                 else if (info3_ipra_nc_switch.Checked){
-                    SetBit(ref EEPROM[3], 5, true);
-                    SetBit(ref EEPROM[3], 6, true);
-                    SetBit(ref EEPROM[3], 7, false);
+                    SetBit(ref EEPROM_buffer[3], 5, true);
+                    SetBit(ref EEPROM_buffer[3], 6, true);
+                    SetBit(ref EEPROM_buffer[3], 7, false);
                 }
                 else if (info3_ipra_no_switch.Checked){
-                    SetBit(ref EEPROM[3], 5, false);
-                    SetBit(ref EEPROM[3], 6, true);
-                    SetBit(ref EEPROM[3], 7, false);
+                    SetBit(ref EEPROM_buffer[3], 5, false);
+                    SetBit(ref EEPROM_buffer[3], 6, true);
+                    SetBit(ref EEPROM_buffer[3], 7, false);
                 }
                 else if (info3_iptma_switch.Checked){
-                    SetBit(ref EEPROM[3], 0, true);
-                    SetBit(ref EEPROM[3], 1, true);
-                    SetBit(ref EEPROM[3], 2, true);
-                    SetBit(ref EEPROM[3], 3, true);
-                    SetBit(ref EEPROM[3], 4, false);
-                    SetBit(ref EEPROM[3], 5, false);
-                    SetBit(ref EEPROM[3], 6, false);
-                    SetBit(ref EEPROM[3], 7, info4_doublescan_switch.Checked);
+                    SetBit(ref EEPROM_buffer[3], 0, true);
+                    SetBit(ref EEPROM_buffer[3], 1, true);
+                    SetBit(ref EEPROM_buffer[3], 2, true);
+                    SetBit(ref EEPROM_buffer[3], 3, true);
+                    SetBit(ref EEPROM_buffer[3], 4, false);
+                    SetBit(ref EEPROM_buffer[3], 5, false);
+                    SetBit(ref EEPROM_buffer[3], 6, false);
+                    SetBit(ref EEPROM_buffer[3], 7, info4_doublescan_switch.Checked);
                 }
                 else {
-                    SetBitVal_OR(ref EEPROM[3],(byte)(EEPROM_buffer[3] & 15), 4, 0);
-                    SetBit(ref EEPROM[3], 7, info4_doublescan_switch.Checked);
+                    SetBitVal_OR(ref EEPROM_buffer[3],(byte)(EEPROM_buffer[3] & 15), 4, 0);
+                    SetBit(ref EEPROM_buffer[3], 7, info4_doublescan_switch.Checked);
                 } 
             }
-            return EEPROM;
+            return EEPROM_buffer;
         }
         
         public void UpdateStID(byte[] _id)
