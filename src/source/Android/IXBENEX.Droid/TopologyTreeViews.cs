@@ -69,6 +69,7 @@ namespace IXBENEX.Droid
         public TopologyTreeViews(Context context, byte size) : base(context)
         {
             cnt_h = (size > 12) ? size : 12;
+            step_h = FullHeight / cnt_h;
             SetTextSize();
             Initialize();
         }
