@@ -292,10 +292,8 @@ namespace IXBENEX.Droid
             info4_background_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_background_iv.Visibility = ViewStates.Invisible;
             info4_background_iv.Clickable = false;
-            info4_background_iv.Click += (object a, EventArgs b) =>
-            {
-                parent.SaveEEPROM();
-            };
+            info4_background_iv.Click -= OnSaveClick;
+            info4_background_iv.Click += OnSaveClick;
             RelativeLayout.LayoutParams params1 = (RelativeLayout.LayoutParams)infoView4_1.FindViewById<TextView>(Resource.Id.service_info_txt).LayoutParameters;
             params1.AddRule(LayoutRules.CenterVertical);
             info4_background_txt = (TextView)infoView4_1.FindViewById(Resource.Id.service_info_txt);
@@ -310,10 +308,8 @@ namespace IXBENEX.Droid
             info4_background_txt_ext.SetTextSize(ComplexUnitType.Dip, MainActivity.TextSize);
             info4_background_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
             info4_background_txt_ext.SetBackgroundResource(Resource.Drawable.bar_line_selector);
-            info4_background_txt_ext.Click += (object a, EventArgs b) =>
-            {
-                SendRequest(Enums.Dialog_request.IPPA_BACK);
-            };
+            info4_background_txt_ext.Click -= OnBackgroundClick;
+            info4_background_txt_ext.Click += OnBackgroundClick;
 
             Menu_service_fr.ElementsEnable(infoView4_1, isFullHardware);
 
@@ -328,10 +324,8 @@ namespace IXBENEX.Droid
             info4_sensivity_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_sensivity_iv.Visibility = ViewStates.Invisible;
             info4_sensivity_iv.Clickable = false;
-            info4_sensivity_iv.Click += (object a, EventArgs b) =>
-            {
-                parent.SaveEEPROM();
-            };
+            info4_sensivity_iv.Click -= OnSaveClick;
+            info4_sensivity_iv.Click += OnSaveClick;
             RelativeLayout.LayoutParams params2 = (RelativeLayout.LayoutParams)infoView4_2.FindViewById<TextView>(Resource.Id.service_info_txt).LayoutParameters;
             params2.AddRule(LayoutRules.CenterVertical);
             info4_sensivity_txt = (TextView)infoView4_2.FindViewById(Resource.Id.service_info_txt);
@@ -346,10 +340,8 @@ namespace IXBENEX.Droid
             info4_sensivity_txt_ext.SetTextSize(ComplexUnitType.Dip, MainActivity.TextSize);
             info4_sensivity_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
             info4_sensivity_txt_ext.SetBackgroundResource(Resource.Drawable.bar_line_selector);
-            info4_sensivity_txt_ext.Click += (object a, EventArgs b) =>
-            {
-                SendRequest(Enums.Dialog_request.IPPA_SENS);
-            };
+            info4_sensivity_txt_ext.Click -= OnSensivityClick;
+            info4_sensivity_txt_ext.Click += OnSensivityClick;
 
             Menu_service_fr.ElementsEnable(infoView4_2, isFullHardware);
 
@@ -364,10 +356,8 @@ namespace IXBENEX.Droid
             info4_duration_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_duration_iv.Visibility = ViewStates.Invisible;
             info4_duration_iv.Clickable = false;
-            info4_duration_iv.Click += (object a, EventArgs b) =>
-            {
-                parent.SaveEEPROM();
-            };
+            info4_duration_iv.Click -= OnSaveClick;
+            info4_duration_iv.Click += OnSaveClick;
             RelativeLayout.LayoutParams params3 = (RelativeLayout.LayoutParams)infoView4_3.FindViewById<TextView>(Resource.Id.service_info_txt).LayoutParameters;
             params3.AddRule(LayoutRules.CenterVertical);
             info4_duration_txt = (TextView)infoView4_3.FindViewById(Resource.Id.service_info_txt);
@@ -382,10 +372,8 @@ namespace IXBENEX.Droid
             info4_duration_txt_ext.SetTextSize(ComplexUnitType.Dip, MainActivity.TextSize);
             info4_duration_txt_ext.SetTypeface(null, Android.Graphics.TypefaceStyle.Bold);
             info4_duration_txt_ext.SetBackgroundResource(Resource.Drawable.bar_line_selector);
-            info4_duration_txt_ext.Click += (object a, EventArgs b) =>
-            {
-                SendRequest(Enums.Dialog_request.IPPA_DUR);
-            };
+            info4_duration_txt_ext.Click -= OnDurationClick;
+            info4_duration_txt_ext.Click += OnDurationClick;
 
             Menu_service_fr.ElementsEnable(infoView4_3, isFullHardware);
 
@@ -397,6 +385,26 @@ namespace IXBENEX.Droid
             Lay4info_ll.AddView(infoView4_3);
         }
 
+        private void OnSaveClick(object a, EventArgs b)
+        {
+            parent.SaveEEPROM();
+        }
+
+        private void OnBackgroundClick(object a, EventArgs b)
+        {
+            SendRequest(Enums.Dialog_request.IPPA_BACK);
+        }
+
+        private void OnSensivityClick(object a, EventArgs b)
+        {
+            SendRequest(Enums.Dialog_request.IPPA_SENS);
+        }
+
+        private void OnDurationClick(object a, EventArgs b)
+        {
+            SendRequest(Enums.Dialog_request.IPPA_DUR);
+        }
+
         private void ResetSaveData()
         {
             background = sensivity = duration = -1;
@@ -404,6 +412,7 @@ namespace IXBENEX.Droid
 
         void SendRequest(Dialog_request request)
         {
+            if (EEPROM == null) return;
             dialog_req = request;
             switch (dialog_req)
             {
@@ -447,8 +456,8 @@ namespace IXBENEX.Droid
         {
             if (EEPROM == null) return null;
 
-            byte[] ret = EEPROM;
-            if (EEPROM != null)
+            byte[] ret = (byte[])EEPROM.Clone();
+            if (ret != null)
             {
                 ret[1] = background == -1 ? ret[1] : (byte)background;
                 ret[2] = sensivity == -1 ? ret[2] : (byte)sensivity;
