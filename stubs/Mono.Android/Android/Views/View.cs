@@ -48,8 +48,8 @@ namespace Android.Views
             }
         }
 
-        public event EventHandler Click { add { click += value; Clickable = true; } remove { click -= value; } }
-        public event EventHandler<LongClickEventArgs> LongClick { add { longClick += value; LongClickable = true; } remove { longClick -= value; } }
+        public event EventHandler Click { add { if (click == null) Clickable = true; click += value; } remove { click -= value; if (click == null) Clickable = true; } }
+        public event EventHandler<LongClickEventArgs> LongClick { add { if (longClick == null) LongClickable = true; longClick += value; } remove { longClick -= value; if (longClick == null) LongClickable = true; } }
 
         public virtual bool PerformClick()
         {
