@@ -50,10 +50,7 @@ namespace IXBENEX.Droid
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) 
         {
 			rootView = inflater.Inflate(Resource.Layout.stub, container, false);
-            if(LayOut == null)
-            {
-                parentView = new LinearLayout(Activity);
-            }
+            parentView = new LinearLayout(Activity);
             parentView.AddView(rootView);
 			return parentView;
 		}
