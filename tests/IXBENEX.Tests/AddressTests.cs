@@ -63,6 +63,18 @@ namespace IXBENEX.Tests
             Assert.Contains("\"1\"\n                  TextView \" Адрес изменен\"", s);
             Assert.Equal(new[] { "0", "0" }, Addresses(app));
         }
+
+        [Fact]
+        public void ResetOverARangeFromZeroStopsAtZero()
+        {
+            using var app = Open("1 1 c normal 1A600019140A186496 01143C641C38\n", 2);
+            app.Ui(() => MainActivity.ConfigEditor.PutInt("am_startAdr", 0).Commit());
+            app.Tap("Сброс");
+            app.WaitFor("Внимание!");
+            app.Tap("Подтвердить");
+            app.WaitFor("Завершено. Обработано 1(из 3) адр.");
+            Assert.Equal(new[] { "0" }, Addresses(app));
+        }
     
         // the screen without text sizes: the rows as lines of text
         static string Rows(string screen) => System.Text.RegularExpressions.Regex.Replace(screen, " size=\\S+", "");

@@ -60,6 +60,20 @@ namespace IXBENEX.Tests
         }
 
         [Fact]
+        public void BlockRefusedEveryTimeEndsTheUpdateWithAnError()
+        {
+            using var app = new App("version 3 5 0 0\n" + Device);
+            app.Line.RefuseBlocks = 1000;
+            app.Tap("Настройки");
+            app.Tap("Выбор Bluetooth устройства");
+            app.Tap("GARLATOR-A 01");
+            Thread.Sleep(1000);
+            if (app.Screen().Contains("== BluetoothDeviceList")) app.Tap("GARLATOR-A 01");
+            app.WaitFor("БПИ: ошибка обновления ПО", 30);
+            Assert.False(Port.GARLATOR_Info.BSL_mode);
+        }
+
+        [Fact]
         public void AdapterAtTheAppsFirmwareVersionIsNotUpdated()
         {
             using var app = new App("version 3 8 0 0\n" + Device);

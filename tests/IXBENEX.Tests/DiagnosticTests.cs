@@ -80,6 +80,19 @@ namespace IXBENEX.Tests
         }
 
         [Fact]
+        public void Revision2IpdotaTakesItsZeroLevelFromEe1()
+        {
+            using var app = new App("1 1 - normal 12001A0A 010A05000000\n", Data("int\tdm_endAdr\t1\n"));
+            app.Connect();
+            app.Tap("Диагностика");
+            app.Tap("Старт");
+            app.WaitFor("Операция завершена успешно");
+            TapCard(app, 0);
+            string card = Cells(app.WaitFor("Ур.тревоги"))[0];
+            Assert.DoesNotContain("Фон при 0", card);
+        }
+
+        [Fact]
         public void StopEndsTheDiagnosticEarly()
         {
             using var app = new App(Line);
