@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Android.App;
+using Android.Bluetooth;
+using Android.Views;
+using Android.Widget;
 using Garlator;
+using IXBENEX.Droid;
 using Xunit;
 
 namespace IXBENEX.Tests
@@ -81,6 +86,45 @@ namespace IXBENEX.Tests
             FollowsAlarm(app, 1);
             Edit(app, "16", 40);
             Save(app, "service_info_icon", "01282030", "\"40\"");
+        }
+
+        // The line heard through noise that spoils every 4-byte EEPROM reply (0x40, bad CRC): the settings never arrive
+        sealed class EepromNoise : IBluetoothPeer
+        {
+            readonly IBluetoothPeer line;
+            readonly Queue<byte> spoilt = new Queue<byte>();
+            public EepromNoise(IBluetoothPeer line) { this.line = line; }
+            public void Connected() => line.Connected();
+            public void Receive(byte[] data)
+            {
+                if (data[0] != 0x40) line.Receive(data);
+                else lock (spoilt) foreach (byte b in new byte[] { 0x40, data[1], 0, 0, 0, 0, 0, 0xFF, 0xFF }) spoilt.Enqueue(b);
+            }
+            public int Available { get { lock (spoilt) return spoilt.Count > 0 ? spoilt.Count : line.Available; } }
+            public int Read(byte[] buffer, int offset, int count)
+            {
+                lock (spoilt)
+                {
+                    if (spoilt.Count == 0) return line.Read(buffer, offset, count);
+                    int n = 0;
+                    while (n < count && spoilt.Count > 0) buffer[offset + n++] = spoilt.Dequeue();
+                    return n;
+                }
+            }
+        }
+
+        [Fact]
+        public void Ippa_0x00_0x04_ValueTappedBeforeTheSettingsArriveOpensNothing()
+        {
+            using var app = new App("1 1 - normal 82000310 01102030");
+            BluetoothAdapter.DefaultAdapter.ClearRange();
+            BluetoothAdapter.DefaultAdapter.PutInRange("GARLATOR-A 01", "00:12:6F:00:00:01", BluetoothDeviceType.Classic, new EepromNoise(app.Line));
+            ServiceTests.Open(app, "1");
+            View value = ServiceTests.Beside(app, "Фон", v => v.Id == Resource.Id.service_info_txt_ext);
+            Assert.Equal("", ((TextView)value).Text);
+            Assert.True(ServiceTests.Touch(app, value));
+            Thread.Sleep(500);
+            Assert.DoesNotContain("SeekDialog", app.Screen());
         }
 
         [Fact]
