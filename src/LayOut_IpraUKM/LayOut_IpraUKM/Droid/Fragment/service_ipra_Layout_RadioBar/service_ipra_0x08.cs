@@ -166,13 +166,8 @@ namespace IXBENEX.Droid
             info4_type_iv.SetImageDrawable(MainActivity.my_drawable.GetSaveRed());
             info4_type_iv.Visibility = ViewStates.Invisible;
             info4_type_iv.Clickable = false;
-            info4_type_iv.Click += (sender, args) =>
-            {
-                if (info4_type_iv.Clickable)
-                {
-                    parent.SaveEEPROM();
-                }
-            };
+            info4_type_iv.Click -= SaveIcon_Click;
+            info4_type_iv.Click += SaveIcon_Click;
 
 
             info4_type_txt = (TextView)infoView4_1.FindViewById(Resource.Id.service_info_txt);
@@ -197,6 +192,14 @@ namespace IXBENEX.Droid
 
             Lay4info_ll.AddView(info4_txt);
             Lay4info_ll.AddView(infoView4_1);
+        }
+
+        private void SaveIcon_Click(object sender, System.EventArgs e)
+        {
+            if (((View)sender).Clickable)
+            {
+                parent.SaveEEPROM();
+            }
         }
     }
 }

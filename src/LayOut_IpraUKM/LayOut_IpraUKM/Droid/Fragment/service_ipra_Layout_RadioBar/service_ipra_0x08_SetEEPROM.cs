@@ -20,19 +20,20 @@ namespace IXBENEX.Droid
     {
         internal byte[] GetNewEEPROM()
         {
-            if (EEPROM != null)
+            byte[] new_eeprom = (byte[])EEPROM?.Clone();
+            if (new_eeprom != null)
             {
                 if (info4_type_switch.Checked)
                 {
-                    Bit_Operations.SetBitVal_OR(ref EEPROM[3], 2, 2, 5);
+                    Bit_Operations.SetBitVal_OR(ref new_eeprom[3], 2, 2, 5);
                 }
                 else
                 {
-                    Bit_Operations.SetBitVal_OR(ref EEPROM[3], 3, 2, 5);
+                    Bit_Operations.SetBitVal_OR(ref new_eeprom[3], 3, 2, 5);
                 }
             }
 
-            return EEPROM;
+            return new_eeprom;
         }
 
     }
