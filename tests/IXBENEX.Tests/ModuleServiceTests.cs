@@ -1,4 +1,7 @@
+using Android.Bluetooth;
+using Android.Views;
 using Garlator;
+using IXBENEX.Droid;
 using Xunit;
 
 namespace IXBENEX.Tests
@@ -54,6 +57,41 @@ namespace IXBENEX.Tests
             ServiceTests.Until(() => HeatServiceTests.Device(app, 14).Eeprom[3] != 0xF0, "written");
             Assert.Equal(new byte[] { 14, 0x0A, 0x0A, 0xE0, 0x0E, 0 }, HeatServiceTests.Device(app, 14).Eeprom);
             Assert.DoesNotContain("img=save_red\n", app.WaitFor("Switch bt_r2 [ ]"));
+        }
+
+        // The adapter's end of a noisy link: while Noisy is set, the device's EEPROM replies (0x44) arrive with a bad CRC
+        sealed class NoisyEeprom : IBluetoothPeer
+        {
+            readonly IBluetoothPeer line;
+            int left;
+            public volatile bool Noisy = true;
+            public NoisyEeprom(IBluetoothPeer line) { this.line = line; }
+            public void Connected() => line.Connected();
+            public void Receive(byte[] data) { if (Noisy && data[0] == 0x44) left = 11; line.Receive(data); }
+            public int Available => line.Available;
+            public int Read(byte[] buffer, int offset, int count)
+            {
+                int n = line.Read(buffer, offset, count);
+                for (int i = 0; i < n && left > 0; i++) if (--left == 0) buffer[offset + i] ^= 0xFF;
+                return n;
+            }
+        }
+
+        [Fact]
+        public void Bsa00LevelTappedBeforeTheEepromArrivedOpensNothing()
+        {
+            using var app = new App("14 1 - normal 6A000000 0E0A0AF00E00\n");
+            var line = new NoisyEeprom(app.Line);
+            BluetoothAdapter.DefaultAdapter.ClearRange();
+            BluetoothAdapter.DefaultAdapter.PutInRange("GARLATOR-A 01", "00:12:6F:00:00:01", BluetoothDeviceType.Classic, line);
+            ServiceTests.Open(app, "14");
+            View level = ServiceTests.Beside(app, "Ур.зам.контакта", v => v.Id == Resource.Id.status_ext_TV);
+            Assert.DoesNotContain("1,38 В", app.Screen());
+            Assert.True(ServiceTests.Touch(app, level));
+            Assert.DoesNotContain("SeekDialog", app.Screen());
+            line.Noisy = false;
+            app.Tap("1,38 В");
+            app.WaitFor("== SeekDialog");
         }
 
         [Fact]
