@@ -54,6 +54,11 @@ namespace IXBENEX.Tests
             app.Tap("GARLATOR-A BLE 02");
             Assert.Contains(Status(Ble, "4.9 (PRO)"), app.WaitFor("БПИ v."));
             Assert.Equal(Bond.Bonded, BluetoothAdapter.DefaultAdapter.GetRemoteDevice(Ble).BondState);
+            // a tap on a classic adapter starts its bonding; then the paired BLE adapter is chosen: it connects as BLE again
+            app.Tap("Выбор Bluetooth устройства");
+            app.Tap("GARLATOR-A 01");
+            app.Tap("GARLATOR-A BLE 02");
+            Assert.Contains(Status(Ble, "4.9 (PRO)"), app.WaitFor("БПИ v."));
             app.Back();
             app.Tap("Сервис");
             app.Tap("Старт");
