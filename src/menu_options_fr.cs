@@ -444,19 +444,19 @@ namespace IXBENEX.Droid
                     myDialog.FindViewById<CheckBox>(Resource.Id.checkBoxAURUenable).Visibility = ViewStates.Invisible;
                     myDialog.FindViewById<Button>(Resource.Id.btnOK).Click += (Sender, e) =>
                     {
-                        string dfg = myDialog.FindViewById<NumberPicker>(Resource.Id.numericValueRight).Value.ToString() + "," + myDialog.FindViewById<NumberPicker>(Resource.Id.numericValueLeft).Value.ToString();
-                        au_value.Text = dfg;
-                        int fdgd = 0;
+                        string level_text = myDialog.FindViewById<NumberPicker>(Resource.Id.numericValueRight).Value.ToString() + "," + myDialog.FindViewById<NumberPicker>(Resource.Id.numericValueLeft).Value.ToString();
+                        au_value.Text = level_text;
+                        int logic_one = 0;
                         try
                         {
-                            fdgd = Convert.ToInt16(Math.Round(Convert.ToDouble(dfg.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture) / 0.1960784, 1));
+                            logic_one = Convert.ToInt16(Math.Round(Convert.ToDouble(level_text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture) / 0.1960784, 1));
                         }
                         catch (Exception)
                         {
                         }
-                        if ((fdgd != 0) && (tmp != ""))
+                        if ((logic_one != 0) && (tmp != ""))
                         {
-                            MainActivity.ConfigEditor.PutInt("LogicOne", fdgd);
+                            MainActivity.ConfigEditor.PutInt("LogicOne", logic_one);
                             MainActivity.ConfigEditor.Commit();
                         }
                         myDialog.Dismiss();
