@@ -321,7 +321,7 @@ namespace IXBENEX.Droid
 
 			TextView description = new TextView(activity);
 			LinearLayout.LayoutParams paramsTxt = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
-			paramsTxt.SetMargins((int)(5), (int)(5), (int)(5), (int)(5));
+			paramsTxt.SetMargins(5, 5, 5, 5);
 			description.LayoutParameters = paramsTxt;
 			description.SetBackgroundColor(Color.ParseColor(GetString(Resource.Color.colorSafe)));
 			description.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize - 2);
@@ -347,7 +347,7 @@ namespace IXBENEX.Droid
 
 
 			LinearLayout.LayoutParams paramsTxt2 = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, 2);
-			paramsTxt.SetMargins((int)(5), (int)(5), (int)(5), (int)(5));
+			paramsTxt.SetMargins(5, 5, 5, 5);
 			TextView txtView2 = new TextView(activity) { LayoutParameters = paramsTxt2 };
 			txtView2.SetBackgroundColor(Color.ParseColor(GetString(Resource.Color.colorSafe)));
 
@@ -418,7 +418,7 @@ namespace IXBENEX.Droid
 
 			TextView description = new TextView(activity);
 			LinearLayout.LayoutParams paramsTxt = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
-			paramsTxt.SetMargins((int)(5), (int)(5), (int)(5), (int)(5));
+			paramsTxt.SetMargins(5, 5, 5, 5);
 			description.LayoutParameters = paramsTxt;
 			description.SetBackgroundColor(Color.ParseColor(GetString(Resource.Color.colorSafe)));
 			description.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize - 2);
@@ -454,7 +454,7 @@ namespace IXBENEX.Droid
 
 
 			LinearLayout.LayoutParams paramsTxt2 = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, 2);
-			paramsTxt.SetMargins((int)(5), (int)(5), (int)(5), (int)(5));
+			paramsTxt.SetMargins(5, 5, 5, 5);
 			TextView txtView2 = new TextView(activity);
 			txtView2.LayoutParameters = paramsTxt2;
 			txtView2.SetBackgroundColor(Color.ParseColor(GetString(Resource.Color.colorSafe)));
@@ -846,14 +846,14 @@ namespace IXBENEX.Droid
 
 			TextView description = new TextView(activity);
 			LinearLayout.LayoutParams paramsTxt = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
-			paramsTxt.SetMargins((int)(5), (int)(5), (int)(5), (int)(5));
+			paramsTxt.SetMargins(5, 5, 5, 5);
 			description.LayoutParameters = paramsTxt;
 			description.SetBackgroundColor(Color.ParseColor(GetString(Resource.Color.colorSafe)));
 			description.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize - 2);
 			description.Text = Enums.StringNames.Mode_work;
 
 			LinearLayout.LayoutParams paramsTxt2 = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, 2);
-			paramsTxt.SetMargins((int)(5), (int)(5), (int)(5), (int)(5));
+			paramsTxt.SetMargins(5, 5, 5, 5);
 
 			//настраиваем ФЛЕШ
 			info3_flash_iv = (ImageView)infoView3_1.FindViewById(Resource.Id.info_iv);
@@ -1021,14 +1021,14 @@ namespace IXBENEX.Droid
 
 			TextView description = new TextView(activity);
 			LinearLayout.LayoutParams paramsTxt = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
-			paramsTxt.SetMargins((int)(5), (int)(5), (int)(5), (int)(5));
+			paramsTxt.SetMargins(5, 5, 5, 5);
 			description.LayoutParameters = paramsTxt;
 			description.SetBackgroundColor(Color.ParseColor(GetString(Resource.Color.colorSafe)));
 			description.SetTextSize(ComplexUnitType.Sp, MainActivity.TextSize - 2);
 			description.Text = Enums.StringNames.service_info4;
 
 			LinearLayout.LayoutParams paramsTxt2 = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, 2);
-			paramsTxt.SetMargins((int)(5), (int)(5), (int)(5), (int)(5));
+			paramsTxt.SetMargins(5, 5, 5, 5);
 
 			//настраиваем шаг предупредительного срабатывания
 			info4_pre_alarm_step_iv = (ImageView)infoView4_1.FindViewById(Resource.Id.info_iv);

@@ -121,9 +121,9 @@ namespace IXBENEX.Droid
 
 
                 LinearLayout.LayoutParams LP_paramlay = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
-                LP_paramlay.SetMargins((int)5, (int)5, (int)5, (int)5);
+                LP_paramlay.SetMargins(5, 5, 5, 5);
                 LinearLayout.LayoutParams LP_paramlay_weight = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.WrapContent);
-                LP_paramlay.SetMargins((int)5, (int)5, (int)5, (int)5);
+                LP_paramlay.SetMargins(5, 5, 5, 5);
 
 
                 LinearLayout top_menu = new LinearLayout(activity)
@@ -200,7 +200,7 @@ namespace IXBENEX.Droid
                 LinearLayout.LayoutParams paramSoundText = new LinearLayout.LayoutParams((int)TypedValue.ApplyDimension(ComplexUnitType.Sp,
                                                                                                 MainActivity.TextSize*7, Resources.DisplayMetrics)
                                                             ,(int)LinearLayout.LayoutParams.WrapContent);
-                paramSoundText.SetMargins((int)5, (int)5, (int)5, (int)5);
+                paramSoundText.SetMargins(5, 5, 5, 5);
                 paramSoundText.Gravity = GravityFlags.CenterVertical;
                 SoundText.LayoutParameters = paramSoundText;
                 SoundText.Gravity = GravityFlags.CenterVertical;

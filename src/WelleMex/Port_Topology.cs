@@ -1229,7 +1229,7 @@ namespace WelleMex
                                                 topology_info[i].x = 1; topology_info[i].y = 0;
                                                 DebugInfo("Первый по А [" + topology_info[i].y.ToString() + ":" + topology_info[i].x.ToString() + "] = " + i.ToString());
                                                 sub_matrix_x[topology_info[i].y, topology_info[i].x] = i;
-                                                sub_matrix_lines[topology_info[i].y, topology_info[i].x] = (int)4;
+                                                sub_matrix_lines[topology_info[i].y, topology_info[i].x] = 4;
                                                 i = MAX_ADR_DEV;
                                             }
 
@@ -1250,7 +1250,7 @@ namespace WelleMex
                                             topology_info[i].x = 1; topology_info[i].y = (int)(max_y * 3) - 1;
                                             DebugInfo("Первый по B [" + topology_info[i].y.ToString() + ":" + topology_info[i].x.ToString() + "] = " + i.ToString());
                                             sub_matrix_x[topology_info[i].y, topology_info[i].x] = i;
-                                            sub_matrix_lines[topology_info[i].y, topology_info[i].x] = (int)4;
+                                            sub_matrix_lines[topology_info[i].y, topology_info[i].x] = 4;
                                             i = MAX_ADR_DEV;
                                         }
                                     }
@@ -1363,16 +1363,16 @@ namespace WelleMex
 
                                                             // топология создана - теперь надо сделать разделение по линиям 
                                                             // от ссылки на ссылку
-                                                            sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, topology_info[x_pos_after_next_judge_cnt_a[0]].x] |= (int)4;
-                                                            sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= (int)(32 + 1024);
+                                                            sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, topology_info[x_pos_after_next_judge_cnt_a[0]].x] |= 4;
+                                                            sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= (32 + 1024);
 
                                                             for (int i = topology_info[_temp_cur].y + 1; i < topology_info[x_pos_after_next_judge_cnt_a[0]].y; i++)
                                                             {
-                                                                sub_matrix_lines[i, max_x - 1] |= (int)(256 + 512);
+                                                                sub_matrix_lines[i, max_x - 1] |= (256 + 512);
                                                             }
 
                                                             // окончания
-                                                            sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, max_x - 1] |= (int)(4096);
+                                                            sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, max_x - 1] |= 4096;
                                                             for (int i = (first_z_a > 3 ? 3 : first_z_a); i < topology_info[_temp_cur].x; i++)
                                                             {
                                                                 sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, i] |= 4096 * 2 + 4096;
@@ -1386,8 +1386,8 @@ namespace WelleMex
                                                             sub_matrix_x[topology_info[x_pos_after_next_judge_cnt_a[0]].y, topology_info[x_pos_after_next_judge_cnt_a[0]].x] = x_pos_after_next_judge_cnt_a[0];
                                                             // топология создана - теперь надо сделать разделение по линиям 
                                                             // от ссылки на ссылку
-                                                            sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= (int)(8);
-                                                            sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, topology_info[x_pos_after_next_judge_cnt_a[0]].x] |= (int)(4);
+                                                            sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= 8;
+                                                            sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, topology_info[x_pos_after_next_judge_cnt_a[0]].x] |= 4;
                                                         }
                                                         if (topology_info[x_pos_after_next_judge_cnt_a[0]].x >= max_x - 2)
                                                         {
@@ -1406,8 +1406,8 @@ namespace WelleMex
                                                         sub_matrix_x[topology_info[x_pos_after_next_judge_cnt_a[0]].y, topology_info[x_pos_after_next_judge_cnt_a[0]].x] = x_pos_after_next_judge_cnt_a[0];
                                                         // топология создана - теперь надо сделать разделение по линиям 
                                                         // от ссылки на ссылку
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= (int)(8);
-                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, topology_info[x_pos_after_next_judge_cnt_a[0]].x] |= (int)(4);
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= 8;
+                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, topology_info[x_pos_after_next_judge_cnt_a[0]].x] |= 4;
                                                         if (topology_info[x_pos_after_next_judge_cnt_a[0]].x >= max_x - 2)
                                                         {
                                                             y_busy_x[topology_info[x_pos_after_next_judge_cnt_a[0]].y] = true;
@@ -1429,20 +1429,20 @@ namespace WelleMex
 
                                                         // топология создана - теперь надо сделать разделение по линиям 
                                                         // от ссылки на ссылку
-                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, topology_info[x_pos_after_next_judge_cnt_a[0]].x] |= (int)4;
+                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, topology_info[x_pos_after_next_judge_cnt_a[0]].x] |= 4;
                                                         for (int i = topology_info[_temp_cur].x + 1; i < max_x - 1; i++)
                                                         {
-                                                            sub_matrix_lines[topology_info[_temp_cur].y, i] |= (int)(192);
+                                                            sub_matrix_lines[topology_info[_temp_cur].y, i] |= 192;
                                                         }
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= (int)8;
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (int)(64 + 512);
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= 8;
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (64 + 512);
                                                         for (int i = topology_info[_temp_cur].y + 1; i < topology_info[x_pos_after_next_judge_cnt_a[0]].y; i++)
                                                         {
-                                                            sub_matrix_lines[i, max_x - 1] |= (int)(256 + 512);
+                                                            sub_matrix_lines[i, max_x - 1] |= (256 + 512);
                                                         }
 
                                                         // окончания
-                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, max_x - 1] |= (int)(4096);
+                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, max_x - 1] |= 4096;
                                                         for (int i = 1; i < max_x - 1; i++)
                                                         {
                                                             sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, i] |= 4096 * 3;
@@ -1457,8 +1457,8 @@ namespace WelleMex
 
                                                         // топология создана - теперь надо сделать разделение по линиям 
                                                         // от ссылки на ссылку
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= (int)(8);
-                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, topology_info[x_pos_after_next_judge_cnt_a[0]].x] |= (int)(4);
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= 8;
+                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[0]].y, topology_info[x_pos_after_next_judge_cnt_a[0]].x] |= 4;
                                                         if (topology_info[x_pos_after_next_judge_cnt_a[0]].x >= max_x - 2)
                                                         {
                                                             y_busy_x[topology_info[x_pos_after_next_judge_cnt_a[0]].y] = true;
@@ -1495,11 +1495,11 @@ namespace WelleMex
                                                         {
                                                             if (i > 0)
                                                             {
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i - 1]].y, topology_info[x_pos_after_next_judge_a[i - 1]].x] |= (int)(8);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i - 1]].y, topology_info[x_pos_after_next_judge_a[i - 1]].x] |= 8;
                                                             }
                                                             else
                                                             {
-                                                                sub_matrix_lines[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x] |= (int)(8);
+                                                                sub_matrix_lines[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x] |= 8;
                                                             }
 
 
@@ -1513,8 +1513,8 @@ namespace WelleMex
 
                                                                 // топология создана - теперь надо сделать разделение по линиям 
                                                                 // от ссылки на ссылку
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x] |= (int)(4);
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x - 1] |= (int)(8);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x] |= 4;
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x - 1] |= 8;
                                                             }
                                                             else
                                                             {
@@ -1527,16 +1527,16 @@ namespace WelleMex
 
                                                                 // топология создана - теперь надо сделать разделение по линиям 
                                                                 // от ссылки на ссылку
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x] |= (int)(4);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x] |= 4;
 
                                                                 _temp_cur = i > 0 ? x_pos_after_next_judge_a[i - 1] : first_z_1_a;
-                                                                sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (int)(64 + 512);
+                                                                sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (64 + 512);
                                                                 for (int l = topology_info[_temp_cur].y + 1; l < y_prev; l++)
                                                                 {
-                                                                    sub_matrix_lines[l, max_x - 1] |= (int)(256 + 512);
+                                                                    sub_matrix_lines[l, max_x - 1] |= (256 + 512);
                                                                 }
                                                                 // окончания
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, max_x - 1] |= (int)(4096);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, max_x - 1] |= 4096;
                                                                 for (int d = 1; d < max_x - 1; d++)
                                                                 {
                                                                     sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, d] |= 4096 * 3;
@@ -1561,14 +1561,14 @@ namespace WelleMex
                                                         topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].y = topology_info[_temp_cur].y + y_one[topology_info[_temp_cur].y];
                                                         sub_matrix_x[topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].y, topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].x] = x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1];
 
-                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].y, topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].x] |= (int)4;
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, max_x - 2] |= (int)8;
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (int)(64 + 512);
+                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].y, topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].x] |= 4;
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, max_x - 2] |= 8;
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (64 + 512);
                                                         for (int i = topology_info[_temp_cur].y + 1; i < topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].y; i++)
                                                         {
-                                                            sub_matrix_lines[i, max_x - 1] |= (int)(256 + 512);
+                                                            sub_matrix_lines[i, max_x - 1] |= (256 + 512);
                                                         }
-                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].y, max_x - 1] |= (int)(4096);
+                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].y, max_x - 1] |= 4096;
                                                         for (int i = 1; i < max_x - 1; i++)
                                                         {
                                                             sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].y, i] |= 4096 * 3;
@@ -1581,8 +1581,8 @@ namespace WelleMex
                                                         topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].y = topology_info[_temp_cur].y;
                                                         sub_matrix_x[topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].y, topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].x] = x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1];
 
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= (int)(8);
-                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].y, topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].x] |= (int)(4);
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= 8;
+                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].y, topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].x] |= 4;
                                                     }
                                                     if (topology_info[x_pos_after_next_judge_cnt_a[x_pos_after_next_judge_cnt_a_counter - 1]].x >= max_x - 2)
                                                     {
@@ -1635,18 +1635,18 @@ namespace WelleMex
                                                         sub_matrix_lines[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x] &= 4096 - 6;
                                                         for (int i = topology_info[first_z_1_a].x; i < max_x - 1; i++)
                                                         {
-                                                            sub_matrix_lines[topology_info[first_z_1_a].y, i] |= (int)(192);
+                                                            sub_matrix_lines[topology_info[first_z_1_a].y, i] |= 192;
                                                         }
-                                                        sub_matrix_lines[topology_info[first_z_1_a].y, max_x - 1] |= (int)(64 + 512);
+                                                        sub_matrix_lines[topology_info[first_z_1_a].y, max_x - 1] |= (64 + 512);
                                                         for (int i = topology_info[first_z_1_a].y + 1; i < topology_info[first_z_1_a].y + y_one[topology_info[first_z_1_a].y] + 1; i++)
                                                         {
-                                                            sub_matrix_lines[i, max_x - 1] |= (int)(256 + 512);
+                                                            sub_matrix_lines[i, max_x - 1] |= (256 + 512);
                                                         }
 
                                                         topology_info[first_z_1_a].x = topology_info[first_z_1_a].lvl_line;
                                                         topology_info[first_z_1_a].y = topology_info[first_z_1_a].y + y_one[topology_info[first_z_1_a].y] + 1;
 
-                                                        sub_matrix_lines[topology_info[first_z_1_a].y, max_x - 1] |= (int)(4096);
+                                                        sub_matrix_lines[topology_info[first_z_1_a].y, max_x - 1] |= 4096;
                                                         for (int i = topology_info[first_z_1_a].x; i < max_x - 1; i++)
                                                         {
                                                             sub_matrix_lines[topology_info[first_z_1_a].y, i] |= 4096 * 3;
@@ -1654,10 +1654,10 @@ namespace WelleMex
 
                                                         // окончания
                                                         sub_matrix_lines[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x - 1] |= (4096 * 2 + 256 + 128);
-                                                        sub_matrix_lines[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x] |= (int)(4);
+                                                        sub_matrix_lines[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x] |= 4;
                                                         y_iso[topology_info[first_z_1_a].y] = true;
                                                         sub_matrix_x[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x] = first_z_1_a;
-                                                        sub_matrix_lines[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x] |= (int)(4);
+                                                        sub_matrix_lines[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x] |= 4;
                                                     }
 
                                                     topology_info[_chain_another].x = topology_info[_chain_another].lvl_line - 1 + 1;
@@ -1668,7 +1668,7 @@ namespace WelleMex
 
 
                                                     sub_matrix_x[topology_info[_chain_another].y, topology_info[_chain_another].x] = _chain_another;
-                                                    sub_matrix_lines[topology_info[_chain_another].y, topology_info[_chain_another].x] |= (int)(4);
+                                                    sub_matrix_lines[topology_info[_chain_another].y, topology_info[_chain_another].x] |= 4;
 
                                                     // окончание 
                                                     sub_matrix_lines[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x] |= (32768 + 16384);
@@ -1694,11 +1694,11 @@ namespace WelleMex
 
                                                             if (i > 0)
                                                             {
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i - 1]].y, topology_info[x_pos_after_next_judge_a[i - 1]].x] |= (int)(8);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i - 1]].y, topology_info[x_pos_after_next_judge_a[i - 1]].x] |= 8;
                                                             }
                                                             else
                                                             {
-                                                                sub_matrix_lines[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x] |= (int)(8);
+                                                                sub_matrix_lines[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x] |= 8;
                                                             }
 
                                                             if (!y_busy_x[_y_prev])
@@ -1713,7 +1713,7 @@ namespace WelleMex
 
                                                                 // топология создана - теперь надо сделать разделение по линиям 
                                                                 // от ссылки на ссылку
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x] |= (int)(4);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x] |= 4;
                                                             }
                                                             else
                                                             {
@@ -1726,22 +1726,22 @@ namespace WelleMex
 
                                                                 // топология создана - теперь надо сделать разделение по линиям 
                                                                 // от ссылки на ссылку
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x] |= (int)(4);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x] |= 4;
 
                                                                 _temp_cur = i > 0 ? x_pos_after_next_judge_a[i - 1] : first_z_1_a;
-                                                                sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (int)(64 + 512);
+                                                                sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (64 + 512);
                                                                 for (int l = topology_info[_temp_cur].y + 1; l < _y_prev; l++)
                                                                 {
-                                                                    sub_matrix_lines[l, max_x - 1] |= (int)(256 + 512);
+                                                                    sub_matrix_lines[l, max_x - 1] |= (256 + 512);
                                                                 }
                                                                 // окончания
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, max_x - 1] |= (int)(4096);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, max_x - 1] |= 4096;
                                                                 for (int d = 1; d < max_x - 1; d++)
                                                                 {
                                                                     sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, d] |= 4096 * 3;
                                                                 }
                                                                 sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, 0] |= (4096 * 2 + 256 + 128);
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x] |= (int)(4);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x] |= 4;
                                                             }
 
                                                             if (_x_prev >= max_x - 2)
@@ -1764,14 +1764,14 @@ namespace WelleMex
                                                         sub_matrix_x[topology_info[_chain].y, topology_info[_chain].x] = _chain;
 
 
-                                                        sub_matrix_lines[topology_info[_chain].y, topology_info[_chain].x] |= (int)4;
-                                                        sub_matrix_lines[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x] |= (int)8;
-                                                        sub_matrix_lines[topology_info[first_z_1_a].y, max_x - 1] |= (int)(64 + 512);
+                                                        sub_matrix_lines[topology_info[_chain].y, topology_info[_chain].x] |= 4;
+                                                        sub_matrix_lines[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x] |= 8;
+                                                        sub_matrix_lines[topology_info[first_z_1_a].y, max_x - 1] |= (64 + 512);
                                                         for (int i = topology_info[first_z_1_a].y + 1; i < topology_info[_chain].y; i++)
                                                         {
-                                                            sub_matrix_lines[i, max_x - 1] |= (int)(256 + 512);
+                                                            sub_matrix_lines[i, max_x - 1] |= (256 + 512);
                                                         }
-                                                        sub_matrix_lines[topology_info[_chain].y, max_x - 1] |= (int)(4096);
+                                                        sub_matrix_lines[topology_info[_chain].y, max_x - 1] |= 4096;
                                                         for (int i = 1; i < max_x - 1; i++)
                                                         {
                                                             sub_matrix_lines[topology_info[_chain].y, i] |= 4096 * 3;
@@ -1783,8 +1783,8 @@ namespace WelleMex
                                                         topology_info[_chain].x = topology_info[_temp_cur].x + 1;
                                                         topology_info[_chain].y = topology_info[_temp_cur].y;
                                                         sub_matrix_x[topology_info[_chain].y, topology_info[_chain].x] = _chain;
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= (int)8;
-                                                        sub_matrix_lines[topology_info[_chain].y, topology_info[_chain].x] |= (int)4;
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= 8;
+                                                        sub_matrix_lines[topology_info[_chain].y, topology_info[_chain].x] |= 4;
                                                     }
 
                                                     y_iso[topology_info[_chain].y] = true;
@@ -1816,11 +1816,11 @@ namespace WelleMex
                                                         {
                                                             if (i > 0)
                                                             {
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i - 1]].y, topology_info[x_pos_after_next_judge_a[i - 1]].x] |= (int)(8);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i - 1]].y, topology_info[x_pos_after_next_judge_a[i - 1]].x] |= 8;
                                                             }
                                                             else
                                                             {
-                                                                sub_matrix_lines[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x] |= (int)(8);
+                                                                sub_matrix_lines[topology_info[first_z_1_a].y, topology_info[first_z_1_a].x] |= 8;
                                                             }
 
 
@@ -1836,7 +1836,7 @@ namespace WelleMex
 
                                                                 // топология создана - теперь надо сделать разделение по линиям 
                                                                 // от ссылки на ссылку
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x] |= (int)(4);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x] |= 4;
                                                             }
                                                             else
                                                             {
@@ -1849,15 +1849,15 @@ namespace WelleMex
 
                                                                 // топология создана - теперь надо сделать разделение по линиям 
                                                                 // от ссылки на ссылку
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x] |= (int)(4);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, topology_info[x_pos_after_next_judge_a[i]].x] |= 4;
                                                                 _temp_cur = i > 0 ? x_pos_after_next_judge_a[i - 1] : first_z_1_a;
-                                                                sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (int)(64 + 512);
+                                                                sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (64 + 512);
                                                                 for (int l = topology_info[_temp_cur].y + 1; l < y_prev; l++)
                                                                 {
-                                                                    sub_matrix_lines[l, max_x - 1] |= (int)(256 + 512);
+                                                                    sub_matrix_lines[l, max_x - 1] |= (256 + 512);
                                                                 }
                                                                 // окончания
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, max_x - 1] |= (int)(4096);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_a[i]].y, max_x - 1] |= 4096;
                                                                 for (int d = 1; d < max_x - 1; d++)
                                                                 {
                                                                     sub_matrix_lines[y_prev, d] |= 4096 * 3;
@@ -2002,12 +2002,12 @@ namespace WelleMex
                                                             // топология создана - теперь надо сделать разделение по линиям 
                                                             // от ссылки на ссылку
 
-                                                            sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[0]].y, topology_info[x_pos_after_next_judge_cnt_b[0]].x] |= (int)4;
+                                                            sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[0]].y, topology_info[x_pos_after_next_judge_cnt_b[0]].x] |= 4;
                                                             sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= 16 + 4096;
 
                                                             for (int i = topology_info[_temp_cur].y + 1; i < topology_info[x_pos_after_next_judge_cnt_b[0]].y; i--)
                                                             {
-                                                                sub_matrix_lines[i, max_x - 1] |= (int)(256 + 512);
+                                                                sub_matrix_lines[i, max_x - 1] |= (256 + 512);
                                                             }
                                                             for (int i = (first_z_b > 3 ? 3 : first_z_b); i < topology_info[_temp_cur].x; i++)
                                                             {
@@ -2023,8 +2023,8 @@ namespace WelleMex
                                                             sub_matrix_x[topology_info[x_pos_after_next_judge_cnt_b[0]].y, topology_info[x_pos_after_next_judge_cnt_b[0]].x] = x_pos_after_next_judge_cnt_b[0];
                                                             // топология создана - теперь надо сделать разделение по линиям 
                                                             // от ссылки на ссылку
-                                                            sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= (int)8;
-                                                            sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[0]].y, topology_info[x_pos_after_next_judge_cnt_b[0]].x] |= (int)4;
+                                                            sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= 8;
+                                                            sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[0]].y, topology_info[x_pos_after_next_judge_cnt_b[0]].x] |= 4;
                                                         }
                                                         if (topology_info[x_pos_after_next_judge_cnt_b[0]].x >= max_x - 2)
                                                         {
@@ -2044,8 +2044,8 @@ namespace WelleMex
                                                         sub_matrix_x[topology_info[x_pos_after_next_judge_cnt_b[0]].y, topology_info[x_pos_after_next_judge_cnt_b[0]].x] = x_pos_after_next_judge_cnt_b[0];
                                                         // топология создана - теперь надо сделать разделение по линиям 
                                                         // от ссылки на ссылку
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= (int)(8);
-                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[0]].y, topology_info[x_pos_after_next_judge_cnt_b[0]].x] |= (int)(4);
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= 8;
+                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[0]].y, topology_info[x_pos_after_next_judge_cnt_b[0]].x] |= 4;
                                                         if (topology_info[x_pos_after_next_judge_cnt_b[0]].x >= max_x - 2)
                                                         {
                                                             y_busy_x[topology_info[x_pos_after_next_judge_cnt_b[0]].y] = true;
@@ -2068,20 +2068,20 @@ namespace WelleMex
 
                                                         // топология создана - теперь надо сделать разделение по линиям 
                                                         // от ссылки на ссылку
-                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[0]].y, topology_info[x_pos_after_next_judge_cnt_b[0]].x] |= (int)4;
+                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[0]].y, topology_info[x_pos_after_next_judge_cnt_b[0]].x] |= 4;
                                                         for (int i = topology_info[_temp_cur].x + 1; i < max_x - 1; i++)
                                                         {
-                                                            sub_matrix_lines[topology_info[_temp_cur].y, i] |= (int)(192);
+                                                            sub_matrix_lines[topology_info[_temp_cur].y, i] |= 192;
                                                         }
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= (int)8;
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (int)(64 + 256);
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= 8;
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (64 + 256);
                                                         for (int i = topology_info[x_pos_after_next_judge_cnt_b[0]].y + 1; i < topology_info[_temp_cur].y; i++)
                                                         {
-                                                            sub_matrix_lines[i, max_x - 1] |= (int)(256 + 512);
+                                                            sub_matrix_lines[i, max_x - 1] |= (256 + 512);
                                                         }
 
                                                         // окончания
-                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[0]].y, max_x - 1] |= (int)(1024);
+                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[0]].y, max_x - 1] |= 1024;
                                                         for (int i = 1; i < max_x - 1; i++)
                                                         {
                                                             sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[0]].y, i] |= 1024 * 3;
@@ -2097,8 +2097,8 @@ namespace WelleMex
 
                                                         // топология создана - теперь надо сделать разделение по линиям 
                                                         // от ссылки на ссылку
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= (int)(8);
-                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[0]].y, topology_info[x_pos_after_next_judge_cnt_b[0]].x] |= (int)(4);
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= 8;
+                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[0]].y, topology_info[x_pos_after_next_judge_cnt_b[0]].x] |= 4;
                                                         if (topology_info[x_pos_after_next_judge_cnt_b[0]].x >= max_x - 2)
                                                         {
                                                             y_busy_x[topology_info[x_pos_after_next_judge_cnt_b[0]].y] = true;
@@ -2137,11 +2137,11 @@ namespace WelleMex
                                                         {
                                                             if (i > 0)
                                                             {
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i - 1]].y, topology_info[x_pos_after_next_judge_b[i - 1]].x] |= (int)(8);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i - 1]].y, topology_info[x_pos_after_next_judge_b[i - 1]].x] |= 8;
                                                             }
                                                             else
                                                             {
-                                                                sub_matrix_lines[topology_info[first_z_1_b].y, topology_info[first_z_1_b].x] |= (int)(8);
+                                                                sub_matrix_lines[topology_info[first_z_1_b].y, topology_info[first_z_1_b].x] |= 8;
                                                             }
                                                             DebugInfo(first_z_1_b.ToString() + " Разбираем виртуальный адрес " + x_pos_after_next_judge_b[i].ToString());
                                                             if (!y_busy_x[y_prev])
@@ -2153,8 +2153,8 @@ namespace WelleMex
 
                                                                 // топология создана - теперь надо сделать разделение по линиям 
                                                                 // от ссылки на ссылку
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x] |= (int)(4);
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x - 1] |= (int)(8);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x] |= 4;
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x - 1] |= 8;
                                                                 DebugInfo("Разбирали виртуальный адрес " + x_pos_after_next_judge_a[i].ToString() + " - без переноса");
                                                             }
                                                             else
@@ -2169,16 +2169,16 @@ namespace WelleMex
 
                                                                 // топология создана - теперь надо сделать разделение по линиям 
                                                                 // от ссылки на ссылку
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x] |= (int)(4);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x] |= 4;
                                                                 DebugInfo("Разбираем виртуальный адрес " + x_pos_after_next_judge_a[i].ToString() + " - есть перенос разобрали");
                                                                 _temp_cur = i > 0 ? x_pos_after_next_judge_b[i - 1] : first_z_1_b;
-                                                                sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (int)(64 + 256);
+                                                                sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (64 + 256);
                                                                 for (int l = topology_info[_temp_cur].y + 1; l < topology_info[x_pos_after_next_judge_b[i]].y; l--)
                                                                 {
-                                                                    sub_matrix_lines[l, max_x - 1] |= (int)(256 + 512);
+                                                                    sub_matrix_lines[l, max_x - 1] |= (256 + 512);
                                                                 }
                                                                 // окончания
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, max_x - 1] |= (int)(1024);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, max_x - 1] |= 1024;
                                                                 for (int d = 1; d < max_x - 1; d++)
                                                                 {
                                                                     sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, d] |= 1024 * 3;
@@ -2206,14 +2206,14 @@ namespace WelleMex
 
 
 
-                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].y, topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].x] |= (int)4;
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, max_x - 2] |= (int)8;
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (int)(64 + 256);
+                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].y, topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].x] |= 4;
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, max_x - 2] |= 8;
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (64 + 256);
                                                         for (int i = topology_info[_temp_cur].y + 1; i < topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].y; i++)
                                                         {
-                                                            sub_matrix_lines[i, max_x - 1] |= (int)(256 + 512);
+                                                            sub_matrix_lines[i, max_x - 1] |= (256 + 512);
                                                         }
-                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].y, max_x - 1] |= (int)(1024);
+                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].y, max_x - 1] |= 1024;
                                                         for (int i = 1; i < max_x - 1; i++)
                                                         {
                                                             sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].y, i] |= 1024 * 3;
@@ -2227,8 +2227,8 @@ namespace WelleMex
                                                         topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].y = topology_info[_temp_cur].y;
                                                         sub_matrix_x[topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].y, topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].x] = x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1];
 
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= (int)(8);
-                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].y, topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].x] |= (int)(4);
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= 8;
+                                                        sub_matrix_lines[topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].y, topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].x] |= 4;
                                                     }
                                                     if (topology_info[x_pos_after_next_judge_cnt_b[x_pos_after_next_judge_cnt_b_counter - 1]].x >= max_x - 2)
                                                     {
@@ -2279,18 +2279,18 @@ namespace WelleMex
                                                         sub_matrix_lines[topology_info[first_z_1_b].y, topology_info[first_z_1_b].x] &= 4096 - 6;
                                                         for (int i = topology_info[first_z_1_b].x; i < max_x - 1; i++)
                                                         {
-                                                            sub_matrix_lines[topology_info[first_z_1_b].y, i] |= (int)(192);
+                                                            sub_matrix_lines[topology_info[first_z_1_b].y, i] |= 192;
                                                         }
-                                                        sub_matrix_lines[topology_info[first_z_1_b].y, max_x - 1] |= (int)(64 + 512);
+                                                        sub_matrix_lines[topology_info[first_z_1_b].y, max_x - 1] |= (64 + 512);
                                                         for (int i = topology_info[first_z_1_b].y + 1; i < topology_info[first_z_1_b].y + y_one[topology_info[first_z_1_b].y] + 1; i++)
                                                         {
-                                                            sub_matrix_lines[i, max_x - 1] |= (int)(256 + 512);
+                                                            sub_matrix_lines[i, max_x - 1] |= (256 + 512);
                                                         }
 
                                                         topology_info[first_z_1_b].x = topology_info[first_z_1_b].lvl_line;
                                                         topology_info[first_z_1_b].y = topology_info[first_z_1_b].y + y_one[topology_info[first_z_1_b].y] + 1;
 
-                                                        sub_matrix_lines[topology_info[first_z_1_b].y, max_x - 1] |= (int)(4096);
+                                                        sub_matrix_lines[topology_info[first_z_1_b].y, max_x - 1] |= 4096;
                                                         for (int i = topology_info[first_z_1_b].x; i < max_x - 1; i++)
                                                         {
                                                             sub_matrix_lines[topology_info[first_z_1_b].y, i] |= 4096 * 3;
@@ -2298,10 +2298,10 @@ namespace WelleMex
 
                                                         // окончания
                                                         sub_matrix_lines[topology_info[first_z_1_b].y, topology_info[first_z_1_b].x - 1] |= (4096 * 2 + 256 + 128);
-                                                        sub_matrix_lines[topology_info[first_z_1_b].y, topology_info[first_z_1_b].x] |= (int)(4);
+                                                        sub_matrix_lines[topology_info[first_z_1_b].y, topology_info[first_z_1_b].x] |= 4;
                                                         y_iso[topology_info[first_z_1_b].y] = true;
                                                         sub_matrix_x[topology_info[first_z_1_b].y, topology_info[first_z_1_b].x] = first_z_1_b;
-                                                        sub_matrix_lines[topology_info[first_z_1_b].y, topology_info[first_z_1_b].x] |= (int)(4);
+                                                        sub_matrix_lines[topology_info[first_z_1_b].y, topology_info[first_z_1_b].x] |= 4;
                                                     }
                                                     topology_info[_chain_another].x = topology_info[_chain_another].lvl_line - 1 + 1;
 
@@ -2311,7 +2311,7 @@ namespace WelleMex
 
 
                                                     sub_matrix_x[topology_info[_chain_another].y, topology_info[_chain_another].x] = _chain_another;
-                                                    sub_matrix_lines[topology_info[_chain_another].y, topology_info[_chain_another].x] |= (int)(4);
+                                                    sub_matrix_lines[topology_info[_chain_another].y, topology_info[_chain_another].x] |= 4;
 
                                                     // окончание 
                                                     sub_matrix_lines[topology_info[first_z_1_b].y, topology_info[first_z_1_b].x] |= (65536 + 16384);
@@ -2338,11 +2338,11 @@ namespace WelleMex
 
                                                             if (i > 0)
                                                             {
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i - 1]].y, topology_info[x_pos_after_next_judge_b[i - 1]].x] |= (int)(8);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i - 1]].y, topology_info[x_pos_after_next_judge_b[i - 1]].x] |= 8;
                                                             }
                                                             else
                                                             {
-                                                                sub_matrix_lines[topology_info[first_z_1_b].y, topology_info[first_z_1_b].x] |= (int)(8);
+                                                                sub_matrix_lines[topology_info[first_z_1_b].y, topology_info[first_z_1_b].x] |= 8;
                                                             }
 
                                                             if (!y_busy_x[_y_prev])
@@ -2355,7 +2355,7 @@ namespace WelleMex
 
                                                                 // топология создана - теперь надо сделать разделение по линиям 
                                                                 // от ссылки на ссылку
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x] |= (int)(4);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x] |= 4;
                                                             }
                                                             else
                                                             {
@@ -2368,22 +2368,22 @@ namespace WelleMex
 
                                                                 // топология создана - теперь надо сделать разделение по линиям 
                                                                 // от ссылки на ссылку
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x] |= (int)(4);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x] |= 4;
 
                                                                 _temp_cur = i > 0 ? x_pos_after_next_judge_b[i - 1] : first_z_1_b;
-                                                                sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (int)(64 + 512);
+                                                                sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (64 + 512);
                                                                 for (int l = topology_info[_temp_cur].y + 1; l < _y_prev; l++)
                                                                 {
-                                                                    sub_matrix_lines[l, max_x - 1] |= (int)(256 + 512);
+                                                                    sub_matrix_lines[l, max_x - 1] |= (256 + 512);
                                                                 }
                                                                 // окончания
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, max_x - 1] |= (int)(1024);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, max_x - 1] |= 1024;
                                                                 for (int d = 1; d < max_x - 1; d++)
                                                                 {
                                                                     sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, d] |= 1024 * 3;
                                                                 }
                                                                 sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, 0] |= (2048 + 512 + 128);
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x] |= (int)(4);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x] |= 4;
                                                             }
 
                                                             if (_x_prev >= max_x - 2)
@@ -2405,18 +2405,18 @@ namespace WelleMex
                                                         sub_matrix_x[topology_info[_chain].y, topology_info[_chain].x] = _chain;
 
 
-                                                        sub_matrix_lines[topology_info[_chain].y, topology_info[_chain].x] |= (int)4;
+                                                        sub_matrix_lines[topology_info[_chain].y, topology_info[_chain].x] |= 4;
                                                         for (int i = topology_info[topology_info[_chain].adr_prev].x + 1; i < max_x - 1; i++)
                                                         {
-                                                            sub_matrix_lines[topology_info[topology_info[_chain].adr_prev].y, i] |= (int)(192);
+                                                            sub_matrix_lines[topology_info[topology_info[_chain].adr_prev].y, i] |= 192;
                                                         }
-                                                        sub_matrix_lines[topology_info[topology_info[_chain].adr_prev].y, topology_info[topology_info[_chain].adr_prev].x] |= (int)8;
-                                                        sub_matrix_lines[topology_info[topology_info[x_pos_after_next_judge_cnt_b[0]].adr_prev].y, max_x - 1] |= (int)(64 + 256);
+                                                        sub_matrix_lines[topology_info[topology_info[_chain].adr_prev].y, topology_info[topology_info[_chain].adr_prev].x] |= 8;
+                                                        sub_matrix_lines[topology_info[topology_info[x_pos_after_next_judge_cnt_b[0]].adr_prev].y, max_x - 1] |= (64 + 256);
                                                         for (int i = topology_info[_chain].y + 1; i < topology_info[first_z_1_b].y; i++)
                                                         {
-                                                            sub_matrix_lines[i, max_x - 1] |= (int)(256 + 512);
+                                                            sub_matrix_lines[i, max_x - 1] |= (256 + 512);
                                                         }
-                                                        sub_matrix_lines[topology_info[_chain].y, max_x - 1] |= (int)(1024);
+                                                        sub_matrix_lines[topology_info[_chain].y, max_x - 1] |= 1024;
                                                         for (int i = 1; i < max_x - 1; i++)
                                                         {
                                                             sub_matrix_lines[topology_info[_chain].y, i] |= 1024 * 3;
@@ -2429,8 +2429,8 @@ namespace WelleMex
                                                         topology_info[_chain].x = topology_info[_temp_cur].x + 1;
                                                         topology_info[_chain].y = topology_info[_temp_cur].y;
                                                         sub_matrix_x[topology_info[_chain].y, topology_info[_chain].x] = _chain;
-                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= (int)8;
-                                                        sub_matrix_lines[topology_info[_chain].y, topology_info[_chain].x] |= (int)4;
+                                                        sub_matrix_lines[topology_info[_temp_cur].y, topology_info[_temp_cur].x] |= 8;
+                                                        sub_matrix_lines[topology_info[_chain].y, topology_info[_chain].x] |= 4;
                                                     }
 
                                                     y_iso[topology_info[_chain].y] = true;
@@ -2457,11 +2457,11 @@ namespace WelleMex
                                                         {
                                                             if (i > 0)
                                                             {
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i - 1]].y, topology_info[x_pos_after_next_judge_b[i - 1]].x] |= (int)(8);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i - 1]].y, topology_info[x_pos_after_next_judge_b[i - 1]].x] |= 8;
                                                             }
                                                             else
                                                             {
-                                                                sub_matrix_lines[topology_info[first_z_1_b].y, topology_info[first_z_1_b].x] |= (int)(8);
+                                                                sub_matrix_lines[topology_info[first_z_1_b].y, topology_info[first_z_1_b].x] |= 8;
                                                             }
 
                                                             if (!y_busy_x[y_prev])
@@ -2473,7 +2473,7 @@ namespace WelleMex
 
                                                                 // топология создана - теперь надо сделать разделение по линиям 
                                                                 // от ссылки на ссылку
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x] |= (int)(4);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x] |= 4;
                                                             }
                                                             else
                                                             {
@@ -2486,15 +2486,15 @@ namespace WelleMex
 
                                                                 // топология создана - теперь надо сделать разделение по линиям 
                                                                 // от ссылки на ссылку
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x] |= (int)(4);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, topology_info[x_pos_after_next_judge_b[i]].x] |= 4;
                                                                 _temp_cur = i > 0 ? x_pos_after_next_judge_b[i - 1] : first_z_1_b;
-                                                                sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (int)(64 + 256);
+                                                                sub_matrix_lines[topology_info[_temp_cur].y, max_x - 1] |= (64 + 256);
                                                                 for (int l = topology_info[_temp_cur].y + 1; l < y_prev; l--)
                                                                 {
-                                                                    sub_matrix_lines[l, max_x - 1] |= (int)(256 + 512);
+                                                                    sub_matrix_lines[l, max_x - 1] |= (256 + 512);
                                                                 }
                                                                 // окончания
-                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, max_x - 1] |= (int)(1024);
+                                                                sub_matrix_lines[topology_info[x_pos_after_next_judge_b[i]].y, max_x - 1] |= 1024;
                                                                 for (int d = 1; d < max_x - 1; d++)
                                                                 {
                                                                     sub_matrix_lines[y_prev, d] |= 1024 * 3;
