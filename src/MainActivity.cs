@@ -58,7 +58,7 @@ namespace IXBENEX.Droid
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
-            base.OnCreate(savedInstanceState);
+            base.OnCreate(null);    // окна строятся заново: сохранённые фрагменты (без конструктора по умолчанию) не восстанавливать
             activity = this;
             context = this;
 
